@@ -1,0 +1,669 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Collections;
+using OpenTK.Graphics.OpenGL;
+using OpenTK;
+
+public class GraphicsSet
+{
+	private static TextureLoader[] texs_g;
+	private static TextureLoader[] texs2_g;
+	private static TextureLoader texture_c;
+	private static TextureLoader image_c;
+
+	private static MqoData[] mqofigs_g;
+	private static MqoMaterialData[] mqomtrs_g;
+	
+	/// <summary>
+	/// Name-to-index maps, recreated empty by every GraphicsLoad.
+	/// </summary>
+	private static System.Collections.Hashtable texLoader_g;
+	private static System.Collections.Hashtable texBufferMap_g;
+	private static System.Collections.Hashtable mqoLoader_g;
+
+	private static Vector3_lite m_camera_up = new Vector3_lite(0.0f,0.0f,0.0f);
+	private static Vector3_lite m_camera_pos = new Vector3_lite(0.0f,0.0f,0.0f);
+
+	private static Vector3_lite m_tex_pos = new Vector3_lite(44.22f,44.22f,1.0f);
+	private static Obj objt = new Obj(0,0,0);
+	private static Camera cam_base = new Camera();
+	private static bool loading_end_b = false;
+
+	public static int CodeGetTexture(string name_str)
+	{
+		// Unboxing a missing name throws, so the name must have been loaded.
+		return (int)mqoLoader_g[name_str];
+	}
+
+	public static Object GetCode(string name_g)
+	{
+		return mqoLoader_g[name_g];
+	}
+
+	public static MqoMaterialData PushMqom(string name_g)
+	{
+		return mqomtrs_g[(int)mqoLoader_g[name_g]];
+	}
+
+	public static MqoData PushMqoData(string name_g)
+	{
+		return mqofigs_g[(int)mqoLoader_g[name_g]];
+	}
+
+	// カメラ
+	public static Camera CameraGet(){return cam_base;}
+	public static bool CullCheck(Vector3_lite cullCheck)
+	{
+		// Compares absolute coordinates, so a point mirrored across an axis from the camera also
+		// passes. The window is 80 by 60.
+		if(Math.Abs(Math.Abs(cullCheck.x)-Math.Abs(cam_base.obj_posi.x)) < 80 && Math.Abs(Math.Abs(cullCheck.y)-Math.Abs(cam_base.obj_posi.y)) < 60)
+			return true;
+		return false;
+	}
+
+	public static void GraphicsLoadStart()
+	{
+		GL_Graphics.GraphicsDeviceStart();
+		// 45-degree field of view, near plane 1, far plane 1000.
+		GL_Graphics.GraphicsCalculationSetPrarell(45.0f, ScreenInfo.screenRate, 1.0f, 1000.0f);
+		// These two buffers stay outside the loaded lists and are re-appended as the last two
+		// texture slots after every load.
+		texture_c = new TextureLoader("buffer",1);
+		image_c = new TextureLoader("buffer",1);
+	}
+
+	// デバイス開放
+	public static void GraphicsRelease()
+	{
+		try
+		{
+			if(mqofigs_g!=null)
+				for(int i=0;i<mqofigs_g.Length;i++)
+				{
+					GraphicsBuffer.ObjDataDelete(mqofigs_g[i]);
+					mqofigs_g[i] = null;
+				}
+			if(mqomtrs_g!=null)
+				for(int i=0;i<mqomtrs_g.Length;i++)
+				{
+					GraphicsBuffer.ObjDataDelete(mqomtrs_g[i]);
+					mqomtrs_g[i] = null;
+				}
+			DebugLogOut.D1("モデルデータの開放");
+			if(texs_g!=null)
+			{
+				for(int i=0;i<texs_g.Length;i++)
+				{
+					texs_g[i].ReleaseDev();
+					texs_g[i] = null;
+				}
+			}
+			DebugLogOut.D1("テクスチャ画像の開放");
+			GL_Graphics.GraphicDeviceDispose();
+			DebugLogOut.D1("OpenGLの開放");
+		}
+		catch
+		{
+			ErrorLogOut.AddErrorLog("Error:020 グラフィックエラー","L:3");
+			ScreenInfo.ErrorSystemExit();
+		}
+	}
+
+	/// <summary>
+	/// Runs on the caller's thread. It releases textures no longer referenced, then queues the
+	/// actual loading on the thread pool. LoadingEndCheck stays false until GraphicsSceneLoad.
+	/// </summary>
+	public static void GraphicsLoad(string[] mqom_ary,string[] mqo_ary,string[] tex_ary,RegistFunc func_ev=null)
+	{
+		System.Collections.Hashtable tex_key_hash = new System.Collections.Hashtable();
+		bool tex_hit_b;
+		GraFlag flags_obj = new GraFlag();
+		flags_obj.mqo_ext_str_ary = mqo_ary;
+		flags_obj.mqom_ext_str_ary = mqom_ary;
+		flags_obj.tex_ext_str_ary = tex_ary;
+		flags_obj.func_ev = func_ev;
+		flags_obj.tex_hash = new System.Collections.Hashtable();
+		
+		System.Threading.WaitCallback LoadGraphics_delegate=new System.Threading.WaitCallback(flags_obj.GraphicsLoading);
+		
+		texLoader_g = new System.Collections.Hashtable();
+		mqoLoader_g = new System.Collections.Hashtable();
+		texBufferMap_g = new System.Collections.Hashtable();
+		loading_end_b = false;
+		
+		try
+		{
+		
+			// Collects every texture name still used by kept models and materials or requested
+			// now.
+			if(mqofigs_g != null)
+			{
+				for(flags_obj.i=0 ; flags_obj.i < mqofigs_g.Length ; flags_obj.i++)
+				{
+					for(flags_obj.j=0 ; flags_obj.j < mqofigs_g[flags_obj.i].tex_name_str.Length ; flags_obj.j++)
+					{
+						if(mqofigs_g[flags_obj.i].tex_name_str[flags_obj.j] != null)
+							tex_key_hash[mqofigs_g[flags_obj.i].tex_name_str[flags_obj.j]] = true;
+					}
+				}
+			}
+			if(mqomtrs_g != null)
+			{
+				for(flags_obj.i=0 ; flags_obj.i < mqomtrs_g.Length ; flags_obj.i++)
+				{
+					for(flags_obj.j=0 ; flags_obj.j < mqomtrs_g[flags_obj.i].tex_name_str.Length ; flags_obj.j++)
+					{
+						if(mqomtrs_g[flags_obj.i].tex_name_str[flags_obj.j] != null)
+							tex_key_hash[mqomtrs_g[flags_obj.i].tex_name_str[flags_obj.j]] = true;
+					}
+				}
+			}
+			if(texs_g != null)
+			{
+				if(flags_obj.tex_ext_str_ary!=null)
+					for(flags_obj.i=0 ; flags_obj.i < flags_obj.tex_ext_str_ary.Length ; flags_obj.i++)
+						tex_key_hash[flags_obj.tex_ext_str_ary[flags_obj.i]] = true;
+				for(flags_obj.i=0 ; flags_obj.i < texs_g.Length ; flags_obj.i++)
+				{
+					if(texs_g[flags_obj.i] != null)
+					{
+						tex_hit_b = true;
+						foreach(string i2_keys in tex_key_hash.Keys)
+						{
+							if(i2_keys == texs_g[flags_obj.i].tex_name)
+							{
+								tex_hit_b = false;
+							}
+						}
+						// A texture matched by no collected name is released and its slot emptied.
+						if(tex_hit_b==true)
+						{
+							if(texs_g[flags_obj.i].tex_id != "") 
+								texs_g[flags_obj.i].ReleaseDev();
+							texs_g[flags_obj.i] = null;
+						}
+					}
+				}
+			}
+		}
+		catch
+		{
+			ErrorLogOut.AddErrorLog("Error:020 グラフィックエラー","L:0");
+			ScreenInfo.ErrorSystemExit();
+		}
+		// Queued even after an error has been logged.
+		System.Threading.ThreadPool.QueueUserWorkItem(LoadGraphics_delegate);
+	}
+
+	/// <summary>
+	/// Call only after the background load has finished. Builds GPU data for every model and
+	/// material, then marks loading as ended.
+	/// </summary>
+	public static void GraphicsSceneLoad()
+	{
+		try
+		{
+			int max,i;
+			max = mqofigs_g.Length;
+			for(i=0;i<max;i++)
+			{
+				GraphicsBuffer.ObjDataCreate(mqofigs_g[i]);
+			}
+			max = mqomtrs_g.Length;
+			for(i=0;i<max;i++)
+			{
+				GraphicsBuffer.ObjDataCreate(mqomtrs_g[i]);
+			}
+			GL_Graphics.GraphicsCalculationSet();
+			loading_end_b = true;
+		}
+		catch
+		{
+			ErrorLogOut.AddErrorLog("Error:020 グラフィックエラー","L:2");
+			ScreenInfo.ErrorSystemExit();
+		}
+	}
+
+	public static bool LoadingEndCheck()
+	{
+		return loading_end_b;
+	}
+
+	public static void SelectViewMatrix(bool screen_type_b)
+	{
+		if(screen_type_b)
+		{
+			GL_Graphics.SetViewMatrix(cam_base.obj_posi,cam_base.camera_looking);
+		}
+		else
+		{
+			GL_Graphics.SetViewMatrix(cam_base.obj_parent_posi,cam_base.obj_parent_target);
+		}
+	}
+
+	public static void GraphicScreenBufferResetIn()
+	{
+		GL_Graphics.GraphicScreenBufferResetIn();
+	}
+
+	public static void SetRenderBuffer(int render_buf)
+	{
+		GL_Graphics.RendererBufferBindSet(render_buf, texs_g);
+	}
+
+	public static void DrawTextureColorKey(float sprite_x_BF,float sprite_y_BF,float sprite_z_BF , float width_BF,float height_BF,float scale_x_BF, float tpos_w_BF,float tpos_h_BF, float obj_brate_sb)
+	{
+		if(obj_brate_sb > 0)
+		{
+			GL_Graphics.RenderStateSet(false);
+
+			objt.obj_posi.x = sprite_x_BF;
+			objt.obj_posi.y = sprite_y_BF;
+			objt.obj_posi.z = sprite_z_BF;
+			
+			objt.obj_scale.x = width_BF;
+			objt.obj_scale.y = height_BF;
+			objt.obj_scale.z = scale_x_BF;
+			
+			objt.obj_scal_param.x = tpos_w_BF;
+			objt.obj_scal_param.y = tpos_h_BF;
+			objt.obj_scal_param.z = 1.0f;
+			
+			objt.obj_parent = obj_brate_sb;
+			
+			GL_Graphics.ProcessObjectRate(ref objt.obj_parent);
+			GL_Graphics.processObjpara(objt.obj_posi , objt.obj_scal_param , objt.obj_scale , false);
+
+			GL_Graphics.ShaderColorKeySet();
+			GL_Graphics.DrawGraphicsColorKey(5);
+			GL_Graphics.RenderStateSet(true);
+		}
+	}
+
+	/// <summary>
+	/// Fills the shared objt, so a draw must not be interleaved with another one using it.
+	/// </summary>
+	public static void DrawObj_Sprite(float x_BF,float y_BF,float z_BF, float scale_x_BF,float scale_y_BF,float scale_z_BF, float param_x_BF,float param_y_BF,float param_z_BF, float bright_BF, int gra_id_i,int obj_id_i)
+	{
+		objt.obj_posi.x = x_BF;
+		objt.obj_posi.y = y_BF;
+		objt.obj_posi.z = z_BF;
+
+		objt.obj_scale.x = scale_x_BF;
+		objt.obj_scale.y = scale_y_BF;
+		objt.obj_scale.z = scale_z_BF;
+
+		objt.obj_scal_param.x = param_x_BF;
+		objt.obj_scal_param.y = param_y_BF;
+		objt.obj_scal_param.z = param_z_BF;
+
+		objt.obj_parent = bright_BF;
+		objt.gra_id_i = gra_id_i;
+		objt.obj_id_i = obj_id_i;
+
+		DrawObj_Sprite(objt);
+	}
+
+	public static void DrawObj_SpriteAll(float x_BF,float y_BF,float z_BF, float scale_x_BF,float scale_y_BF,float scale_z_BF, float param_x_BF,float param_y_BF,float param_z_BF, float bright_BF, int gra_id_i)
+	{
+		objt.obj_posi.x = x_BF;
+		objt.obj_posi.y = y_BF;
+		objt.obj_posi.z = z_BF;
+
+		objt.obj_scale.x = scale_x_BF;
+		objt.obj_scale.y = scale_y_BF;
+		objt.obj_scale.z = scale_z_BF;
+
+		objt.obj_scal_param.x = param_x_BF;
+		objt.obj_scal_param.y = param_y_BF;
+		objt.obj_scal_param.z = param_z_BF;
+
+		objt.obj_parent = bright_BF;
+		objt.gra_id_i = gra_id_i;
+
+		DrawObj_SpriteAll(objt);
+	}
+
+	public static void DrawObj_SpriteAll(Obj obj_BF)
+	{
+		// Draws every part of the model in turn, then leaves obj_id_i at 0.
+		int size = mqofigs_g[obj_BF.gra_id_i].mqo_ary_id.Length;
+		for(int i=0;i<size;i++)
+		{
+			obj_BF.obj_id_i = i;
+			DrawObj_Sprite(obj_BF);
+		}
+		obj_BF.obj_id_i = 0;
+	}
+
+	public static void DrawObj_Sprite(Obj obj_BF)
+	{
+		// Brightness of 0 or below skips the draw.
+		if(obj_BF.obj_parent > 0)
+		{
+			GL_Graphics.ProcessObjectRate(ref obj_BF.obj_parent);
+			GL_Graphics.processObjpara(obj_BF.obj_posi, obj_BF.obj_scal_param, obj_BF.obj_scale, obj_BF.obj_obj_reverse);
+
+			int size = mqofigs_g[obj_BF.gra_id_i].mqo_ary_id.Length;
+			if(obj_BF.obj_id_i < size)
+			{
+				// Parts in p_xy_mode switch render state for this draw and restore it afterwards.
+				if(mqofigs_g[obj_BF.gra_id_i].p_xy_mode[obj_BF.obj_id_i])
+				{
+					GL_Graphics.RenderStateSet(false);
+				}
+				else
+				{
+					GL_Graphics.RenderStateSet(true);
+				}
+				GL_Graphics.RenderSetTexture((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].tex_id[0]],texs_g);
+				if(mqofigs_g[obj_BF.gra_id_i].clothing_String[0] != "")
+				{
+					GL_Graphics.ChangeLages(true);
+					GL_Graphics.RendererBufferBindSet((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].clothing_String[0]],texs_g);
+				}
+				GL_Graphics.ShaderMvpSet(ref mqofigs_g[obj_BF.gra_id_i].mvp_data[obj_BF.obj_id_i]);
+				GL_Graphics.DrawGraphicsVBO(mqofigs_g[obj_BF.gra_id_i].mqo_ary_id[obj_BF.obj_id_i]);
+				if(mqofigs_g[obj_BF.gra_id_i].clothing_String[0] != "")
+				{
+					GL_Graphics.ChangeLages(false);
+				}
+				if(mqofigs_g[obj_BF.gra_id_i].p_xy_mode[obj_BF.obj_id_i])
+				{
+					GL_Graphics.RenderStateSet(true);
+					return;
+				}
+				else
+				{
+					GL_Graphics.RenderStateSet(false);
+				}
+			}
+		}
+	}
+
+	// 3rd
+	public static void DrawObj_mqo(float x_BF,float y_BF,float z_BF, float scale_x_BF, float bright_BF, int gra_id_i,int obj_id_i)
+	{
+
+		objt.obj_posi.x = x_BF;
+		objt.obj_posi.y = y_BF;
+		objt.obj_posi.z = z_BF;
+		
+		objt.obj_scal_param.x = scale_x_BF;
+		objt.obj_scal_param.y = scale_x_BF;
+		objt.obj_scal_param.z = 0;
+		
+		objt.obj_parent = bright_BF;
+		objt.gra_id_i = gra_id_i;
+		objt.obj_id_i = obj_id_i;
+
+		DrawObj_mqo(objt);
+	}
+
+	// 4th
+	public static void DrawObj_mqo(Obj o0bj_param)
+	{
+		if(o0bj_param.obj_parent > 0)
+		{
+			GL_Graphics.RenderStateSet(false);
+			// Material scale times the caller's scale. This is written into the shared objt, not
+			// into o0bj_param.
+			objt.obj_scal_param.x = mqomtrs_g[o0bj_param.gra_id_i].scale_ary[o0bj_param.obj_id_i][0] * o0bj_param.obj_scal_param.x;
+			objt.obj_scal_param.y = mqomtrs_g[o0bj_param.gra_id_i].scale_ary[o0bj_param.obj_id_i][1] * o0bj_param.obj_scal_param.y;
+			objt.obj_scal_param.z = 1.0f;
+			GL_Graphics.ProcessObjectRate(ref o0bj_param.obj_parent);
+			GL_Graphics.processObjpara(o0bj_param.obj_world_posi , objt.obj_scal_param , o0bj_param.obj_scale , o0bj_param.obj_obj_reverse);
+			GL_Graphics.RenderSetTexture((int)texLoader_g[mqomtrs_g[o0bj_param.gra_id_i].tex_id[0]],texs_g);
+			GL_Graphics.ShaderMaterialMvpSet(ref mqomtrs_g[o0bj_param.gra_id_i].mvp_data[o0bj_param.obj_id_i]);
+
+			GL_Graphics.DrawGraphics(4);
+			GL_Graphics.RenderStateSet(true);
+		}
+	}
+
+	// screen render view
+	public static void WriteTextureBuffer_In(string buf_str = "")
+	{
+		int buf_i;
+		// An empty name means the main render buffer, which is also cleared after binding.
+		if(buf_str == "")
+			buf_i = (int)texBufferMap_g["renderBuffer"];
+		else
+			buf_i = (int)texBufferMap_g[buf_str];
+		GL_Graphics.ViewPort_setting(0,ScreenInfo.bufferOffsetY,ScreenInfo.bufferWidth,ScreenInfo.bufferHeight);
+		texs_g[buf_i].RenderBufferWrite(true);
+		if(buf_str == "")
+			GraphicScreenBufferResetIn();
+	}
+
+	public static void WriteTextureBuffer_Out(int mode = -1, string buf_str = "")
+	{
+		int buf_i;
+		if(buf_str == "")
+			buf_i = (int)texBufferMap_g["renderBuffer"];
+		else
+			buf_i = (int)texBufferMap_g[buf_str];
+		
+		if(!ScreenInfo.double_display_mode)
+			GL_Graphics.ViewPort_setting(0,0,ScreenInfo.viewWidth,ScreenInfo.viewHeight);
+		else
+			GL_Graphics.ViewPort_setting(0,ScreenInfo.multiOffsetY,ScreenInfo.multiWidth,ScreenInfo.multiHeight);
+		
+		texs_g[buf_i].RenderBufferWrite(false);
+		// -1 selects polygon mode 5.
+		if(mode!=-1)
+			GL_Graphics.DrawGraphicsPolygonModeSet(mode);
+		else
+			GL_Graphics.DrawGraphicsPolygonModeSet(5);
+		// Only the main render buffer is drawn to the screen here; named buffers are drawn via
+		// DrawTextureBuffer_In.
+		if(buf_str == "")
+		{
+			GL_Graphics.RenderStateSet(false);
+			SelectViewMatrix(false);
+			GL_Graphics.DrawGraphicsMVPMatrixRotation(0);
+			float rate_f = 1.0f;
+			GL_Graphics.ProcessObjectRate(ref rate_f);
+			GL_Graphics.processObjpara(m_camera_up,m_tex_pos,m_camera_pos,false);
+			GL_Graphics.RenderSetTexture(buf_i,texs_g);
+			GL_Graphics.ShaderMvpSetBuffer();
+			GL_Graphics.DrawGraphics(4);
+			GL_Graphics.RenderStateSet(true);
+		}
+	}
+
+	public static void DrawTextureBuffer_In(string buf_str = "")
+	{
+		int buf_i = (int)texBufferMap_g[buf_str];
+		GL_Graphics.DrawGraphicsPolygonModeSet(5);
+		GL_Graphics.RenderStateSet(false);
+		SelectViewMatrix(false);
+		GL_Graphics.DrawGraphicsMVPMatrixRotation(0);
+		float rate_f = 1.0f;
+		GL_Graphics.ProcessObjectRate(ref rate_f);
+		GL_Graphics.processObjpara(m_camera_up,m_tex_pos,m_camera_pos,false);
+		GL_Graphics.RenderSetTexture(buf_i,texs_g);
+		GL_Graphics.ShaderMvpSetBuffer();
+		GL_Graphics.DrawGraphics(4);
+		GL_Graphics.RenderStateSet(true);
+	}
+	
+	public static int GetTextureBuff(string buf_str = "")
+	{
+		return (int)texBufferMap_g[buf_str];
+	}
+
+	/// <summary>
+	/// The counters are fields that both GraphicsLoad and the pool thread use.
+	/// </summary>
+	private sealed class GraFlag
+	{
+		public int i;
+		public int j;
+		public int max_i;
+		public int count_i;
+		public System.Collections.Hashtable tex_hash;
+		public string[] mqom_ext_str_ary;
+		public string[] mqo_ext_str_ary;
+		public string[] tex_ext_str_ary;
+		public RegistFunc func_ev;
+
+		public void GraphicsLoading(Object arg)
+		{
+			try
+			{
+				System.Collections.Generic.List<MqoData> mqo_lis = new System.Collections.Generic.List<MqoData>();
+				System.Collections.Generic.List<MqoMaterialData> mqom_lis = new System.Collections.Generic.List<MqoMaterialData>();
+				System.Collections.Generic.List<TextureLoader> tex_lis = new System.Collections.Generic.List<TextureLoader>();
+
+				// モデル
+				count_i = 0;
+				if(mqo_ext_str_ary != null)
+				{
+					max_i = mqo_ext_str_ary.Length;
+					for(i=0;i<max_i;i++)
+					{
+						if(mqo_ext_str_ary[i] != "")
+						{
+							mqo_lis.Add(new MqoData(GameConfig.SOZAI_DIR + mqo_ext_str_ary[i]));
+							count_i++;
+						}
+					}
+				}
+				if(mqofigs_g != null)
+				{
+					max_i = mqofigs_g.Length;
+					for(i=0;i<max_i;i++)
+					{
+						if(mqofigs_g[i] != null)
+						{
+							mqo_lis.Add(mqofigs_g[i]);
+							count_i++;
+						}
+					}
+				}
+				// New models come first and kept ones after, so indices change on every load.
+				// Cached indices go stale.
+				mqofigs_g = new MqoData[count_i];
+				max_i = count_i;
+				for(i=0;i<max_i;i++)
+				{
+					mqofigs_g[i] = mqo_lis[i];
+					mqoLoader_g[mqofigs_g[i].mqo_name] = i;
+					for(j=0;j<mqofigs_g[i].tex_name_str.Length;j++)
+					{
+						if(mqofigs_g[i].tex_name_str[j] != null)
+							tex_hash[mqofigs_g[i].tex_name_str[j]] = true;
+					}
+				}
+
+				// マテリアル
+				count_i = 0;
+				if(mqom_ext_str_ary != null)
+				{
+					max_i = mqom_ext_str_ary.Length;
+					for(i=0;i<max_i;i++)
+					{
+						if(mqom_ext_str_ary[i] != "")
+						{
+							mqom_lis.Add(new MqoMaterialData(GameConfig.SOZAI_DIR + mqom_ext_str_ary[i]));
+							count_i++;
+						}
+					}
+				}
+				if(mqomtrs_g != null)
+				{
+					max_i = mqomtrs_g.Length;
+					for(i=0;i<max_i;i++)
+					{
+						if(mqomtrs_g[i] != null)
+						{
+							mqom_lis.Add(mqomtrs_g[i]);
+							count_i++;
+						}
+					}
+				}
+				mqomtrs_g = new MqoMaterialData[count_i];
+				max_i = count_i;
+				for(i=0;i<max_i;i++)
+				{
+					mqomtrs_g[i] = mqom_lis[i];
+					mqoLoader_g[mqomtrs_g[i].mqom_name] = i;
+					for(j=0;j<mqomtrs_g[i].tex_name_str.Length;j++)
+					{
+						if(mqomtrs_g[i].tex_name_str[j] != null)
+							tex_hash[mqomtrs_g[i].tex_name_str[j]] = true;
+					}
+				}
+
+				// テクスチャ
+				if(tex_ext_str_ary != null)
+				{
+					max_i = tex_ext_str_ary.Length;
+					for(i=0;i<max_i;i++)
+						tex_hash[tex_ext_str_ary[i]] = true;
+				}
+
+				count_i = 0;
+				bool tex_new_b;
+				foreach(string tex_key in tex_hash.Keys)
+				{
+					tex_new_b = true;
+					if(texs_g != null)
+					{
+						max_i = texs_g.Length;
+						for(i=0;i<max_i;i++)
+						{
+							if(texs_g[i] != null && texs_g[i].tex_name == tex_key)
+							{
+								tex_new_b = false;
+								break;
+							}
+						}
+					}
+					if(tex_new_b)
+					{
+						tex_lis.Add(new TextureLoader(GameConfig.SOZAI_DIR + tex_key,1));
+						count_i++;
+					}
+				}
+				if(texs_g != null)
+				{
+					max_i = texs_g.Length;
+					for(i=0;i<max_i;i++)
+					{
+						if(texs_g[i] != null)
+						{
+							tex_lis.Add(texs_g[i]);
+							count_i++;
+						}
+					}
+				}
+
+				// Two extra slots hold the buffers. With 3 textures, renderBuffer is 3 and
+				// imageBuffer is 4, because i equals count_i after the loop.
+				texs_g = new TextureLoader[count_i+2];
+				max_i = count_i;
+				for(i=0;i<max_i;i++)
+				{
+					texs_g[i] = tex_lis[i];
+					texLoader_g[texs_g[i].tex_id] = i;
+				}
+				texBufferMap_g["renderBuffer"] = i;
+				texs_g[(int)texBufferMap_g["renderBuffer"]] = texture_c;
+				texBufferMap_g["imageBuffer"] = i+1;
+				texs_g[(int)texBufferMap_g["imageBuffer"]] = image_c;
+
+				// The callback runs on the pool thread.
+				if(func_ev != null)
+					func_ev.Invocation(null);
+			}
+			catch
+			{
+				ErrorLogOut.AddErrorLog("Error:020 グラフィックエラー","L:1");
+				ScreenInfo.ErrorSystemExit();
+			}
+		}
+	}
+}
