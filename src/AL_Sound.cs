@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using OpenTK.Audio;
+using OpenTK.Audio.OpenAL;
 using OpenTK;
 
 
@@ -47,7 +48,7 @@ public class AL_Sound
 			length = source.Length;
 
 			for(i = 0; i < length; i++) {
-				AL.GenSources(1, ref source[i]);	//Generate source
+				AL.GenSources(1, out source[i]);	//Generate source
 			}
 
 			string LogHeader = "サウンド初期化完了";
@@ -110,7 +111,7 @@ public class AL_Sound
 					}
 				}
 				//バッファ生成
-				AL.GenBuffers(1, ref bufferID);
+				AL.GenBuffers(1, out bufferID);
 
 				// バイナリファイル読み込み
 				byte[] data;
@@ -220,6 +221,30 @@ public class AL_Sound
 	{
 		if (Flag) {
 			AL.SourcePause(source [0]);
+		}
+	}
+
+	/// <summary>
+	/// リスナーのX座標を原点に
+	/// </summary>
+	public static void ListenerXPosSet()
+	{
+		if (Flag) {
+			float x, y, z;
+			AL.GetListener(ALListener3f.Position, out x, out y, out z);
+			AL.Listener(ALListener3f.Position, 0.0f, y, z);
+		}
+	}
+
+	/// <summary>
+	/// リスナーのY座標を原点に
+	/// </summary>
+	public static void ListenerYPosSet()
+	{
+		if (Flag) {
+			float x, y, z;
+			AL.GetListener(ALListener3f.Position, out x, out y, out z);
+			AL.Listener(ALListener3f.Position, x, 0.0f, z);
 		}
 	}
 

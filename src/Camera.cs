@@ -10,6 +10,8 @@ public class Camera {
 		get { return this.position; }
 	}
 
+	public Vector3_lite cameraPos { get { return this.position; } }
+
 	public Vector3_lite playfield_position {
 		get { return this.field_position; }
 	}

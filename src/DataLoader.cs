@@ -17,6 +17,7 @@ static class DataLoader
 	/// ローディング中ならばtrueを返す
 	/// </returns>
 	public static bool GetLoadingFlag() { return isLoadingFlag; }
+	public static bool LoadingCheck() { return GetLoadingFlag(); }
 
 	/// <summary>
 	/// データのロードが終わったかどうかを返す
@@ -108,12 +109,12 @@ static class DataLoader
 		}
 
 		//シーンの関係でFPSの設定がリセットされるので、ここで再設定
-		if(SceneObject.sceneManager.nowSceneId == 2)
+		if(SceneObject.stage_g.id_i1 == 2)
 		{
-			GraphicsSet.GraphicSetter();
+			ScreenInfo.ChangeVSync(ScreenInfo.vSyncFlag);
 
 			//必ず一度GameWindow.SwapBuffers()を呼んでおく
-			SceneObject.sceneManager.Update();
+			SceneObject.stage_g.update();
 
 			ScreenInfo.SwapBuffers();
 		}
@@ -126,13 +127,13 @@ static class DataLoader
 
 			// The model and sound callbacks and the final check share these locals; whichever path
 			// sees both done last runs registTarget and sets the flags.
-			GraphicsSet.OpenModelDataOnHMD(modelPaths,dataPaths,textureFolderPaths,new RegistFunc(delegate(object i){
+			GraphicsSet.GraphicsLoad(modelPaths,dataPaths,textureFolderPaths,new RegistFunc(delegate(object i){
 				//終わったらフラグを切り替える
 				modelLoadCompleted = true;
 
 				//ロード終了
 				if(modelLoadCompleted && soundLoadCompleted && null != registTarget){
-					registTarget.Func(null);
+					registTarget.Invocation(null);
 
 					isLoadingFlag = false;
 					finishFlag = true;
@@ -149,13 +150,13 @@ static class DataLoader
 			string[] soundsPath = sounds;
 
 			//音声
-			SoundPlayer.SoundOpener(soundsPath, null, new RegistFunc(delegate(object i){
+			SoundPlayer.LoadSound(soundsPath, null, new RegistFunc(delegate(object i){
 				//終わったらフラグを切り替える
 				soundLoadCompleted = true;
 
 				//ロード終了
 				if(modelLoadCompleted && soundLoadCompleted && null != registTarget){
-					registTarget.Func(null);
+					registTarget.Invocation(null);
 
 					isLoadingFlag = false;
 					finishFlag = true;
@@ -169,7 +170,7 @@ static class DataLoader
 
 		//二つともロード完了で、registTargetが入っていたら、入っていた処理を実行
 		if(modelLoadCompleted && soundLoadCompleted && null != registTarget){
-			registTarget.Func(null);
+			registTarget.Invocation(null);
 
 			isLoadingFlag = false;
 			finishFlag = true;

@@ -28,4 +28,5 @@ public static class DebugLogOut
 		outputStream.Close();	
 		if(!firstFlag) { firstFlag = true; }
 	}
+	public static void D1(string t) { Log(t); }
 }

@@ -39,4 +39,5 @@ public static class ErrorLogOut
 		// エラー表示
 		MessageBox.Show(logStr, "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
 	}
+	public static void AddErrorLog(string logStr, string logs) { ErrorLog(logStr, logs); }
 }

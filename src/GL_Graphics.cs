@@ -58,7 +58,7 @@ using OpenTK.Graphics.OpenGL;
 		private static int currentTextureNo = -1;
 
 		//グラフィック全体初期化
-		public static void mx(){
+		public static void GraphicsDeviceStart(){
 			try{
 				GL.GetInteger(GetPName.MaxTextureSize, out maxTextureSize);
 				GL.GetInteger(GetPName.MaxTextureUnits, out textureUnitCount);
@@ -93,7 +93,7 @@ using OpenTK.Graphics.OpenGL;
 				GL.Enable(EnableCap.Blend);
 				// Sets the starting blend to ordinary alpha blending and primes currentBlendKind,
 				// so a later nf(0) costs nothing.
-				nf(0);
+				DrawGraphicsMVPMatrixRotation(0);
 
 				//四角形板ポリゴン
 				float[] aVertexs = new float[] { -1, 1, 0, 1, 1, 0, -1, -1, 0, 1, -1, 0 };//画面再現ポリゴンの頂点座標
@@ -126,7 +126,7 @@ using OpenTK.Graphics.OpenGL;
 				mz(4, "sozai/sh/wireFrame");
 				// Shader 0 has to be active before anything is drawn, because shaderLocations is
 				// empty until na runs.
-				na(0);
+				DrawGraphicsPolygonModeSet(0);
 
 				//GL情報
 				string result2 = "グラフィック初期化完了";
@@ -135,16 +135,16 @@ using OpenTK.Graphics.OpenGL;
 				result2 += "\n          OpenGL Ver:" + GL.GetString(StringName.Version);
 				result2 += "\n          最大テクスチャサイズ:" + maxTextureSize;
 				result2 += "\n          テクスチャユニット数:" + textureUnitCount;
-				DebugLogOut.kz(result2);
+				DebugLogOut.Log(result2);
 			}
 			catch{
-				ErrorLogOut.vw("Error:002 グラフィック初期化エラー", "");
-				ScreenInfo.kt();
+				ErrorLogOut.ErrorLog("Error:002 グラフィック初期化エラー", "");
+				ScreenInfo.Exit();
 			}
 		}
 
 		//グラフィック全体後始末
-		public static void my(){
+		public static void GraphicDeviceDispose(){
 			//Vertex Buffer Object削除
 			GL.DeleteBuffer(mh);
 			GL.DeleteBuffer(mg[0]);
@@ -153,20 +153,20 @@ using OpenTK.Graphics.OpenGL;
 		//シェーダー作成とUniform変数ロケーション取得
 		public static void mz(int no, string path){
 			ma[no] = new ShaderProgramLoader(path);
-			ma[no].xf();
+			ma[no].Initialize();
 		}
 
 		//シェーダープログラムUSE
-		public static void na(int no){
+		public static void DrawGraphicsPolygonModeSet(int no){
 			// Switching shader clears the location table, so later uniform and attribute lookups
 			// always use the active program's names.
 			if (currentShaderNo != no){
-				GL.UseProgram(ma[no].zs);
+				GL.UseProgram(ma[no].ProgramObject);
 
 				//変数登録
 				shaderLocations.Clear();
-				foreach (string name in ma[no].xg()){
-					shaderLocations[name] = ma[no].xh(name);
+				foreach (string name in ma[no].GetVarName()){
+					shaderLocations[name] = ma[no].GetVarID(name);
 				}
 
 				//頂点属性有効化
@@ -191,7 +191,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//テクスチャにShaderIDをセット
-		public static void nc(int no, TextureLoader[] iKind){
+		public static void RenderSetTexture(int no, TextureLoader[] iKind){
 			//既に登録されているなら何もしない
 			if (currentTextureNo != no){
 				int i;
@@ -213,22 +213,21 @@ using OpenTK.Graphics.OpenGL;
 					// On a miss the texture goes onto the next unit in turn, overwriting whatever
 					// that unit held. The cursor wraps to 0.
 					nb(nextTextureUnit);
-					iKind[no].vj();
+					iKind[no].LoadImage();
 					boundTextures[nextTextureUnit] = no;
 					nextTextureUnit++;
 					if (nextTextureUnit >= textureUnitCount){
 						nextTextureUnit = 0;
 					}
-					// After a wrap nextTextureUnit is 0, so this yields -1 instead of the unit
-					// just used.
-					k = nextTextureUnit - 1;
+					// The unit just used, counted back across the wrap.
+					k = (nextTextureUnit + textureUnitCount - 1) % textureUnitCount;
 				}
 				//GLSL1.20用
 				GL.Uniform1((int)shaderLocations[UniTextureId], k);//テクスチャを転送
 			}
 		}
 		//バンプテクスチャにShaderIDをセット
-		public static void nd(int no, TextureLoader[] iKind){
+		public static void RendererBufferBindSet(int no, TextureLoader[] iKind){
 			//既に登録されているなら何もしない
 			if (currentTextureNo != no){
 				bool flag2 = false;
@@ -246,20 +245,20 @@ using OpenTK.Graphics.OpenGL;
 				//テクスチャをバインド
 				if (flag2 == false){
 					nb(nextTextureUnit);
-					iKind[no].vj();
+					iKind[no].LoadImage();
 					boundTextures[nextTextureUnit] = no;
 					nextTextureUnit++;
 					if (nextTextureUnit >= textureUnitCount){
 						nextTextureUnit = 0;
 					}
-					bumpTextureUnit = nextTextureUnit - 1;
+					bumpTextureUnit = (nextTextureUnit + textureUnitCount - 1) % textureUnitCount;
 				}
 				//GLSL1.20用
 				GL.Uniform1((int)shaderLocations[UniTextureBumpId], bumpTextureUnit);//バンプテクスチャを転送
 			}
 		}
 		//テクスチャキャッシュ初期化
-		public static void ne(){
+		public static void GraphicsCalculationSet(){
 			for (int i = 0; i < textureUnitCount; i++){
 				boundTextures[i] = -1;
 			}
@@ -268,7 +267,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//ブレンド方法セット
-		public static void nf(int kind){
+		public static void DrawGraphicsMVPMatrixRotation(int kind){
 			// Any kind outside 1–4 falls back to alpha blending and is cached under that number.
 			if (currentBlendKind != kind){
 				if (kind == 1){
@@ -288,7 +287,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//VBOキャッシュ機能付きVBOセット
-		public static void ng(){
+		public static void ShaderColorKeySet(){
 			// vboCache lets a bind be skipped when the same buffer is already attached. Slot 0
 			// holds the position buffer, 1 the normal, 2 the index and 3 the UV. Binding a buffer
 			// outside these helpers leaves the cache out of step.
@@ -304,7 +303,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//VBOキャッシュ機能付きVBOセット(offScreen用)
-		public static void nh(ref uint[] tmp_vbo){
+		public static void ShaderMvpSet(ref uint[] tmp_vbo){
 			if (vboCache[0] != tmp_vbo[0]){
 				vboCache[0] = tmp_vbo[0];
 				GL.BindBuffer(BufferTarget.ArrayBuffer, tmp_vbo[0]);
@@ -329,7 +328,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//VBOキャッシュ機能付きVBOセット(コンバートパネル用)
-		public static void ni(ref uint[] tmp_vbo){
+		public static void ShaderMaterialMvpSet(ref uint[] tmp_vbo){
 			if (vboCache[0] != mg[0]){
 				vboCache[0] = mg[0];
 				GL.BindBuffer(BufferTarget.ArrayBuffer, mg[0]);
@@ -352,7 +351,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//VBOキャッシュ機能付きVBOセット(ビルボード用)
-		public static void nj(){
+		public static void ShaderMvpSetBuffer(){
 			if (vboCache[0] != mg[0]){
 				vboCache[0] = mg[0];
 				GL.BindBuffer(BufferTarget.ArrayBuffer, mg[0]);
@@ -405,7 +404,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//モデル用モデルビュー行列を生成
-		public static void nn(Vector3_lite t, Vector3_lite r){
+		public static void SetViewMatrix(Vector3_lite t, Vector3_lite r){
 			//表示座標
 			modelViewMatrix.Row0.X = 1;
 			modelViewMatrix.Row0.Y = 0;
@@ -504,7 +503,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//モデル用透明度を生成
-		public static void no(ref float alpha){
+		public static void ProcessObjectRate(ref float alpha){
 			GL.Uniform1((int)shaderLocations[UniAlpha], 1, ref alpha);
 		}
 
@@ -515,7 +514,7 @@ using OpenTK.Graphics.OpenGL;
 			if (shaderLocations[UniLitePosition] != null){ GL.Uniform3((int)shaderLocations[UniLitePosition], 1, litePosition.ax); }//世界基準の光源セット
 		}
 
-		public static void nq(bool flag){
+		public static void ChangeLages(bool flag){
 		}
 
 		public static void nr(bool flag){
@@ -537,32 +536,32 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//描画サイズ変更
-		public static void nv(int x, int y, int width, int height){
+		public static void ViewPort_setting(int x, int y, int width, int height){
 			GL.Viewport(x, y, width, height);
 		}
 
 		//画面クリア
-		public static void nw(){
+		public static void GraphicScreenBufferResetIn(){
 			GL.Clear(ClearBufferMask.ColorBufferBit | ClearBufferMask.DepthBufferBit);
 		}
 
 		//四角ポリゴン描画
-		public static void nx(int indicesNum){
+		public static void DrawGraphicsVBO(int indicesNum){
 			// The index buffer holds int values read as UnsignedInt, so indices must stay
 			// non-negative.
 			GL.DrawElements(BeginMode.Triangles, indicesNum, DrawElementsType.UnsignedInt, 0);
 		}
 
 		//四角ポリゴン描画
-		public static void ny(int indicesNum){
+		public static void DrawGraphics(int indicesNum){
 			GL.DrawElements(BeginMode.TriangleFan, indicesNum, DrawElementsType.UnsignedInt, 0);
 		}
-		public static void nz(int indicesNum){
+		public static void DrawGraphicsColorKey(int indicesNum){
 			GL.DrawElements(BeginMode.LineStrip, indicesNum, DrawElementsType.UnsignedInt, 0);
 		}
 
 		//射影行列生成
-		public static void oa(float fov, float asp, float zNear, float zFar){
+		public static void GraphicsCalculationSetPrarell(float fov, float asp, float zNear, float zFar){
 			// tnn is the half-height of the near plane: zNear·tan(fov/2), with fov in degrees. For
 			// fov 90 and zNear 1 it is 1.
 			float tnn = (float)(zNear * Math.Tan(fov * Math.PI / 360.0));
@@ -580,7 +579,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//BillBoard用ModelView行列生成(頂点座標, 拡大縮小, 回転, 裏返しフラグ)
-		public static void ob(Vector3_lite t, Vector3_lite r, Vector3_lite s, bool flag){
+		public static void processObjpara(Vector3_lite t, Vector3_lite r, Vector3_lite s, bool flag){
 
 			// The cache compares t against positionCache, r against scaleCache and s against
 			// rotationCache. When nothing changed, no uniform is sent, so the shader keeps the

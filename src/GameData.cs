@@ -32,6 +32,8 @@ static class GameData
 	static int GameState_I = 1;
 
 	static int PlayerGoals_I = 0;
+	public static int speedButtonType = 0;
+	public static int maxSection = 0;
 	public static float GameTime_S1 
 	{
 		get{return GameTime_S;}
@@ -222,6 +224,13 @@ public class Vector3_lite
 		get{return v3_f[2];}
 		set{v3_f[2] = value;}
 	}
+	public float X { get{return x;} set{x = value;} }
+	public float Y { get{return y;} set{y = value;} }
+	public float Z { get{return z;} set{z = value;} }
+	public float zg { get{return x;} set{x = value;} }
+	public float zh { get{return y;} set{y = value;} }
+	public float zi { get{return z;} set{z = value;} }
+	public float[] ax { get{return v3_f;} }
 }
 
 static class SceneObject
@@ -260,10 +269,13 @@ static class SceneObject
 
 		if(initial_b)
 		{
-			stage_g.Start(null);
+			stage_g.init(null);
 		}
 	}
 	
+	public static void changeScene(int to_id_i,bool initial_b = false){ ChangeScene(to_id_i,initial_b); }
+	public static void setNextSceneName(int to_id_i,bool initial_b = false){ ChangeScene(to_id_i,initial_b); }
+
 	/// <summary>
 	/// Read-and-clear: reports each change only once.
 	/// </summary>
@@ -286,10 +298,10 @@ public class Scene
 	public Scene()
 	{}
 
-	public virtual void Start(System.Collections.Hashtable ini_g = null , RegistFunc rf_g=null){}
+	public virtual void init(System.Collections.Hashtable ini_g = null , RegistFunc rf_g=null){}
 	public virtual void PreviusEnd(){}
-	public virtual void Update(){}
-	public virtual void Draw(){}
+	public virtual void update(){}
+	public virtual void draw(){}
 	public virtual void Loading(){}
 	public virtual void Upload(){}
 

@@ -32,7 +32,7 @@ public class GameRoop
 		SceneObject.SetScene(GameConfig.SCENE_STAGE,new Scene_stage());
 		SceneObject.SetScene(GameConfig.SCENE_STAGEEND,new Scene_stageEnd());
 
-		GameSaveData.SaveFileCheckLoad();
+		GameSaveData.SaveDataLoad();
 		
 		SceneObject.ChangeScene(GameConfig.SCENE_LOADING,true);
 
@@ -43,12 +43,12 @@ public class GameRoop
 			loadinend_func = LoadingEnded;
 
 		// When loading completes, LoadingEnded switches to the title scene.
-		DataLoader.GraphicLoadStart(gload_type_i,gload_next_i,new RegistFunc(loadinend_func));
+		DataLoader.StageModelLoad(gload_type_i,gload_next_i,new RegistFunc(loadinend_func));
 	}
 	
 	public void Loading()
 	{
-		if(DataLoader.GraphicLoadIsEnd() == true)
+		if(DataLoader.IsLoadFinish() == true)
 		{
 			//初回セットアップ
 			GraphicsSet.GraphicsSceneLoad();
@@ -60,12 +60,13 @@ public class GameRoop
 			{
 				if(DataLoader.LoadingCheck()==true)
 				{
+					// The scene that starts a load shows the loading scene itself; switching here
+					// could cover the scene that the load's completion has already opened.
 					gameroop_state_i = GLOOP_LOADING_UPLOAD;
-					SceneObject.ChangeScene(GameConfig.SCENE_LOADING);
 				}
 				
 				// Updates run only once the main loop state has been reached.
-				SceneObject.stage_g.Update();
+				SceneObject.stage_g.update();
 			}
 		}
 		
@@ -78,8 +79,8 @@ public class GameRoop
 			if(gameroop_state_i==GLOOP_GAMEROOP)
 			{
 				GraphicsSet.GraphicScreenBufferResetIn();
-				SceneObject.stage_g.Draw();
-				ScreenInfo.DrawScreenFlactor();
+				SceneObject.stage_g.draw();
+				ScreenInfo.SwapBuffers();
 			}
 		}
 	}

@@ -11,6 +11,7 @@ static class GameSaveData
 	/// ステージ情報
 	/// </summary>
 	public static int unlockStageNum = 1;
+	public static int stack { get { return unlockStageNum; } }
 	/// <summary>
 	/// Values loaded from JSON stay as JSON tokens until overwritten, so readers go through
 	/// Convert.ToInt32 rather than casting.
@@ -112,6 +113,8 @@ static class GameSaveData
 			stageCoinTable["id"+id+num] = inputValue;
 		}
 	}
+
+	public static void setItemGetAmount(int id, int num, int inputValue) { setStageLove(id, num, inputValue); }
 
 	public static int getStageLove(int id, int num) {
 		return(Convert.ToInt32(stageCoinTable["id"+id+num]));

@@ -21,7 +21,7 @@ static class GraphicsBuffer
 		loopCount = mqo.vBuffer.Length;
 
 		// 読み込んだデータをバッファに渡します。
-		if(usedList[mqo.objIndex] == null) {
+		if(usedList[mqo.mqoname] == null) {
 
 			for(int j = 0; j < loopCount; j++) {
 				GL.GenBuffers (4, mqo.vBuffer[j]);
@@ -48,7 +48,7 @@ static class GraphicsBuffer
 					mqo.iData[j], BufferUsageHint.StaticDraw);
 			}
 
-			usedList[mqo.objIndex] = true;
+			usedList[mqo.mqoname] = true;
 		}
 	}
 
@@ -60,21 +60,21 @@ static class GraphicsBuffer
 	{
 		int loopCount;
 
-		loopCount = mtl.shader.Length;
+		loopCount = mtl.vertex_N.Length;
 
 		// 読み込んだデータをバッファに渡します。
-		if(usedList[mtl.materialIndex] == null) {
+		if(usedList[mtl.mqoname] == null) {
 
 			for(int j = 0; j < loopCount; j++) {
-				GL.GenBuffers (1, out mtl.aPBuffer[j][0]);
+				GL.GenBuffers (1, out mtl.mco_index[j][0]);
 
 				// 頂点データ
-				GL.BindBuffer (BufferTarget.ArrayBuffer, mtl.aPBuffer[j][0]);
-				GL.BufferData(BufferTarget.ArrayBuffer, new IntPtr(mtl.arrayPoint[j].Length * 4),
-					mtl.arrayPoint[j], BufferUsageHint.StaticDraw);
+				GL.BindBuffer (BufferTarget.ArrayBuffer, mtl.mco_index[j][0]);
+				GL.BufferData(BufferTarget.ArrayBuffer, new IntPtr(mtl.vertex_N[j].Length * 4),
+					mtl.vertex_N[j], BufferUsageHint.StaticDraw);
 			}
 
-			usedList[mtl.materialIndex] = true;
+			usedList[mtl.mqoname] = true;
 		}
 	}
 
@@ -91,7 +91,7 @@ static class GraphicsBuffer
 			for(int i = 0; i < loopCount; i++) {
 				GL.DeleteBuffers(4, mqo.vBuffer[i]);
 			}
-			usedList[mqo.objIndex] = null;
+			usedList[mqo.mqoname] = null;
 		} catch {
 		}
 	}
@@ -105,11 +105,11 @@ static class GraphicsBuffer
 		try {
 			int loopCount;
 
-			loopCount = mtl.shader.Length;
+			loopCount = mtl.vertex_N.Length;
 			for(int i = 0; i < loopCount; i++) {
-				GL.DeleteBuffer(mtl.aPBuffer[i][0]);
+				GL.DeleteBuffer(mtl.mco_index[i][0]);
 			}
-			usedList[mtl.materialIndex] = null;
+			usedList[mtl.mqoname] = null;
 		} catch {
 		}
 	}

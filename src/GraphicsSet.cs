@@ -36,6 +36,10 @@ public class GraphicsSet
 		return (int)mqoLoader_g[name_str];
 	}
 
+	public static int getToruByKey(string name_str){ return CodeGetTexture(name_str); }
+	public static int getImage(string name_str){ return CodeGetTexture(name_str); }
+	public static int GetGraphicsIndex(string name_str){ return CodeGetTexture(name_str); }
+
 	public static Object GetCode(string name_g)
 	{
 		return mqoLoader_g[name_g];
@@ -46,6 +50,8 @@ public class GraphicsSet
 		return mqomtrs_g[(int)mqoLoader_g[name_g]];
 	}
 
+	public static MqoMaterialData GetGraphicsData(string name_g){ return PushMqom(name_g); }
+
 	public static MqoData PushMqoData(string name_g)
 	{
 		return mqofigs_g[(int)mqoLoader_g[name_g]];
@@ -53,11 +59,12 @@ public class GraphicsSet
 
 	// カメラ
 	public static Camera CameraGet(){return cam_base;}
+	public static Camera getInstance(){return CameraGet();}
 	public static bool CullCheck(Vector3_lite cullCheck)
 	{
 		// Compares absolute coordinates, so a point mirrored across an axis from the camera also
 		// passes. The window is 80 by 60.
-		if(Math.Abs(Math.Abs(cullCheck.x)-Math.Abs(cam_base.obj_posi.x)) < 80 && Math.Abs(Math.Abs(cullCheck.y)-Math.Abs(cam_base.obj_posi.y)) < 60)
+		if(Math.Abs(Math.Abs(cullCheck.x)-Math.Abs(cam_base.camera_position.x)) < 80 && Math.Abs(Math.Abs(cullCheck.y)-Math.Abs(cam_base.camera_position.y)) < 60)
 			return true;
 		return false;
 	}
@@ -66,7 +73,7 @@ public class GraphicsSet
 	{
 		GL_Graphics.GraphicsDeviceStart();
 		// 45-degree field of view, near plane 1, far plane 1000.
-		GL_Graphics.GraphicsCalculationSetPrarell(45.0f, ScreenInfo.screenRate, 1.0f, 1000.0f);
+		GL_Graphics.GraphicsCalculationSetPrarell(45.0f, ScreenInfo.nowProjectionSacle, 1.0f, 1000.0f);
 		// These two buffers stay outside the loaded lists and are re-appended as the last two
 		// texture slots after every load.
 		texture_c = new TextureLoader("buffer",1);
@@ -81,13 +88,13 @@ public class GraphicsSet
 			if(mqofigs_g!=null)
 				for(int i=0;i<mqofigs_g.Length;i++)
 				{
-					GraphicsBuffer.ObjDataDelete(mqofigs_g[i]);
+					GraphicsBuffer.DisposePolygon(mqofigs_g[i]);
 					mqofigs_g[i] = null;
 				}
 			if(mqomtrs_g!=null)
 				for(int i=0;i<mqomtrs_g.Length;i++)
 				{
-					GraphicsBuffer.ObjDataDelete(mqomtrs_g[i]);
+					GraphicsBuffer.DisposeMaterial(mqomtrs_g[i]);
 					mqomtrs_g[i] = null;
 				}
 			DebugLogOut.D1("モデルデータの開放");
@@ -95,7 +102,7 @@ public class GraphicsSet
 			{
 				for(int i=0;i<texs_g.Length;i++)
 				{
-					texs_g[i].ReleaseDev();
+					texs_g[i].Dispose();
 					texs_g[i] = null;
 				}
 			}
@@ -171,7 +178,7 @@ public class GraphicsSet
 						tex_hit_b = true;
 						foreach(string i2_keys in tex_key_hash.Keys)
 						{
-							if(i2_keys == texs_g[flags_obj.i].tex_name)
+							if(i2_keys == texs_g[flags_obj.i].fileName)
 							{
 								tex_hit_b = false;
 							}
@@ -179,8 +186,8 @@ public class GraphicsSet
 						// A texture matched by no collected name is released and its slot emptied.
 						if(tex_hit_b==true)
 						{
-							if(texs_g[flags_obj.i].tex_id != "") 
-								texs_g[flags_obj.i].ReleaseDev();
+							if(texs_g[flags_obj.i].textureName != "") 
+								texs_g[flags_obj.i].Dispose();
 							texs_g[flags_obj.i] = null;
 						}
 					}
@@ -208,12 +215,12 @@ public class GraphicsSet
 			max = mqofigs_g.Length;
 			for(i=0;i<max;i++)
 			{
-				GraphicsBuffer.ObjDataCreate(mqofigs_g[i]);
+				GraphicsBuffer.LoadPolygon(mqofigs_g[i]);
 			}
 			max = mqomtrs_g.Length;
 			for(i=0;i<max;i++)
 			{
-				GraphicsBuffer.ObjDataCreate(mqomtrs_g[i]);
+				GraphicsBuffer.LoadMaterial(mqomtrs_g[i]);
 			}
 			GL_Graphics.GraphicsCalculationSet();
 			loading_end_b = true;
@@ -234,13 +241,16 @@ public class GraphicsSet
 	{
 		if(screen_type_b)
 		{
-			GL_Graphics.SetViewMatrix(cam_base.obj_posi,cam_base.camera_looking);
+			GL_Graphics.SetViewMatrix(cam_base.camera_position,cam_base.camera_angle);
 		}
 		else
 		{
-			GL_Graphics.SetViewMatrix(cam_base.obj_parent_posi,cam_base.obj_parent_target);
+			GL_Graphics.SetViewMatrix(cam_base.playfield_position,cam_base.camera_rotpoint);
 		}
 	}
+
+	public static void setDepthTest(bool screen_type_b){ SelectViewMatrix(screen_type_b); }
+	public static void setFx(bool screen_type_b){ SelectViewMatrix(screen_type_b); }
 
 	public static void GraphicScreenBufferResetIn()
 	{
@@ -272,7 +282,7 @@ public class GraphicsSet
 			
 			objt.obj_parent = obj_brate_sb;
 			
-			GL_Graphics.ProcessObjectRate(ref objt.obj_parent);
+			GL_Graphics.ProcessObjectRate(ref objt.alpha);
 			GL_Graphics.processObjpara(objt.obj_posi , objt.obj_scal_param , objt.obj_scale , false);
 
 			GL_Graphics.ShaderColorKeySet();
@@ -328,7 +338,7 @@ public class GraphicsSet
 	public static void DrawObj_SpriteAll(Obj obj_BF)
 	{
 		// Draws every part of the model in turn, then leaves obj_id_i at 0.
-		int size = mqofigs_g[obj_BF.gra_id_i].mqo_ary_id.Length;
+		int size = mqofigs_g[obj_BF.gra_id_i].vertex_pos_no.Length;
 		for(int i=0;i<size;i++)
 		{
 			obj_BF.obj_id_i = i;
@@ -342,14 +352,14 @@ public class GraphicsSet
 		// Brightness of 0 or below skips the draw.
 		if(obj_BF.obj_parent > 0)
 		{
-			GL_Graphics.ProcessObjectRate(ref obj_BF.obj_parent);
+			GL_Graphics.ProcessObjectRate(ref obj_BF.alpha);
 			GL_Graphics.processObjpara(obj_BF.obj_posi, obj_BF.obj_scal_param, obj_BF.obj_scale, obj_BF.obj_obj_reverse);
 
-			int size = mqofigs_g[obj_BF.gra_id_i].mqo_ary_id.Length;
+			int size = mqofigs_g[obj_BF.gra_id_i].vertex_pos_no.Length;
 			if(obj_BF.obj_id_i < size)
 			{
 				// Parts in p_xy_mode switch render state for this draw and restore it afterwards.
-				if(mqofigs_g[obj_BF.gra_id_i].p_xy_mode[obj_BF.obj_id_i])
+				if(mqofigs_g[obj_BF.gra_id_i].alpha_ck[obj_BF.obj_id_i])
 				{
 					GL_Graphics.RenderStateSet(false);
 				}
@@ -357,19 +367,19 @@ public class GraphicsSet
 				{
 					GL_Graphics.RenderStateSet(true);
 				}
-				GL_Graphics.RenderSetTexture((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].tex_id[0]],texs_g);
-				if(mqofigs_g[obj_BF.gra_id_i].clothing_String[0] != "")
+				GL_Graphics.RenderSetTexture((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].texdata_name[0]],texs_g);
+				if(mqofigs_g[obj_BF.gra_id_i].bump_data_name[0] != "")
 				{
 					GL_Graphics.ChangeLages(true);
-					GL_Graphics.RendererBufferBindSet((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].clothing_String[0]],texs_g);
+					GL_Graphics.RendererBufferBindSet((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].bump_data_name[0]],texs_g);
 				}
-				GL_Graphics.ShaderMvpSet(ref mqofigs_g[obj_BF.gra_id_i].mvp_data[obj_BF.obj_id_i]);
-				GL_Graphics.DrawGraphicsVBO(mqofigs_g[obj_BF.gra_id_i].mqo_ary_id[obj_BF.obj_id_i]);
-				if(mqofigs_g[obj_BF.gra_id_i].clothing_String[0] != "")
+				GL_Graphics.ShaderMvpSet(ref mqofigs_g[obj_BF.gra_id_i].mco_index[obj_BF.obj_id_i]);
+				GL_Graphics.DrawGraphicsVBO(mqofigs_g[obj_BF.gra_id_i].vertex_pos_no[obj_BF.obj_id_i]);
+				if(mqofigs_g[obj_BF.gra_id_i].bump_data_name[0] != "")
 				{
 					GL_Graphics.ChangeLages(false);
 				}
-				if(mqofigs_g[obj_BF.gra_id_i].p_xy_mode[obj_BF.obj_id_i])
+				if(mqofigs_g[obj_BF.gra_id_i].alpha_ck[obj_BF.obj_id_i])
 				{
 					GL_Graphics.RenderStateSet(true);
 					return;
@@ -409,18 +419,23 @@ public class GraphicsSet
 			GL_Graphics.RenderStateSet(false);
 			// Material scale times the caller's scale. This is written into the shared objt, not
 			// into o0bj_param.
-			objt.obj_scal_param.x = mqomtrs_g[o0bj_param.gra_id_i].scale_ary[o0bj_param.obj_id_i][0] * o0bj_param.obj_scal_param.x;
-			objt.obj_scal_param.y = mqomtrs_g[o0bj_param.gra_id_i].scale_ary[o0bj_param.obj_id_i][1] * o0bj_param.obj_scal_param.y;
+			objt.obj_scal_param.x = mqomtrs_g[o0bj_param.gra_id_i].vertex_N_buf[o0bj_param.obj_id_i][0] * o0bj_param.obj_scal_param.x;
+			objt.obj_scal_param.y = mqomtrs_g[o0bj_param.gra_id_i].vertex_N_buf[o0bj_param.obj_id_i][1] * o0bj_param.obj_scal_param.y;
 			objt.obj_scal_param.z = 1.0f;
-			GL_Graphics.ProcessObjectRate(ref o0bj_param.obj_parent);
-			GL_Graphics.processObjpara(o0bj_param.obj_world_posi , objt.obj_scal_param , o0bj_param.obj_scale , o0bj_param.obj_obj_reverse);
-			GL_Graphics.RenderSetTexture((int)texLoader_g[mqomtrs_g[o0bj_param.gra_id_i].tex_id[0]],texs_g);
-			GL_Graphics.ShaderMaterialMvpSet(ref mqomtrs_g[o0bj_param.gra_id_i].mvp_data[o0bj_param.obj_id_i]);
+			GL_Graphics.ProcessObjectRate(ref o0bj_param.alpha);
+			GL_Graphics.processObjpara(o0bj_param.center_point , objt.obj_scal_param , o0bj_param.obj_scale , o0bj_param.obj_obj_reverse);
+			GL_Graphics.RenderSetTexture((int)texLoader_g[mqomtrs_g[o0bj_param.gra_id_i].texdata_name[0]],texs_g);
+			GL_Graphics.ShaderMaterialMvpSet(ref mqomtrs_g[o0bj_param.gra_id_i].mco_index[o0bj_param.obj_id_i]);
 
 			GL_Graphics.DrawGraphics(4);
 			GL_Graphics.RenderStateSet(true);
 		}
 	}
+
+	public static void drawQuad2(Obj o0bj_param){ DrawObj_mqo(o0bj_param); }
+	public static void setSprite(Obj o0bj_param){ DrawObj_mqo(o0bj_param); }
+	public static void setSprite(float x_BF,float y_BF,float z_BF, float scale_x_BF, float bright_BF, int gra_id_i,int obj_id_i){ DrawObj_mqo(x_BF,y_BF,z_BF,scale_x_BF,bright_BF,gra_id_i,obj_id_i); }
+	public static void drawQuadNumber(float x_BF,float y_BF,float z_BF, float scale_x_BF, float bright_BF, int gra_id_i,int obj_id_i){ DrawObj_mqo(x_BF,y_BF,z_BF,scale_x_BF,bright_BF,gra_id_i,obj_id_i); }
 
 	// screen render view
 	public static void WriteTextureBuffer_In(string buf_str = "")
@@ -431,8 +446,8 @@ public class GraphicsSet
 			buf_i = (int)texBufferMap_g["renderBuffer"];
 		else
 			buf_i = (int)texBufferMap_g[buf_str];
-		GL_Graphics.ViewPort_setting(0,ScreenInfo.bufferOffsetY,ScreenInfo.bufferWidth,ScreenInfo.bufferHeight);
-		texs_g[buf_i].RenderBufferWrite(true);
+		GL_Graphics.ViewPort_setting(0,ScreenInfo.pClipPosY,ScreenInfo.pWidth,ScreenInfo.pHeight);
+		texs_g[buf_i].SetBuffer(true);
 		if(buf_str == "")
 			GraphicScreenBufferResetIn();
 	}
@@ -445,12 +460,12 @@ public class GraphicsSet
 		else
 			buf_i = (int)texBufferMap_g[buf_str];
 		
-		if(!ScreenInfo.double_display_mode)
+		if(!ScreenInfo.view169Flag)
 			GL_Graphics.ViewPort_setting(0,0,ScreenInfo.viewWidth,ScreenInfo.viewHeight);
 		else
-			GL_Graphics.ViewPort_setting(0,ScreenInfo.multiOffsetY,ScreenInfo.multiWidth,ScreenInfo.multiHeight);
+			GL_Graphics.ViewPort_setting(0,ScreenInfo.windowPosY,ScreenInfo.viewWidth,ScreenInfo.viewHeight);
 		
-		texs_g[buf_i].RenderBufferWrite(false);
+		texs_g[buf_i].SetBuffer(false);
 		// -1 selects polygon mode 5.
 		if(mode!=-1)
 			GL_Graphics.DrawGraphicsPolygonModeSet(mode);
@@ -472,6 +487,11 @@ public class GraphicsSet
 			GL_Graphics.RenderStateSet(true);
 		}
 	}
+
+	public static void setCondition(string buf_str = ""){ WriteTextureBuffer_In(buf_str); }
+	public static void resetCondition(int mode = -1, string buf_str = ""){ WriteTextureBuffer_Out(mode,buf_str); }
+	public static void setDrawPack(string buf_str = ""){ WriteTextureBuffer_In(buf_str); }
+	public static void setDrawPack(int mode, string buf_str){ WriteTextureBuffer_Out(mode,buf_str); }
 
 	public static void DrawTextureBuffer_In(string buf_str = "")
 	{
@@ -550,7 +570,7 @@ public class GraphicsSet
 				for(i=0;i<max_i;i++)
 				{
 					mqofigs_g[i] = mqo_lis[i];
-					mqoLoader_g[mqofigs_g[i].mqo_name] = i;
+					mqoLoader_g[mqofigs_g[i].mqoname] = i;
 					for(j=0;j<mqofigs_g[i].tex_name_str.Length;j++)
 					{
 						if(mqofigs_g[i].tex_name_str[j] != null)
@@ -589,7 +609,7 @@ public class GraphicsSet
 				for(i=0;i<max_i;i++)
 				{
 					mqomtrs_g[i] = mqom_lis[i];
-					mqoLoader_g[mqomtrs_g[i].mqom_name] = i;
+					mqoLoader_g[mqomtrs_g[i].mqoname] = i;
 					for(j=0;j<mqomtrs_g[i].tex_name_str.Length;j++)
 					{
 						if(mqomtrs_g[i].tex_name_str[j] != null)
@@ -615,7 +635,7 @@ public class GraphicsSet
 						max_i = texs_g.Length;
 						for(i=0;i<max_i;i++)
 						{
-							if(texs_g[i] != null && texs_g[i].tex_name == tex_key)
+							if(texs_g[i] != null && texs_g[i].fileName == tex_key)
 							{
 								tex_new_b = false;
 								break;
@@ -648,7 +668,7 @@ public class GraphicsSet
 				for(i=0;i<max_i;i++)
 				{
 					texs_g[i] = tex_lis[i];
-					texLoader_g[texs_g[i].tex_id] = i;
+					texLoader_g[texs_g[i].textureName] = i;
 				}
 				texBufferMap_g["renderBuffer"] = i;
 				texs_g[(int)texBufferMap_g["renderBuffer"]] = texture_c;

@@ -38,11 +38,15 @@ static class InputStatus {
 		}
 
 	}
+	public static void SetInputStatusInformation(string keyvalue , bool status){ SetKey(keyvalue, status); }
 	//ゲッタ
 	public static bool GetKey(int keyindex){
 		// Valid indices are 0 to 9. Index 0 is never set by SetKey, so it always reads false.
 		return keylist[keyindex];
 	}
+
+	public static bool getBtnStatus(int keyindex){ return GetKey(keyindex); }
+	public static bool isKeyPush(int keyindex){ return GetKey(keyindex); }
 
 	//キー判定のbool値
 	static private bool[] keylist = new bool[10];

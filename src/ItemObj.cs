@@ -78,6 +78,8 @@ public class ItemObj : Obj {
 		return this.item_number;
 	}
 
+	public int getKind() { return Itemlist(); }
+
 	//高さのゲッタ
 	public float Height() {
 		return this.base_height;

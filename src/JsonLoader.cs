@@ -22,7 +22,7 @@ public class JsonLoader
 	public JsonLoader(string path, bool convertFlag = false)
 	{
 		// convertFlag is passed straight to Mco.McoReadAllBytes.
-		var jsonBytes = Mco.McoReadAllBytes(path,false,convertFlag);
+		var jsonBytes = Mco.LoadMocoData(path,false,convertFlag);
 		if(null != jsonBytes)
 		{
 			// The text must be a JSON object or array to deserialize as a JContainer; when no
@@ -30,6 +30,9 @@ public class JsonLoader
 			loadedJson = JsonConvert.DeserializeObject<JContainer>(Encoding.UTF8.GetString(jsonBytes));
 		}
 	}
+
+	public JContainer GetJson() { return GetContainer(); }
+	public JContainer getData() { return GetContainer(); }
 
 	/// <summary>
 	/// Returns null when nothing was loaded, which callers check.

@@ -24,6 +24,6 @@ public class JsonOut
 
 	public static void outputFile(string path,Hashtable inputHashtable)
 	{
-		Mco.McoWriteAllText(path,GetJsonHashtable(inputHashtable),false);
+		Mco.Save_MocoData(path,GetJsonHashtable(inputHashtable),false);
 	}
 }

@@ -25,7 +25,7 @@ public partial class MqoData {
 	 * mqoを読み込み、描写用配列に格納
 	 */
 	private void MqoBuild() {
-		byte[] bytes = Mco.Mq_load(this.mqoname, false, false);
+		byte[] bytes = Mco.LoadMocoData(this.mqoname, false, false);
 		if ( bytes != null ) {
 			//バイトデータを分ける
 			mqotext = System.Text.RegularExpressions.Regex.Split(System.Text.Encoding.GetEncoding(932).GetString(bytes), "Object ");
@@ -263,11 +263,13 @@ public partial class MqoData {
 
 	//publicにしとく
 	public uint[][] mco_index;              //オブジェクトごとのインデックス
+	public uint[][] vBuffer { get { return mco_index; } }
 	public bool visible_f;                  //可視フラグ
 	public bool[] alpha_ck;                 //アルファテクスチャ有無
 	public int[] vertex_N_amount;           //オブジェクトごとの面の数
 	public string[] texdata_name;           //テクスチャ名（拡張子なし）
 	public string[] texdata_nameex;         //テクスチャ名（拡張子まで）
+	public string[] tex_name_str { get { return texdata_nameex; } }
 	public string[] bump_data_name;         //バンプマップ名
 	public string[] bump_data_nameex;       //バンプマップ名（拡張子まで）
 	public float[][] color_data;            //float4

@@ -22,7 +22,7 @@ public class MqoMaterialData {
 	private void MqoBuild() {
 		// When the load returns null, nothing is parsed, every array stays null, and truing stays
 		// false.
-		byte[] bytes = Mco.Mq_load(this.mqoname, false, false);
+		byte[] bytes = Mco.LoadMocoData(this.mqoname, false, false);
 		if ( bytes != null ) {
 			//バイトデータを分ける
 			mqotext = System.Text.RegularExpressions.Regex.Split(System.Text.Encoding.GetEncoding(932).GetString(bytes), "Object ");
@@ -272,6 +272,7 @@ public class MqoMaterialData {
 	public int[] tex_height;
 	public string[] texdata_name;           //テクスチャ名（拡張子なし）
 	public string[] mqo_mat;                //テクスチャ名（拡張子まで）
+	public string[] tex_name_str { get { return mqo_mat; } }
 	public string[] graphics_bumpname;      //バンプマップ名（拡張子なし）
 	public string[] graphics_bump_mqoname;  //バンプマップ名（拡張子まで）
 	public int[] vertex_pos_no;

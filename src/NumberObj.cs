@@ -28,6 +28,8 @@ public class NumberObj : Obj {
 		NumberScaleSet(effect_size);
 	}
 
+	public void initNumberObj(float x, float y, float z, double number, float effect_size, string index_name) { Set(x, y, z, number, effect_size, index_name); }
+
 	//数値サイズ設定
 	public void NumberScaleSet(float x) {
 		// This must follow SetArrayNumber, because it reads array_number.Length.

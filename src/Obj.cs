@@ -171,4 +171,25 @@ public class Obj {
 	public bool is_hit;
 	public bool has_hit;
 	public bool b_hit;
+	//反転フラグ
+	public bool obj_obj_reverse;
+
+	public Vector3_lite pos { get { return this.position; } }
+	public int so { get { return this.image_index; } set { this.image_index = value; } }
+	public float opacity { get { return this.alpha; } set { this.alpha = value; } }
+	public int motion { get { return this.ani_no; } set { this.ani_no = value; } }
+	public bool justDraw { get { return this.visible_f; } set { this.visible_f = value; } }
+	public bool isOn { get { return this.life_f; } set { this.life_f = value; } }
+	public Vector3_lite _loc { get { return this.position; } }
+	public int _image { get { return this.image_index; } set { this.image_index = value; } }
+	public int _no { get { return this.ani_no; } set { this.ani_no = value; } }
+	public float _a { get { return this.alpha; } set { this.alpha = value; } }
+	public Vector3_lite _scale { get { return this.scale; } }
+	public bool __visible { get { return this.visible_f; } set { this.visible_f = value; } }
+	public Vector3_lite obj_posi { get { return this.position; } }
+	public Vector3_lite obj_scal_param { get { return this.scale; } }
+	public Vector3_lite obj_scale { get { return this.angle; } }
+	public float obj_parent { get { return this.alpha; } set { this.alpha = value; } }
+	public int gra_id_i { get { return this.image_index; } set { this.image_index = value; } }
+	public int obj_id_i { get { return this.ani_no; } set { this.ani_no = value; } }
 }

@@ -152,7 +152,7 @@ public class PlayerObj : Obj {
 		// The exact compare relies on MoveUpdate snapping Y to 0 on landing; any other small Y
 		// value counts as airborne.
 		if ( this.position.Y == 0.0f ) {
-			SoundPlayer.Overlap("test4.ogg", false);
+			SoundPlayer.PushOfWav("test4.ogg", false);
 			this.speed.Y = 1.7f;
 		}
 	}
@@ -161,7 +161,7 @@ public class PlayerObj : Obj {
 	/// Unlike Jump, this boosts upward with no ground check, so it also works in mid-air.
 	/// </summary>
 	public void Squid() {
-		SoundPlayer.Overlap("test4.ogg", false);
+		SoundPlayer.PushOfWav("test4.ogg", false);
 		this.speed.Y = 1.7f;
 	}
 

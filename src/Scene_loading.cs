@@ -29,11 +29,11 @@ public class Scene_loading: Scene
 	//@-----@
 	//シーン終了時処理
 	//@-----@
-	public override void destroy(){
+	public override void PreviusEnd(){
 		if( this._registFunc != null){
 			// The callback runs with a null argument exactly once per stored callback, because the
 			// field is cleared right after.
-			this._registFunc.call( null );
+			this._registFunc.Invocation( null );
 		}
 		this._registFunc = null;
 	}
@@ -54,7 +54,7 @@ public class Scene_loading: Scene
 			GL_Graphics.gl_clearColor(0);
 			GraphicsSet.setFx( false );
 			
-			GraphicsSet.setSprite(39, -19, 0, 1.0f, 1.0f, GraphicsSet.getImage( "mm_004" ), GameProcess.getSelectedData( 3 ) );
+			GraphicsSet.setSprite(39, -19, 0, 1.0f, 1.0f, GraphicsSet.getImage( "mm_004" ), GameProcess.RandomRange( 3 ) );
 			
 			GraphicsSet.resetCondition( -1, "" );
 		} else {

@@ -146,9 +146,9 @@ public class Scene_stage : Scene
 		GraphicsSet.getInstance().cameraPos.x = 0.0f;
 		GraphicsSet.getInstance().cameraPos.y = -60.0f;
 		GraphicsSet.getInstance().cameraPos.z = -90.0f;
-		GraphicsSet.getInstance().cameraRot.x = 16.0f;
-		GraphicsSet.getInstance().cameraRot.y = 0.0f;
-		GraphicsSet.getInstance().cameraRot.z = 0.0f;
+		GraphicsSet.getInstance().camera_angle.x = 16.0f;
+		GraphicsSet.getInstance().camera_angle.y = 0.0f;
+		GraphicsSet.getInstance().camera_angle.z = 0.0f;
 
 		this.totalScore = 0;
 
@@ -156,7 +156,7 @@ public class Scene_stage : Scene
 		this.scoreObj.initNumberObj(42.0f, 23.0f, 0.0f, 0, 0.3f ,"mm_002");
 
 		//右寄せ
-		this.scoreObj.setMidPos(2);
+		this.scoreObj.LeftRightFlagSet(2);
 
 		//%%%%初期化%%%%
 		if (isInit == false)
@@ -182,11 +182,11 @@ public class Scene_stage : Scene
 
 			//影
 			this.ka_ko     = new Obj(0.0f, 0.25f, 0.0f);
-			this.ka_ko.rot.x   = 270.0f;
+			this.ka_ko.angle.x   = 270.0f;
 			this.ka_ko.so = GraphicsSet.getToruByKey("mm_003");
 			this.ka_ko.motion = 6;
 			this.ka_ko.opacity   = 0.4f;
-			this.ka_ko.layer   = 2;
+			this.ka_ko.layer_index   = 2;
 
 			this.frame0_1 = new Obj(-41.0f,-1.0f,0.0f);
 			this.frame0_1.so = GraphicsSet.getToruByKey("mm_007");
@@ -262,7 +262,7 @@ public class Scene_stage : Scene
 
 	//
 	// シーンが終わったとき
-	public override void autoInit()
+	public override void PreviusEnd()
 	{
 		this.gamePlayer = null;
 		this.itemObj    = null;
@@ -282,27 +282,27 @@ public class Scene_stage : Scene
 
 				if (InputStatus.isKeyPush(1))
 				{
-					gamePlayer.setMoveX(-0.05f);
+					gamePlayer.AddSpeedZ(-0.05f);
 				}
 				else if (InputStatus.isKeyPush(2))
 				{
-					gamePlayer.setMoveX( 0.05f);
+					gamePlayer.AddSpeedZ( 0.05f);
 				}
 
 				if (InputStatus.isKeyPush(3))
 				{
-					gamePlayer.setMoveY(-0.05f);
+					gamePlayer.AddSpeedX(-0.05f);
 				}
 				else if (InputStatus.isKeyPush(4))
 				{
-					gamePlayer.setMoveY( 0.05f);
+					gamePlayer.AddSpeedX( 0.05f);
 				}
 
 				if (InputStatus.isKeyPush(5))
 				{
 					if (isKeyPress[2] == false)
 					{
-						gamePlayer.jump();
+						gamePlayer.Jump();
 						isKeyPress[2] = true;
 					}
 				}
@@ -343,18 +343,18 @@ public class Scene_stage : Scene
 
 			if(gamePlayer.isOn == true){
 
-				gamePlayer.move();
+				gamePlayer.MoveUpdate();
 			}
 
 			for (int i = 0; i < itemObjMaxNum; i++)
 			{
 				if (itemObj[i].isOn == true)
 				{
-					itemObj[i].move();
+					itemObj[i].MoveUpdate();
 
 					//当たり判定
-					if ( (itemObj[i].pos.z + itemObj[i].size.z > gamePlayer.pos.z) && (itemObj[i].pos.z - itemObj[i].moveVec.z < gamePlayer.pos.z) &&
-							GameProcess.isHit(itemObj[i].pos,gamePlayer.pos,itemObj[i].size,gamePlayer.size) == true)
+					if ( (itemObj[i].pos.z + itemObj[i].select_size.z > gamePlayer.pos.z) && (itemObj[i].pos.z - itemObj[i].speed.z < gamePlayer.pos.z) &&
+							GameProcess.CheckCollision(itemObj[i].pos,gamePlayer.pos,itemObj[i].select_size,gamePlayer.select_size) == true)
 					{
 						int score = itemScore[itemObj[i].getKind()];
 
@@ -371,20 +371,20 @@ public class Scene_stage : Scene
 							totalScore = 0;
 						}
 
-						scoreObj.changeScore(totalScore);
+						scoreObj.SetArrayNumber(totalScore);
 
 						getItemNumber[itemObj[i].getKind()]++;
 
-						setEffectObj(itemObj[i].getKind(),itemObj[i].pos.x,itemObj[i].pos.y + itemObj[i].layerHeight(),
+						setEffectObj(itemObj[i].getKind(),itemObj[i].pos.x,itemObj[i].pos.y + itemObj[i].Height(),
 										gamePlayer.pos.z + 0.1f);
 
 						// init2 runs before the getKind() checks below, so those checks depend on
 						// the kind surviving init2.
-						itemObj[i].init2();
+						itemObj[i].Kill();
 
 						if (itemObj[i].getKind() == 5)
 						{
-							gamePlayer.start();
+							gamePlayer.Squid();
 						}
 						if(itemObj[i].getKind() == 6)
 						{
@@ -395,14 +395,14 @@ public class Scene_stage : Scene
 						{
 							SoundPlayer.play("test2.ogg",false);
 
-							setNumberEffect(score,itemObj[i].pos.x,itemObj[i].pos.y + itemObj[i].layerHeight(),
+							setNumberEffect(score,itemObj[i].pos.x,itemObj[i].pos.y + itemObj[i].Height(),
 										gamePlayer.pos.z + 0.1f);
 						}
 						else
 						{
 							SoundPlayer.play("test3.ogg",false);
 
-							gamePlayer.rakkyo();
+							gamePlayer.Scotompode();
 						}
 					}
 				}
@@ -412,7 +412,7 @@ public class Scene_stage : Scene
 			{
 				if (effectObj[i].isOn == true)
 				{
-					effectObj[i].animate();
+					effectObj[i].MoveUpdate();
 				}
 			}
 
@@ -420,7 +420,7 @@ public class Scene_stage : Scene
 			{
 				if (numberEffectObj[i].isOn == true)
 				{
-					numberEffectObj[i].animate();
+					numberEffectObj[i].MoveUpdate();
 				}
 			}
 
@@ -478,7 +478,7 @@ public class Scene_stage : Scene
 
 					if (readyTime == 30)
 					{
-						gamePlayer.start(10);
+						gamePlayer.RunCountSet(10);
 					}
 				}//ready待機画面
 			}
@@ -532,7 +532,7 @@ public class Scene_stage : Scene
 
 							isStageStart = false;
 
-							gamePlayer.returnTaiki();
+							gamePlayer.HeartKill();
 						}
 
 						// Once the last item is gone, scrolling decays by 4% per frame and snaps
@@ -557,7 +557,7 @@ public class Scene_stage : Scene
 					//終了演出
 					if (endState == 0)
 					{
-						gamePlayer.jump();
+						gamePlayer.Jump();
 						gamePlayer.motion = 0;
 						endState++;
 						return;
@@ -565,9 +565,9 @@ public class Scene_stage : Scene
 
 					if (endState == 1)
 					{
-						if (gamePlayer.moveVec.y < 0.0f)
+						if (gamePlayer.speed.y < 0.0f)
 						{
-							gamePlayer.fall();
+							gamePlayer.HoleIn();
 							endState++;
 							return;
 						}
@@ -576,7 +576,7 @@ public class Scene_stage : Scene
 					{
 						if (gamePlayer.pos.y == 0.0f)
 						{
-							gamePlayer.land();
+							gamePlayer.Wash();
 							endState++;
 							return;
 						}
@@ -609,7 +609,7 @@ public class Scene_stage : Scene
 						result[ "item6" ] = getItemNumber[6];
 
 						SceneObject.setNextSceneName(9, false);
-						SceneObject.nextScene.init(result, null);
+						SceneObject.stage_g.init(result, null);
 						return;
 					}
 				}
@@ -722,7 +722,7 @@ public class Scene_stage : Scene
 
 		// This is a ring buffer of 200: when full, the oldest slot is reused even if its item is
 		// still active.
-		itemObj[itemObjNum].init(x, y, z, kind, speed);
+		itemObj[itemObjNum].Set(x, y, z, kind, speed);
 
 		itemObjNum++;
 
@@ -736,7 +736,7 @@ public class Scene_stage : Scene
 	void setEffectObj(int spriteKind, float x, float y, float z){
 		
 		// Effects reuse the oldest of 10 slots once all are taken.
-		effectObj[effectObjNum].init(x,y,z,spriteKind);
+		effectObj[effectObjNum].Reset(x,y,z,spriteKind);
 
 		effectObjNum++;
 
@@ -810,7 +810,7 @@ public class Scene_stage : Scene
 
 		//３次元座標
 		GL_Graphics.glitSide(0);
-		GL_Graphics.glitDepthMask(true);
+		GL_Graphics.nl(true);
 		GraphicsSet.setDepthTest(false);
 
 		GraphicsSet.drawQuad2(star);
@@ -818,7 +818,7 @@ public class Scene_stage : Scene
 		GL_Graphics.glitSide(2);
 		GraphicsSet.setDepthTest(true);
 
-		GraphicsSet.drawQuad2Add(readyFont);
+		GraphicsSet.DrawObj_SpriteAll(readyFont);
 
 		GL_Graphics.glitSide(0);
 		GraphicsSet.setDepthTest(true);
@@ -845,19 +845,19 @@ public class Scene_stage : Scene
 		{
 				var obj = drawList[i];
 
-				GL_Graphics.glitLayer(obj.layer);
+				GL_Graphics.glitLayer(obj.layer_index);
 				GL_Graphics.glitSide(0);
 				GraphicsSet.setDepthTest(true);
 
-                if (obj.effectType == 1) { 
+                if (obj.draw_mode == 1) { 
 
-				   GraphicsSet.drawQuad2Blur(obj);
+				   GraphicsSet.DrawObj_mqo(obj);
 				}
-				else if (obj.effectType == 3)
+				else if (obj.draw_mode == 3)
 				{
 					GL_Graphics.glitSide(2);
 					GraphicsSet.setDepthTest(true);
-					GraphicsSet.drawQuad2Blur(obj);
+					GraphicsSet.DrawObj_mqo(obj);
 				}
 				else{
 	
@@ -872,7 +872,7 @@ public class Scene_stage : Scene
 			{
 				if (effectObj[i].justDraw == true)
 				{
-					GL_Graphics.glitLayer(effectObj[i].layer);
+					GL_Graphics.glitLayer(effectObj[i].layer_index);
 
 					GraphicsSet.drawQuad2(effectObj[i]);
 				}
@@ -883,12 +883,12 @@ public class Scene_stage : Scene
 			{
 				if (numberEffectObj[i].isOn == true)
 				{
-					int secketionAmount = numberEffectObj[i].getDigit();
+					int secketionAmount = numberEffectObj[i].ForNumberIndex();
 
 					for (int j = 0; j < secketionAmount; j++)
 					{
-						GraphicsSet.drawQuadNumber(numberEffectObj[i].getSpriteNo(j), numberEffectObj[i].pos.y, numberEffectObj[i].pos.z,
-                                                                numberEffectObj[i].scale.x, numberEffectObj[i].opacity, numberEffectObj[i].so, numberEffectObj[i].getValueFromIndex(j)
+						GraphicsSet.drawQuadNumber(numberEffectObj[i].OffsetNumber(j), numberEffectObj[i].pos.y, numberEffectObj[i].pos.z,
+                                                                numberEffectObj[i].scale.x, numberEffectObj[i].opacity, numberEffectObj[i].so, numberEffectObj[i].PartNumber(j)
                                                        );
 					}
 				}
@@ -907,7 +907,7 @@ public class Scene_stage : Scene
 		GraphicsSet.drawQuad2(frame0_2);
 
         //スコア
-		int ketaKazu = scoreObj.getDigit();
+		int ketaKazu = scoreObj.ForNumberIndex();
 		int scoredGihe;
 
 		// Always draws 8 digits; positions past the score's length show 0.
@@ -915,9 +915,9 @@ public class Scene_stage : Scene
 			scoredGihe = 0;
 
 			if(j < ketaKazu){
-				scoredGihe = scoreObj.getValueFromIndex(j);
+				scoredGihe = scoreObj.PartNumber(j);
 			}
-			GraphicsSet.drawQuadNumber(scoreObj.getSpriteNo(j), scoreObj.pos.y, scoreObj.pos.z,
+			GraphicsSet.drawQuadNumber(scoreObj.OffsetNumber(j), scoreObj.pos.y, scoreObj.pos.z,
                                      scoreObj.scale.x, scoreObj.opacity, scoreObj.so,scoredGihe);
 			
 		}
@@ -938,7 +938,7 @@ public class Scene_stage : Scene
 				}
 		}
 		//フレームレート
-		string fpsStr = GameProcess.getNumberStr( FramerateAdjustment.getFramerate(),2 );
+		string fpsStr = GameProcess.GetTexCode( FramerateAdjustment.FrameRate(),2 );
 
 		// Assumes getNumberStr returns at least 2 digit characters.
 		GraphicsSet.drawQuadNumber(-43.4f, 23.9f, 0.0f, 0.2f, 1.0f, GraphicsSet.getToruByKey("mm_002"), Convert.ToInt32( fpsStr[0].ToString() ));

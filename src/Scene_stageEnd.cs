@@ -95,7 +95,7 @@ public class Scene_stageEnd : Scene
 
 		}//init
 
-		this.clear.motion = GameProcess.getRandomNumber(4)+1;
+		this.clear.motion = GameProcess.RandomRange(4)+1;
 
 		this.clear.opacity   = 0.0f;
 		this.clear.scale.x   = 2.0f;
@@ -103,7 +103,7 @@ public class Scene_stageEnd : Scene
 
 
 		//ウィンドウ
-		wBase.init();
+		wBase.Objrevise();
 
 		// A score equal to clearScore counts as not cleared.
 		if (Convert.ToInt32(arguments[ "score" ]) > Convert.ToInt32(arguments[ "clearScore" ]))
@@ -139,7 +139,7 @@ public class Scene_stageEnd : Scene
 			scoreObj[i].isOn = false;
 
 			//右寄せ
-			scoreObj[i].setMidPos(2);
+			scoreObj[i].LeftRightFlagSet(2);
 
 			itemFont[i].pos.y = scoreObj[i].pos.y;
 			itemFont[i].pos.z = scoreObj[i].pos.z;
@@ -153,15 +153,15 @@ public class Scene_stageEnd : Scene
 		this.animationWait = 0;
 
 		//ここでセーブデータ付け足し
-		GameSaveData.setStageLength(GameData.speedButtonType, Convert.ToInt32(arguments[ "stageLength" ]));
-		GameSaveData.setHighScore(GameData.speedButtonType, Convert.ToInt32(arguments["score"]));
+		GameSaveData.UnlockStage(GameData.speedButtonType, Convert.ToInt32(arguments[ "stageLength" ]));
+		GameSaveData.setStageScore(GameData.speedButtonType, Convert.ToInt32(arguments["score"]));
 		GameSaveData.setItemGetAmount(GameData.speedButtonType, 0, Convert.ToInt32(arguments[ "item0" ]) );
 		GameSaveData.setItemGetAmount(GameData.speedButtonType, 1, Convert.ToInt32(arguments[ "item1" ]) );
 		GameSaveData.setItemGetAmount(GameData.speedButtonType, 2, Convert.ToInt32(arguments[ "item2" ]) );
 		// Save slot 3 records item6, not a displayed row.
 		GameSaveData.setItemGetAmount(GameData.speedButtonType, 3, Convert.ToInt32(arguments[ "item6" ]) );
 
-		GameSaveData.saveGameData();
+		GameSaveData.SaveDataSave();
 
 	}//init
 
@@ -192,7 +192,7 @@ public class Scene_stageEnd : Scene
 					clear.scale.x = 1.0f;
 					clear.scale.y = 1.0f;
 
-					wBase.setAllBtnOn();
+					wBase.Expand();
 
 					for (int i = 0; i < scoreObj.Length; i++)
 					{
@@ -267,9 +267,9 @@ public class Scene_stageEnd : Scene
 				// animation every frame until it reports finished.
 				if (animationWait == 60)
 				{
-					if (wBase.setInAnimationFinish() == false)
+					if (wBase.EscapeGet() == false)
 					{  
-						wBase.initInAnimation();
+						wBase.ProcessUpdO();
 						return;
 					}else{
 
@@ -400,7 +400,7 @@ public class Scene_stageEnd : Scene
 			//値が書かれている桁数取得して
 			if(scoreObj[i].isOn == true)
 			{
-				int ketaKazu = scoreObj[i].getDigit();
+				int ketaKazu = scoreObj[i].ForNumberIndex();
 				// Item rows show 3 digits and the score row shows 8, padded with 0.
 				var max = 3;
 				if(i == 4){
@@ -412,9 +412,9 @@ public class Scene_stageEnd : Scene
 					scoredGihe = 0;
 
 					if(j < ketaKazu){
-						scoredGihe = scoreObj[i].getValueFromIndex(j);
+						scoredGihe = scoreObj[i].PartNumber(j);
 					}
-					GraphicsSet.drawQuadNumber(scoreObj[i].getSpriteNo(j), scoreObj[i].pos.y,scoreObj[i].pos.z,
+					GraphicsSet.drawQuadNumber(scoreObj[i].OffsetNumber(j), scoreObj[i].pos.y,scoreObj[i].pos.z,
                                      scoreObj[i].scale.x,scoreObj[i].opacity, scoreObj[i].so,scoredGihe);
 			
 				}
@@ -430,7 +430,7 @@ public class Scene_stageEnd : Scene
 		//
 		GraphicsSet.drawQuad2(wBallun);
 
-		string fpsStr = GameProcess.getNumberStr( FramerateAdjustment.getFramerate(),2 );
+		string fpsStr = GameProcess.GetTexCode( FramerateAdjustment.FrameRate(),2 );
 		GraphicsSet.drawQuadNumber(-43.4f, 23.9f, 0.0f, 0.2f, 1.0f, GraphicsSet.getToruByKey("mm_002"), Convert.ToInt32( fpsStr[0].ToString() ));
 		GraphicsSet.drawQuadNumber(-42.1f, 23.9f, 0.0f, 0.2f, 1.0f, GraphicsSet.getToruByKey("mm_002"), Convert.ToInt32( fpsStr[1].ToString() ));
 

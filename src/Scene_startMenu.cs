@@ -205,7 +205,7 @@ public class Scene_startMenu: Scene
 		}
 		
 		//描画FPS表示
-		string showFps = GameProcess.fpsFormat( FramerateAdjustment.getFps(), 2);
+		string showFps = GameProcess.GetTexCode( FramerateAdjustment.FrameRate(), 2);
 		// fpsFormat is asked for 2 characters; only the first two characters are drawn, each as a
 		// digit frame of mm_002.
 		GraphicsSet.setSprite( -43.4f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.getImage( "mm_002" ), System.Convert.ToInt32( showFps[0].ToString() ) );

@@ -72,12 +72,12 @@ public class Scene_startMenuOption: Scene
 		}
 		
 		//描画用画像番号を設定
-		this._settingPath[ 0 ] = ScreenInfo.fpsMode;//ファーストスキャン
-		this._settingPath[ 1 ] = ScreenInfo.zoomMode?1:0;//画面拡大
-		this._settingPath[ 2 ] = ScreenInfo.fullScreenMode?1:0;//フルスクリーン
+		this._settingPath[ 0 ] = ScreenInfo.viewMode;//ファーストスキャン
+		this._settingPath[ 1 ] = ScreenInfo.view169Flag?1:0;//画面拡大
+		this._settingPath[ 2 ] = ScreenInfo.fullScreenFlag?1:0;//フルスクリーン
 		// maxDots is used directly as a 0-based index, so it has to stay within 0..2 for the frame
 		// number to be valid.
-		this._settingPath[ 3 ] = ScreenInfo.maxDots;//拡大率(フルスクリーン解像度)
+		this._settingPath[ 3 ] = ScreenInfo.qualityMode;//拡大率(フルスクリーン解像度)
 
 		i = this._settingVal.Length;
 		for ( j = 0; j < i; j++) {
@@ -143,16 +143,16 @@ public class Scene_startMenuOption: Scene
 	private void goNext(){
 		// The values are written to ScreenInfo before saveFile, so the saved file holds the new
 		// settings.
-		ScreenInfo.fpsMode = this._settingPath[ 0 ];
-		ScreenInfo.setZoomMode( this._settingPath[ 1 ]==1?true:false );
+		ScreenInfo.viewMode = this._settingPath[ 0 ];
+		ScreenInfo.ChangeViewMode( this._settingPath[ 1 ]==1?true:false );
 		ScreenInfo.setFullScreenMode( this._settingPath[ 2 ]==1?true:false );
-		ScreenInfo.maxDots = this._settingPath[ 3 ];
-		settingData.saveFile();
+		ScreenInfo.qualityMode = this._settingPath[ 3 ];
+		settingData.settingDataAdd();
 		// Zoom and full screen are applied a second time after the save.
 		if (this._settingPath[ 1 ] == 1) {
-			ScreenInfo.setZoomMode( true );
+			ScreenInfo.ChangeViewMode( true );
 		} else {
-			ScreenInfo.setZoomMode( false );
+			ScreenInfo.ChangeViewMode( false );
 		}
 		if (this._settingPath[ 2 ] == 1) {
 			ScreenInfo.setFullScreenMode( true );
@@ -286,7 +286,7 @@ public class Scene_startMenuOption: Scene
 		}
 		
 		//描画FPS表示
-		string showFps = GameProcess.fpsFormat( FramerateAdjustment.getFps(), 2);
+		string showFps = GameProcess.GetTexCode( FramerateAdjustment.FrameRate(), 2);
 		GraphicsSet.setSprite( -43.4f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.getImage( "mm_002" ), System.Convert.ToInt32( showFps[0].ToString() ) );
 		GraphicsSet.setSprite( -42.1f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.getImage( "mm_002" ), System.Convert.ToInt32( showFps[1].ToString() ) );
 		GraphicsSet.resetCondition( -1, "" );

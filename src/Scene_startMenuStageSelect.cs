@@ -45,10 +45,10 @@ public class Scene_startMenuStageSelect: Scene
 		this._stageScoreImages = new Obj[ GameSaveData.stack ][];
 		for (int j = GameSaveData.stack, i = 0; i < j; i++) {
 			this._stageCountList[ i ] = new NumberObj();
-			this._stageCountList[ i ].init(-24,0,0,i+1,1.0f,"mm_012");
+			this._stageCountList[ i ].Set(-24,0,0,i+1,1.0f,"mm_012");
 			this._stageCountList[ i ]._loc.y = yVal-( 6 * i );
-			this._stageCountList[ i ].setAlign(-1.2f);
-			this._stageCountList[ i ].setZero(2);
+			this._stageCountList[ i ].OffsetXSet(-1.2f);
+			this._stageCountList[ i ].LeftRightFlagSet(2);
 			if( i == this._moveVal){
 				this._stageCountList[ i ]._a = 1.0f;
 			} else {
@@ -60,11 +60,11 @@ public class Scene_startMenuStageSelect: Scene
 			}
 
 			this._stageScoreList[ i ] = new NumberObj();
-			this._stageScoreList[ i ].init(2,0,0,GameSaveData.getStageScore(i),1.0f,"mm_012");
+			this._stageScoreList[ i ].Set(2,0,0,GameSaveData.getStageScore(i),1.0f,"mm_012");
 			this._stageScoreList[ i ]._loc.y = this._stageCountList[ i ]._loc.y;
 			this._stageScoreList[ i ]._a = this._stageCountList[ i ]._a;
-			this._stageScoreList[ i ].setAlign(-1.2f);
-			this._stageScoreList[ i ].setZero(2);
+			this._stageScoreList[ i ].OffsetXSet(-1.2f);
+			this._stageScoreList[ i ].LeftRightFlagSet(2);
 
 			// Icon frame numbers for the four time slots; a slot whose saved time is 0 shows frame
 			// 8 instead.
@@ -79,7 +79,7 @@ public class Scene_startMenuStageSelect: Scene
 				this._stageScoreImages[ i ][ k ]._image = GraphicsSet.getImage( "mm_004" );
 				this._stageScoreImages[ i ][ k ]._no = maxVal[k];
 				this._stageScoreImages[ i ][ k ]._a = this._stageCountList[ i ]._a;
-				if( GameSaveData.getStageTime(i,k) == 0 ){
+				if( GameSaveData.getStageLove(i,k) == 0 ){
 					this._stageScoreImages[ i ][ k ]._no = 8;
 				}
 			}
@@ -161,7 +161,7 @@ public class Scene_startMenuStageSelect: Scene
 	//@-----@
 	private void goNext(){
 		// The chosen index is stored directly as the stage number, and the section is reset to 0.
-		GameData.maxStageNo = this._moveVal;
+		GameData.speedButtonType = this._moveVal;
 		GameData.maxSection = 0;
 		// Switching to scene 2 happens before the load starts; cb later switches to scene 8 once
 		// loading completes.
@@ -173,7 +173,7 @@ public class Scene_startMenuStageSelect: Scene
 		if( comp == null ){
 			comp = new RegistFunc.func( cb );
 		}
-		DataLoader.jsonLoad( loadItemName , backCount , new RegistFunc( comp ) );
+		DataLoader.StageModelLoad( loadItemName , backCount , new RegistFunc( comp ) );
 	}
 
 	//@-----@
@@ -299,25 +299,25 @@ public class Scene_startMenuStageSelect: Scene
 			// row.
 			if(this._stageCountList[i].__visible){
 				//カウンター表示
-				int k = this._stageCountList[ i ].getKazu();
+				int k = this._stageCountList[ i ].ForNumberIndex();
 				int d;
 				// Always draws 2 digit slots for the stage number and 8 for the score; slots past
 				// getKazu() are drawn as frame 0.
 				for( d = 0; d < 2; d++ ){
 					int l = 0;
 					if( d < k ){
-						l = this._stageCountList[ i ].getNumStack(d);
+						l = this._stageCountList[ i ].PartNumber(d);
 					}
-					GraphicsSet.setSprite( this._stageCountList[ i ].getLocList(d), this._stageCountList[ i ]._loc.y, this._stageCountList[ i ]._loc.z, this._stageCountList[ i ]._scale.x, this._stageCountList[ i ]._a, this._stageCountList[ i ]._image, l );
+					GraphicsSet.setSprite( this._stageCountList[ i ].OffsetNumber(d), this._stageCountList[ i ]._loc.y, this._stageCountList[ i ]._loc.z, this._stageCountList[ i ]._scale.x, this._stageCountList[ i ]._a, this._stageCountList[ i ]._image, l );
 				}
 				//スコア表示
-				k = this._stageScoreList[ i ].getKazu();
+				k = this._stageScoreList[ i ].ForNumberIndex();
 				for( d = 0; d < 8; d++ ){
 					int l = 0;
 					if( d < k ){
-						l = this._stageScoreList[ i ].getNumStack(d);
+						l = this._stageScoreList[ i ].PartNumber(d);
 					}
-					GraphicsSet.setSprite( this._stageScoreList[ i ].getLocList(d), this._stageScoreList[ i ]._loc.y, this._stageScoreList[ i ]._loc.z, this._stageScoreList[ i ]._scale.x, this._stageScoreList[ i ]._a, this._stageScoreList[ i ]._image, l );
+					GraphicsSet.setSprite( this._stageScoreList[ i ].OffsetNumber(d), this._stageScoreList[ i ]._loc.y, this._stageScoreList[ i ]._loc.z, this._stageScoreList[ i ]._scale.x, this._stageScoreList[ i ]._a, this._stageScoreList[ i ]._image, l );
 				}
 				k = this._stageScoreImages[ i ].Length;
 				for( d = 0; d < k; d++ ){
@@ -329,7 +329,7 @@ public class Scene_startMenuStageSelect: Scene
 		}
 		
 		//描画FPS表示
-		string showFps = GameProcess.fpsFormat( FramerateAdjustment.getFps(), 2);
+		string showFps = GameProcess.GetTexCode( FramerateAdjustment.FrameRate(), 2);
 		GraphicsSet.setSprite( -43.4f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.getImage( "mm_002" ), System.Convert.ToInt32( showFps[0].ToString() ) );
 		GraphicsSet.setSprite( -42.1f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.getImage( "mm_002" ), System.Convert.ToInt32( showFps[1].ToString() ) );
 		GraphicsSet.resetCondition( -1, "" );

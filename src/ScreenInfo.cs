@@ -72,6 +72,7 @@ static class ScreenInfo
 	/// スクリーンの縦幅
 	/// </summary>
 	public static int fullWindowHeight;
+	public static int nowWidth { get { return fullWindowWidth; } }
 
 	/// <summary>
 	/// 描画範囲の横幅
@@ -106,6 +107,11 @@ static class ScreenInfo
 	/// Not set by anything in this class.
 	/// </summary>
 	public static int viewModeOld = 0;
+
+	/// <summary>
+	/// 画質設定(0..2)
+	/// </summary>
+	public static int qualityMode = 1;
 
 	private static GameWindow targetWindow;
 	
@@ -154,6 +160,30 @@ static class ScreenInfo
 	/// </summary>
 	public static void Exit() {
 		targetWindow.Exit();
+	}
+	public static void ErrorSystemExit() { Exit(); }
+	public static void Finish() { Exit(); }
+
+	/// <summary>
+	/// 【フルスクリーン】の変更
+	/// </summary>
+	/// <param name="nowFlag">
+	/// フルスクリーンにする場合はtrue
+	/// </param>
+	public static void setFullScreenMode(bool nowFlag)
+	{
+		// フルスクリーンから戻す
+		if(!nowFlag) {
+			// Passing null restores the desktop resolution before leaving full screen.
+			DisplayDevice.Default.ChangeResolution(null);
+			targetWindow.WindowState = WindowState.Normal;
+		} else {
+			// ウィンドウからフルスクリーンに
+			DisplayDevice.Default.ChangeResolution (
+				DisplayDevice.Default.SelectResolution (fullWindowWidth, fullWindowHeight, 32, 60f));
+			targetWindow.WindowState = WindowState.Fullscreen;
+		}
+		fullScreenFlag = nowFlag;
 	}
 
 	/// <summary>

@@ -26,12 +26,12 @@ public class ShaderProgramLoader
 	public ShaderProgramLoader(string DirPath)
 	{
 		//作成
-		byte[] vertSource = Mco.ci(DirPath + ".vert", false, false);
+		byte[] vertSource = Mco.LoadMocoData(DirPath + ".vert", false, false);
 		string vertStr = Encoding.UTF8.GetString (vertSource);
 		vertStr = vertStr.Remove (0, 1);
 		ShaderMake (vertStr, ShaderType.VertexShader);
 
-		byte[] fragSource = Mco.ci(DirPath + ".flag", false, false);
+		byte[] fragSource = Mco.LoadMocoData(DirPath + ".flag", false, false);
 		string fragStr = Encoding.UTF8.GetString (fragSource);
 		fragStr = fragStr.Remove (0, 1);
 		ShaderMake (fragStr, ShaderType.FragmentShader);

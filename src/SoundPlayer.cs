@@ -9,25 +9,25 @@ public class SoundPlayer
 
 	public static void Initialize()
 	{
-		AL_Sound.Sound_initialize();
+		AL_Sound.Initialize();
 	}
 
 	public static void Release()
 	{
-		if(AL_Sound.CheckContext())
+		if(AL_Sound.GetFlag())
 		{
 			if(soundAry_g != null)
 			{
 				int max = soundAry_g.Length;
 				for(int i=0;i<max;i++)
 				{
-					soundAry_g[i].SoundDispose();
+					soundAry_g[i].Dispose();
 					soundAry_g[i] = null;
 				}
 			}
 			DebugLogOut.D1("サウンドデータの開放");
 			
-			AL_Sound.Sound_dispose();
+			AL_Sound.Finalize();
 			
 			DebugLogOut.D1("OpenALの開放");
 		}
@@ -44,7 +44,7 @@ public class SoundPlayer
 		// The map is cleared before loading, so Play, Push, Stop and volume calls skip names until
 		// they are loaded.
 		soundManager_c = new System.Collections.Hashtable();
-		if(AL_Sound.CheckContext())
+		if(AL_Sound.GetFlag())
 		{
 			// Stays true while loading and is cleared by the task after its completion callback.
 			SoundPlayerEnd_b = true;
@@ -76,10 +76,13 @@ public class SoundPlayer
 			soundAry_g[(int)soundManager_c[snd_str]].Play(loop_b);
 	}
 
+	public static void play(string snd_str, bool loop_b = false){ PlayOfWav(snd_str, loop_b); }
+	public static void playSound(string snd_str, bool loop_b = false){ PlayOfWav(snd_str, loop_b); }
+
 	public static void PushOfWav(string snd_str, bool reset_b = false)
 	{
 		if(soundManager_c[snd_str] != null)
-			soundAry_g[(int)soundManager_c[snd_str]].Push(reset_b);
+			soundAry_g[(int)soundManager_c[snd_str]].SePlay(reset_b);
 	}
 
 	public static void ListenerXPos()
@@ -101,7 +104,7 @@ public class SoundPlayer
 	public static void SoundVolumeChange(string snd_str , float volume)
 	{
 		if(soundManager_c[snd_str] != null)
-			soundAry_g[(int)soundManager_c[snd_str]].SoundVolumeChange(volume);
+			soundAry_g[(int)soundManager_c[snd_str]].MusicVolume(volume);
 	}
 
 	private sealed class SoundLoadTask
@@ -118,7 +121,7 @@ public class SoundPlayer
 				int size2 = soundAry_g.Length;
 				for(int i=0;i<size2;i++)
 				{
-					soundAry_g[i].SoundDispose();
+					soundAry_g[i].Dispose();
 				}
 			}
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
+using PixelFormat = OpenTK.Graphics.OpenGL.PixelFormat;
 
 /// <summary>
 /// テクスチャ(画像)読み込みクラス
@@ -68,7 +69,7 @@ public class TextureLoader
 		textureName = sp [0];
 
 		// テクスチャ画像読み込み
-		byte[] vData = Mco.ci(myFilePath, false, false);
+		byte[] vData = Mco.LoadMocoData(myFilePath, false, false);
 		if (vData != null) {
 			MemoryStream stream = new MemoryStream (vData);
 			var bitmap = new Bitmap(stream);
@@ -219,7 +220,7 @@ public class TextureLoader
 	{
 		try {
 			//フレームバッファ
-			buffW = ScreenInfo.buffSize;
+			buffW = ScreenInfo.pWidth;
 			tex = new uint[1];
 			GL.GenTextures (1, out tex [0]);
 			GL.BindTexture (TextureTarget.Texture2D, tex [0]);

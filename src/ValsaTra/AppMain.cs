@@ -21,7 +21,7 @@ namespace ValsaTra
 		{
 			//Windows:ウィンドウ変数
 			var window = new GameWindow();
-			ScreenInfo.CreateScreenInfo(window);
+			ScreenInfo.SetGameWindow(window);
 			// Defaults used when Setting.json is missing or lacks a key; a missing file is written
 			// back out after the screen size is settled.
 			int screenMode = 3;
@@ -46,16 +46,16 @@ namespace ValsaTra
 				if (((JToken)jsonData.GetJson())["vSyncFlag"] != null)
 					vSyncFlag = (bool)((JToken)jsonData.GetJson())["vSyncFlag"];
 			}
-			ScreenInfo.ChangeScreenMode(screenMode);
-			ScreenInfo.ChangeAspect(aspectFlag);
-			ScreenInfo.isVSync = vSyncFlag;
-			ScreenInfo.yQualityMode = qualityMode;
+			ScreenInfo.Resize(screenMode);
+			ScreenInfo.ChangeViewMode(aspectFlag);
+			ScreenInfo.vSyncFlag = vSyncFlag;
+			ScreenInfo.qualityMode = qualityMode;
 
 			DebugLogOut.Log (
 				"w" + ScreenInfo.nowWidth +
-				" h" + ScreenInfo.nowHeight +
-				"  fw" + ScreenInfo.fullWidth +
-				" wh" + ScreenInfo.fullHeight);
+				" h" + ScreenInfo.fullWindowHeight +
+				"  fw" + ScreenInfo.fullWindowWidth +
+				" wh" + ScreenInfo.fullWindowHeight);
 
 			// Quality 0 drops the render width to 800 and the draw rate to 30; quality 2 renders
 			// at the current screen width. Any other value keeps 1024 and 60.
@@ -67,30 +67,33 @@ namespace ValsaTra
 			} else if (qualityMode == 2) {
 				afterWidth = ScreenInfo.nowWidth;
 			}
-			ScreenInfo.ChangeScreenScreenWidthHeight(afterWidth);
+			ScreenInfo.ChangeProjection(afterWidth);
 
 			if(jsonData.GetJson() == null) {
-				jsonData.WriteFile ();
+				settingData.settingDataAdd ();
 			}
 
 			window.WindowBorder = WindowBorder.Fixed;
 			window.Title = "百円ヨミコちゃん！";
 			// Client area plus two fixed borders and the caption, so the drawable area matches
 			// nowWidth by nowHeight; e.g. 1280 wide with 4-pixel borders gives 1288.
-			window.Width = ScreenInfo.nowWidth + (Windows.Forms.SystemInformation.FixedFrameBorderSize.Width << 1);
-			window.Height = ScreenInfo.nowHeight + Windows.Forms.SystemInformation.CaptionHeight + (Windows.Forms.SystemInformation.FixedFrameBorderSize.Height << 1);
+			// Both at once: on X11 a Width set is not seen by a Height set that follows it, nor
+			// at once by the getters.
+			var windowSize = new System.Drawing.Size(ScreenInfo.nowWidth + (Windows.Forms.SystemInformation.FixedFrameBorderSize.Width << 1),
+				ScreenInfo.fullWindowHeight + Windows.Forms.SystemInformation.CaptionHeight + (Windows.Forms.SystemInformation.FixedFrameBorderSize.Height << 1));
+			window.Size = windowSize;
 			// Halving by shift centres the window on the default display.
-			window.X = (DisplayDevice.Default.Width >> 1) - (window.Width >> 1);
-			window.Y = (DisplayDevice.Default.Height >> 1) - (window.Height >> 1);
+			window.X = (DisplayDevice.Default.Width >> 1) - (windowSize.Width >> 1);
+			window.Y = (DisplayDevice.Default.Height >> 1) - (windowSize.Height >> 1);
 
-			GL.Viewport(0, 0, ScreenInfo.nowWidth, ScreenInfo.nowHeight);
+			GL.Viewport(0, 0, ScreenInfo.nowWidth, ScreenInfo.fullWindowHeight);
 			GL.ClearColor(0.0f,  0.0f,  0.0f,  0.0f);
 
-			KeyInput.InitialKey ();
-			JoyInput.InitialJoy ();
+			KeyInput.KeyInit ();
+			JoyInput.InitializeJoyStick ();
 
 			var gameroop = new GameRoop();
-			if(ScreenInfo.isVSync)
+			if(ScreenInfo.vSyncFlag)
 				window.VSync = VSyncMode.On;
 			else
 				window.VSync = VSyncMode.Off;
@@ -100,8 +103,8 @@ namespace ValsaTra
 			window.UpdateFrame += (sender, e) => {
 				// Skips game logic on updates shorter than a millisecond.
 				if (e.Time >= 0.001f) {
-					JoyInput.ObserveConnect ();
-					gameroop.GameCalc ();	// ゲーム計算
+					JoyInput.GetJoyKey ();
+					gameroop.Loading ();	// ゲーム計算
 				}
 			};
 
@@ -111,50 +114,38 @@ namespace ValsaTra
 				// At 60 draws per second 1800 frames is about 30 seconds between standby calls.
 				if (standbyCount > 1800) {
 					standbyCount = 0;
-					StandbyMode.GameActive();
+					StandbyMode.CancelStandByMode();
 				}
 
 				// フレームレート調整
-				FramerateAdjustment.Sleep (e.Time);
+				FramerateAdjustment.Count (e.Time);
 
-				gameroop.GameDraw();	// ゲーム描画
+				gameroop.Draw();	// ゲーム描画
 			};
 
 			window.KeyDown += (sender, e) => {
 				// キー
-				KeyInput.KeyPress (e.Key.ToString ());
+				KeyInput.KeyDown (e.Key.ToString ());
 
 				// F11キーが押された時の処理
 				if(e.Key == Key.F11) {
-					// フルスクリーンから戻す
-					if(window.WindowState == WindowState.Fullscreen) {
-						// Passing null restores the desktop resolution before leaving full screen.
-						DisplayDevice.Default.ChangeResolution(null);
-						window.WindowState = WindowState.Normal;
-						ScreenInfo.isFullScreen = false;
-					} else {
-						// ウィンドウからフルスクリーンに
-						DisplayDevice.Default.ChangeResolution (
-							DisplayDevice.Default.SelectResolution (ScreenInfo.fullWidth, ScreenInfo.fullHeight, 32, 60f));
-						window.WindowState = WindowState.Fullscreen;
-						ScreenInfo.isFullScreen = true;
-					}
+					ScreenInfo.setFullScreenMode(window.WindowState != WindowState.Fullscreen);
 				}
 
 				// ★ESCキーが押された時の処理
-				if ((e.Key == Key.Escape) && (! DataLoader.isPath())) {
+				if ((e.Key == Key.Escape) && (! DataLoader.GetLoadingFlag())) {
 					window.Exit();
 				}
 			};
 
 			window.KeyUp += (sender, e) => {
 				// キー
-				KeyInput.KeyRelease (e.Key.ToString ());
+				KeyInput.KeyUp (e.Key.ToString ());
 			};
 
 			// ウィンドウが閉じられるとき
 			window.Closed += (sender, e) => {
-				gameroop.Finish();
+				gameroop.GraphicDevRelease();
 			};
 
 			// CLRバージョン
