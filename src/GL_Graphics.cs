@@ -511,7 +511,7 @@ using OpenTK.Graphics.OpenGL;
 		public static void np(){
 			// The light is optional: shaders without u_litePosition are skipped instead of failing
 			// the cast.
-			if (shaderLocations[UniLitePosition] != null){ GL.Uniform3((int)shaderLocations[UniLitePosition], 1, litePosition.ax); }//世界基準の光源セット
+			if (shaderLocations[UniLitePosition] != null){ GL.Uniform3((int)shaderLocations[UniLitePosition], 1, litePosition.v3_f); }//世界基準の光源セット
 		}
 
 		public static void ChangeLages(bool flag){

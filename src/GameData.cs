@@ -230,7 +230,6 @@ public class Vector3_lite
 	public float zg { get{return x;} set{x = value;} }
 	public float zh { get{return y;} set{y = value;} }
 	public float zi { get{return z;} set{z = value;} }
-	public float[] ax { get{return v3_f;} }
 }
 
 static class SceneObject
