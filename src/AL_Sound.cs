@@ -116,8 +116,8 @@ public class AL_Sound
 				// バイナリファイル読み込み
 				byte[] data;
 
-				// Matches ".ogg" with any character before "ogg", anywhere in the name.
-				var regexP = new System.Text.RegularExpressions.Regex(".ogg");
+				// Matches the ".ogg" extension at the end of the name.
+				var regexP = new System.Text.RegularExpressions.Regex("\\.ogg$");
 				string type = regexP.Match(fName).Value;
 				// ogg
 				if(type == ".ogg") {

@@ -44,6 +44,7 @@ using OpenTK.Graphics.OpenGL;
 		private static Vector3_lite positionCache = new Vector3_lite(0, 0, 0);//3D座標キャッシュ
 		private static Vector3_lite scaleCache = new Vector3_lite(0, 0, 0);//拡大率キャッシュ
 		private static Vector3_lite rotationCache = new Vector3_lite(0, 0, 0);//回転度キャッシュ
+		private static bool flipCache = false;//反転キャッシュ
 		private static Vector3_lite litePosition = new Vector3_lite(-80, 80, 80);//光源位置
 
 		public static Matrix4 mi;//射影行列
@@ -147,7 +148,7 @@ using OpenTK.Graphics.OpenGL;
 		public static void GraphicDeviceDispose(){
 			//Vertex Buffer Object削除
 			GL.DeleteBuffer(mh);
-			GL.DeleteBuffer(mg[0]);
+			GL.DeleteBuffers(3, mg);
 		}
 
 		//シェーダー作成とUniform変数ロケーション取得
@@ -581,16 +582,16 @@ using OpenTK.Graphics.OpenGL;
 		//BillBoard用ModelView行列生成(頂点座標, 拡大縮小, 回転, 裏返しフラグ)
 		public static void processObjpara(Vector3_lite t, Vector3_lite r, Vector3_lite s, bool flag){
 
-			// The cache compares t against positionCache, r against scaleCache and s against
-			// rotationCache. When nothing changed, no uniform is sent, so the shader keeps the
-			// matrix from the last call. nm(flag) is skipped as well, so a flag change alone does
-			// not take effect.
-			if (positionCache.zg != t.zg || positionCache.zh != t.zh || positionCache.zi != t.zi || scaleCache.zg != r.zg || scaleCache.zh != r.zh || scaleCache.zi != r.zi || rotationCache.zg != s.zg || rotationCache.zh != s.zh || rotationCache.zi != s.zi){
+			// The cache compares t against positionCache, r against scaleCache, s against
+			// rotationCache and flag against flipCache. When nothing changed, no uniform is sent,
+			// so the shader keeps the matrix from the last call, and nm(flag) is skipped as well.
+			if (positionCache.zg != t.zg || positionCache.zh != t.zh || positionCache.zi != t.zi || scaleCache.zg != r.zg || scaleCache.zh != r.zh || scaleCache.zi != r.zi || rotationCache.zg != s.zg || rotationCache.zh != s.zh || rotationCache.zi != s.zi || flipCache != flag){
 
 				//変数キャッシュ
 				positionCache.zg = t.zg; positionCache.zh = t.zh; positionCache.zi = t.zi;
 				scaleCache.zg = r.zg; scaleCache.zh = r.zh; scaleCache.zi = r.zi;
 				rotationCache.zg = s.zg; rotationCache.zh = s.zh; rotationCache.zi = s.zi;
+				flipCache = flag;
 
 				nm(flag);
 

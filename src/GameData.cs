@@ -120,7 +120,8 @@ static class GameProcess
 	}
 	
 	/// <summary>
-	/// Adds or subtracts 360 once only, so 800 comes back as 440.
+	/// Adds or subtracts 360 once only, so 800 comes back as 440. A tiny negative angle whose sum
+	/// rounds to 360 in float is brought down to 0.
 	/// </summary>
 	public static void LoopChkFloat(ref float check_f)
 	{
@@ -128,7 +129,7 @@ static class GameProcess
 		{
 			check_f = check_f + 360;
 		}
-		else if(360 <= check_f)
+		if(360 <= check_f)
 		{
 			check_f = check_f - 360;
 		}

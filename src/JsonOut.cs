@@ -6,7 +6,7 @@ public class JsonOut
 {
 	/// <summary>
 	/// Builds the object by hand with single-quoted values, so every value becomes a JSON string,
-	/// e.g. 3 is written as "3"; a quote in a key or value would break parsing.
+	/// e.g. 3 is written as "3"; quotes and backslashes in a key or value are escaped.
 	/// </summary>
 	public static string GetJsonHashtable(Hashtable inputHashtable)
 	{
@@ -15,7 +15,7 @@ public class JsonOut
 		// The foreach casts every key to string, so a non-string key throws.
 		foreach(string i in inputHashtable.Keys)
 		{
-			changeJsonStr += "'"+i+"': '"+inputHashtable[i]+"',\n";
+			changeJsonStr += JsonConvert.ToString(i,'\'')+": "+JsonConvert.ToString(System.Convert.ToString(inputHashtable[i]),'\'')+",\n";
 		}
 		changeJsonStr = "{"+changeJsonStr+"}";
 		JContainer clController = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JContainer>(changeJsonStr);

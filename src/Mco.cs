@@ -76,8 +76,11 @@ public class Mco
 				System.IO.File.WriteAllBytes(file_path,System.Text.Encoding.UTF8.GetBytes(write_str));
 			}
 		}
-		catch
-		{}
+		catch(Exception e)
+		{
+			// Unlike a failed read, a failed save is shown and logged but does not end the game.
+			ErrorLogOut.AddErrorLog("Error:006 セーブエラー",e.Message);
+		}
 	}
 	
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using OpenTK;
 using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
@@ -88,10 +89,10 @@ public partial class MqoData {
 					// material without col leaves its color_data entry null.
 					color_rgba_parse = System.Text.RegularExpressions.Regex.Split(array[i + 1], " ");
 					this.color_data[j2] = new float
-						[] { float.Parse(color_rgba_parse[0]),
-					  		 float.Parse(color_rgba_parse[1]),
-					  		 float.Parse(color_rgba_parse[2]),
-					  		 float.Parse(color_rgba_parse[3]) };
+						[] { float.Parse(color_rgba_parse[0], CultureInfo.InvariantCulture),
+					  		 float.Parse(color_rgba_parse[1], CultureInfo.InvariantCulture),
+					  		 float.Parse(color_rgba_parse[2], CultureInfo.InvariantCulture),
+					  		 float.Parse(color_rgba_parse[3], CultureInfo.InvariantCulture) };
 				} else if( array[i] == " tex"){
 					this.texdata_name[j2] = engexp.Replace(array[i + 1],"");
 					this.texdata_nameex[j2] = array[i + 1];
@@ -111,7 +112,7 @@ public partial class MqoData {
 		string[] s0 = new string[100];
 		string visiblecheck;
 
-		s0 = mqotext[0].Split('\n');
+		s0 = string.Concat(mqotext).Split('\n');
 
 		foreach (var A in s0) {
 			visiblecheck = System.Text.RegularExpressions.Regex.Match(A, "visible .*").Value;
@@ -222,9 +223,9 @@ public partial class MqoData {
 		for(i = 1; i < j; i++){
 			//スペース区切りで3つ開ける
 			string[] p4 = lined[i].Split(' ');
-			pos_x[number][times] = float.Parse(p4[0]);
-			pos_y[number][times] = float.Parse(p4[1]);
-			pos_z[number][times] = float.Parse(p4[2]);
+			pos_x[number][times] = float.Parse(p4[0], CultureInfo.InvariantCulture);
+			pos_y[number][times] = float.Parse(p4[1], CultureInfo.InvariantCulture);
+			pos_z[number][times] = float.Parse(p4[2], CultureInfo.InvariantCulture);
 			times++;
 		}
 	}

@@ -47,7 +47,7 @@ public partial class MqoData {
 				if(parts[j].Trim() == "UV") {
 					spaced_parts = parts[j + 1].Split(pattern2, StringSplitOptions.RemoveEmptyEntries);
 					for(k = 0; k < spaced_parts.Length && k < face_uv.Length; k++) {
-						face_uv[k] = float.Parse(spaced_parts[k]);
+						face_uv[k] = float.Parse(spaced_parts[k], System.Globalization.CultureInfo.InvariantCulture);
 					}
 					break;
 				}

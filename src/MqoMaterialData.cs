@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /**
  * mqoからマテリアルを抜き出すクラス
@@ -105,9 +106,9 @@ public class MqoMaterialData {
 		string[] s0 = new string[100];
 		string visiblecheck;
 
-		// This scans only the header part, before the first "Object ". visible_f is set if any
-		// line there reads exactly "visible 15".
-		s0 = mqotext[0].Split('\n');
+		// This scans the whole text, objects included. visible_f is set if any line reads exactly
+		// "visible 15".
+		s0 = string.Concat(mqotext).Split('\n');
 
 		foreach (var A in s0) {
 			visiblecheck = System.Text.RegularExpressions.Regex.Match(A, "visible .*").Value;
@@ -179,11 +180,11 @@ public class MqoMaterialData {
 		for(int i = 1; i < size1; i++){
 			//スペース区切りで3つ開ける
 			string[] p4 = lined[i].Split(' ');
-			// Values are parsed with the current culture, so a locale that uses a comma as the
-			// decimal separator fails on these numbers.
-			pos_x[mqonumber][i2] = float.Parse(p4[0]);
-			pos_y[mqonumber][i2] = float.Parse(p4[1]);
-			pos_z[mqonumber][i2] = float.Parse(p4[2]);
+			// Values are parsed with the invariant culture, so the decimal point is a dot whatever
+			// the locale.
+			pos_x[mqonumber][i2] = float.Parse(p4[0], CultureInfo.InvariantCulture);
+			pos_y[mqonumber][i2] = float.Parse(p4[1], CultureInfo.InvariantCulture);
+			pos_z[mqonumber][i2] = float.Parse(p4[2], CultureInfo.InvariantCulture);
 			i2++;
 		}
 	}
@@ -227,11 +228,12 @@ public class MqoMaterialData {
 				parts = check[i].Split(pattern1, System.StringSplitOptions.None);
 				//頂点割り当て
 				spaced_parts = parts[1].Split(pattern2, System.StringSplitOptions.None);
-				// Exactly 4 indices are parsed, so a face with fewer vertices throws here.
+				// A triangle has no fourth corner: its last corner stands in for it, here and in the
+				// UVs below, so the quad draws as the triangle.
 				face_pos[0] = int.Parse(spaced_parts[0]);
 				face_pos[1] = int.Parse(spaced_parts[1]);
 				face_pos[2] = int.Parse(spaced_parts[2]);
-				face_pos[3] = int.Parse(spaced_parts[3]);
+				face_pos[3] = int.Parse(spaced_parts[spaced_parts.Length - 1]);
 				//並べ替え順
 				rot = new int[] {
 					0,
@@ -248,8 +250,8 @@ public class MqoMaterialData {
 				// only the last face remains.
 				if (parts[2] == " M") {
 					spaced_parts = parts[5].Split(' ');
-					for (i2 = spaced_parts.Length, j = 0; j < i2; j++) {
-						this.vertex_N[mqonumber][j] = float.Parse(spaced_parts[rot[j]]);
+					for (i2 = spaced_parts.Length, j = 0; j < rot.Length; j++) {
+						this.vertex_N[mqonumber][j] = float.Parse(spaced_parts[Math.Min(rot[j], i2 - 2 + rot[j] % 2)], CultureInfo.InvariantCulture);
 					}
 				}
 				size1++;

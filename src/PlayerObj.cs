@@ -101,7 +101,7 @@ public class PlayerObj : Obj {
 					this.is_squid = false;
 					this.ani_no = 0;
 				}
-			} else if ( this.run_count == this.run_ani_count ) {
+			} else if ( this.run_count >= this.run_ani_count ) {
 				//それ以外は横走りアニメーション
 				this.run_count = 0;
 				this.ani_no++;

@@ -66,7 +66,7 @@ public class ShaderProgramLoader
 		}
 
 		//　ASCII以外の文字を削除
-		SplitSource = new System.Text.RegularExpressions.Regex(@"[^\x01-\x7E]+[^\x01-\x7E]").Replace(source, "");
+		SplitSource = new System.Text.RegularExpressions.Regex(@"[^\x01-\x7E]+").Replace(source, "");
 
 		// 変数名をリストに追加(a_～とu_～)
 		string[] splitSource2 = System.Text.RegularExpressions.Regex.Split(SplitSource, "\n");
@@ -128,6 +128,11 @@ public class ShaderProgramLoader
 		int p;
 		GL.LinkProgram (programObject);
 		GL.GetProgram (programObject, GetProgramParameterName.LinkStatus, out p);
+		if (p == 0) {
+			ErrorLogOut.ErrorLog("Error:005 シェーダ初期化エラー", "");
+			ScreenInfo.Finish ();
+			return;
+		}
 		if (varNameList != null) {
 			int varNameLength = varNameList.ToArray ().Length;
 

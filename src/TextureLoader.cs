@@ -71,9 +71,9 @@ public class TextureLoader
 		// テクスチャ画像読み込み
 		byte[] vData = Mco.LoadMocoData(myFilePath, false, false);
 		if (vData != null) {
+			// The stream stays open while the bitmap is in use; both are released after the copy.
 			MemoryStream stream = new MemoryStream (vData);
 			var bitmap = new Bitmap(stream);
-			stream.Close();
 
 			// ★正方形でない場合は正方形に変換
 			Bitmap bitmap2 = null;
@@ -86,6 +86,7 @@ public class TextureLoader
 				Graphics g = Graphics.FromImage(bitmap2);
 				g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Default;
 				g.DrawImage(bitmap, 0, 0, w, w);
+				g.Dispose();
 
 				BitmapData bitmapData = bitmap2.LockBits(new Rectangle(0, 0, w, w), ImageLockMode.ReadOnly,
 					System.Drawing.Imaging.PixelFormat.Format32bppArgb);
@@ -106,6 +107,9 @@ public class TextureLoader
 
 				bitmap.UnlockBits(bitmapData);
 			}
+			if (bitmap2 != null) bitmap2.Dispose();
+			bitmap.Dispose();
+			stream.Close();
 
 			// The path is cleared once pixels are in memory, so LoadTexture cannot run again on
 			// this object.

@@ -57,10 +57,10 @@ public class WindowObj : Obj {
 
 	//すぐに全部表示する
 	public void Expand(){
-		// Expand does not change escape_process, so EscapeGet stays false until ProcessUpdO runs
-		// again, finds scale.Y not below 1, and never moves to stage 2.
+		// Expand also ends the opening, so EscapeGet reports the window as opened.
 		this.alpha = 1;
 		this.scale.Y = 1;
+		this.escape_process = 2;
 	}
 
 	//開き終わったか

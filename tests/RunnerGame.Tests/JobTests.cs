@@ -48,6 +48,12 @@ public class JobTests
 		settingData.settingDataAdd();
 
 		Assert.Equal(Tuple.Create(0, 2, true, ScreenInfo.vSyncFlag), ReadSettingAsAppMain());
+
+		// The writer escapes what would break its single-quoted JSON.
+		var data = new System.Collections.Hashtable();
+		data["path"] = @"C:\game's\sozai";
+		JsonOut.outputFile("sozai/st/Setting.json", data);
+		Assert.Equal(@"C:\game's\sozai", (string)new JsonLoader("sozai/st/Setting.json", true).GetJson()["path"]);
 	}
 
 	[Fact]
@@ -137,6 +143,12 @@ public class JobTests
 		GameSaveData.SaveDataLoad();
 		Assert.Equal(1200, GameSaveData.getStageScore(0));
 		Assert.Equal(2, GameSaveData.unlockStageNum);
+
+		// M skips the results animation: the window shows whole and counts as opened.
+		var window = new WindowObj();
+		window.Objrevise();
+		window.Expand();
+		Assert.True(window.EscapeGet());
 	}
 
 	static void ResetSaveState()

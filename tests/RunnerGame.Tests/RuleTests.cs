@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -26,7 +27,7 @@ public class RuleTests
 		Assert.Equal(bytes, Mco.Chg_Bin(encoded));
 	}
 
-	// Two objects (frames), each one quad; written encoded as the game stores models.
+	// Two objects (frames), each one quad, then a triangle; written encoded as the game stores models.
 	const string TinyModel =
 		"Metasequoia Document\nFormat Text Ver 1.0\n\nMaterial 1 {\n" +
 		"\t\"mat1\" col(1.000 1.000 1.000 1.000) tex(\"mm_004.png\")\n}\n" +
@@ -35,27 +36,40 @@ public class RuleTests
 		"\tface 1 {\n\t\t4 V(0 1 2 3) M(0) UV(0.00000 0.00000 1.00000 0.00000 1.00000 1.00000 0.00000 1.00000)\n\t}\n}\n" +
 		"Object \"f1\" {\n\tvisible 15\n\tvertex 4 {\n" +
 		"\t\t-2.0000 -5.0000 0.0000\n\t\t4.0000 -5.0000 0.0000\n\t\t4.0000 7.0000 0.0000\n\t\t-2.0000 7.0000 0.0000\n\t}\n" +
-		"\tface 1 {\n\t\t4 V(0 1 2 3) M(0) UV(0.1 0.2 0.3 0.4 0.5 0.6 0.7 0.8)\n\t}\n}\nEof\n";
+		"\tface 1 {\n\t\t4 V(0 1 2 3) M(0) UV(0.1 0.2 0.3 0.4 0.5 0.6 0.7 0.8)\n\t}\n}\n" +
+		"Object \"f2\" {\n\tvisible 15\n\tvertex 3 {\n\t\t-1.5000 1.0000 0.0000\n\t\t1.0000 1.0000 0.0000\n\t\t1.0000 -1.0000 0.0000\n\t}\n" +
+		"\tface 1 {\n\t\t3 V(0 1 2) M(0) UV(0.1 0.2 0.3 0.4 0.5 0.6)\n\t}\n}\nEof\n";
+
+	// A comma-decimal locale must not change how the model's numbers read.
+	static T InGermanLocale<T>(Func<T> load)
+	{
+		var old = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { return load(); }
+		finally { CultureInfo.CurrentCulture = old; }
+	}
 
 	[Fact]
 	public void MaterialSheetFrameSizesAndUvOrder()
 	{
 		Mco.Save_MocoData("sozai/tiny.mqo", TinyModel);
-		var sheet = new MqoMaterialData("sozai/tiny.mqo");
+		var sheet = InGermanLocale(() => new MqoMaterialData("sozai/tiny.mqo"));
 
 		Assert.Equal("tiny", sheet.mqoname);
-		Assert.Equal(2, sheet.vertex_N.Length);
+		Assert.Equal(3, sheet.vertex_N.Length);
 		Assert.Equal(new[] { 3f, 3f, 0f }, sheet.vertex_N_buf[0]);
 		Assert.Equal(new[] { 2f, 5f, 0f }, sheet.vertex_N_buf[1]);
-		// u0 v0 u1 v1 u3 v3 u2 v2
+		Assert.Equal(new[] { 1.5f, 1f, 0f }, sheet.vertex_N_buf[2]);
+		// u0 v0 u1 v1 u3 v3 u2 v2; a triangle's third corner stands in for the fourth.
 		Assert.Equal(new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.7f, 0.8f, 0.5f, 0.6f }, sheet.vertex_N[1]);
+		Assert.Equal(new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.5f, 0.6f, 0.5f, 0.6f }, sheet.vertex_N[2]);
 	}
 
 	[Fact]
 	public void ModelQuadBecomesTwoTrianglesWithFaceNormals()
 	{
 		Mco.Save_MocoData("sozai/tiny.mqo", TinyModel);
-		var model = new MqoData("sozai/tiny.mqo");
+		var model = InGermanLocale(() => new MqoData("sozai/tiny.mqo"));
 
 		// Fan a b c, a c d.
 		float[] a = { -3, 3, 0 }, b = { 3, 3, 0 }, c = { 3, -3, 0 }, d = { -3, -3, 0 };
@@ -130,6 +144,18 @@ public class RuleTests
 		Assert.False(hits(0f, -2f));
 		Assert.True(hits(1.9f, 0f));
 		Assert.True(hits(-1.9f, 1.9f));
+	}
+
+	[Fact]
+	public void MoveVectorAngleWrapsIntoTheTable()
+	{
+		var move = new Vector3_lite(0f, 0f, 0f);
+		GameProcess.ChangeMoveVec(ref move, -30f, 2f);
+		Assert.Equal(2f * (float)Math.Cos(330 * Math.PI / 180), move.x, 5);
+		// -0.000001 + 360 rounds to 360 in float: entry 0, not past the end.
+		GameProcess.ResetMoveVec(ref move, -0.000001f, 2f);
+		Assert.Equal(2f, move.x, 5);
+		Assert.Equal(0f, move.y, 5);
 	}
 
 	[Fact]
