@@ -18,15 +18,15 @@ using OpenTK.Graphics.OpenGL;
 		private const string UniModelViewMatrix = "u_modelViewMatrix";
 		private const string UniModelMatrix = "u_modelMatrix";
 
-		public const int lj = 0;//高速描画
-		public const int lk = 1;//通常描画
-		public const int lm = 2;//背景フィールド
-		public const int ln = 3;//背景モデル
-		public const int lo = 4;//ワイヤーフレーム
-		public const int ll = 5;//高速２D描画
+		public const int ShaderFast = 0;//高速描画
+		public const int ShaderRender = 1;//通常描画
+		public const int ShaderBgField = 2;//背景フィールド
+		public const int ShaderBgModel = 3;//背景モデル
+		public const int ShaderWireFrame = 4;//ワイヤーフレーム
+		public const int ShaderRenderFast = 5;//高速２D描画
 
 		//ShaderProgram一覧
-		public static ShaderProgramLoader[] ma = new ShaderProgramLoader[20];
+		public static ShaderProgramLoader[] shaderPrograms = new ShaderProgramLoader[20];
 
 		//現在のブレンド方法
 		private static int currentBlendKind = -1;
@@ -36,8 +36,8 @@ using OpenTK.Graphics.OpenGL;
 		//カリング状態保存
 		private static bool cullFrontFlag = false;
 
-		public static uint[] mg = new uint[3];//VBO
-		public static uint mh;//テクスチャUV用VBO
+		public static uint[] quadBuffers = new uint[3];//VBO
+		public static uint quadUvBuffer;//テクスチャUV用VBO
 		private static Matrix4 billboardMatrix = new Matrix4();//BillBoard用モデルビュー行列
 		private static Matrix4 modelViewMatrix = new Matrix4();//モデルビュー行列
 		private static Matrix4 rotateMatrix = new Matrix4();//回転掛け算用
@@ -47,7 +47,7 @@ using OpenTK.Graphics.OpenGL;
 		private static bool flipCache = false;//反転キャッシュ
 		private static Vector3_lite litePosition = new Vector3_lite(-80, 80, 80);//光源位置
 
-		public static Matrix4 mi;//射影行列
+		public static Matrix4 projectionMatrix;//射影行列
 
 		private static System.Collections.Hashtable shaderLocations = new System.Collections.Hashtable();//シェーダー変数ロケーション管理
 		private static int maxTextureSize = 0;
@@ -63,8 +63,8 @@ using OpenTK.Graphics.OpenGL;
 			try{
 				GL.GetInteger(GetPName.MaxTextureSize, out maxTextureSize);
 				GL.GetInteger(GetPName.MaxTextureUnits, out textureUnitCount);
-				// This table caps addressable units at 31. nb ignores indices at or above
-				// textureUnitCount.
+				// This table caps addressable units at 31. ActivateTextureUnit ignores indices at or
+				// above textureUnitCount.
 				textureUnits = new TextureUnit[] { TextureUnit.Texture0, TextureUnit.Texture1, TextureUnit.Texture2, TextureUnit.Texture3, TextureUnit.Texture4, TextureUnit.Texture5, TextureUnit.Texture6, TextureUnit.Texture7, TextureUnit.Texture8, TextureUnit.Texture9, TextureUnit.Texture10, TextureUnit.Texture11, TextureUnit.Texture12, TextureUnit.Texture13, TextureUnit.Texture14, TextureUnit.Texture15, TextureUnit.Texture16, TextureUnit.Texture17, TextureUnit.Texture18, TextureUnit.Texture19, TextureUnit.Texture20, TextureUnit.Texture21, TextureUnit.Texture22, TextureUnit.Texture23, TextureUnit.Texture24, TextureUnit.Texture25, TextureUnit.Texture26, TextureUnit.Texture27, TextureUnit.Texture28, TextureUnit.Texture29, TextureUnit.Texture30 };
 
 				// The top two units are reserved when more than two exist. bumpTextureUnit starts
@@ -103,31 +103,31 @@ using OpenTK.Graphics.OpenGL;
 				// the first four cover the quad.
 				int[] indeces = new int[] { 0, 1, 3, 2, 0 };//ポリゴンのインデックス
 
-				// mg[0] holds positions, mg[1] normals and mg[2] indices. The ng, ni and nj
-				// binders depend on that order.
-				GL.GenBuffers(3, out mg[0]);
-				GL.BindBuffer(BufferTarget.ArrayBuffer, mg[0]);
+				// quadBuffers[0] holds positions, [1] normals and [2] indices. The VBO binders
+				// depend on that order.
+				GL.GenBuffers(3, out quadBuffers[0]);
+				GL.BindBuffer(BufferTarget.ArrayBuffer, quadBuffers[0]);
 				GL.BufferData<float>(BufferTarget.ArrayBuffer, (IntPtr)(4 * aVertexs.Length), aVertexs, BufferUsageHint.StaticDraw);
-				GL.BindBuffer(BufferTarget.ArrayBuffer, mg[1]);
+				GL.BindBuffer(BufferTarget.ArrayBuffer, quadBuffers[1]);
 				GL.BufferData<float>(BufferTarget.ArrayBuffer, (IntPtr)(4 * aNormals.Length), aNormals, BufferUsageHint.StaticDraw);
-				GL.BindBuffer(BufferTarget.ElementArrayBuffer, mg[2]);
+				GL.BindBuffer(BufferTarget.ElementArrayBuffer, quadBuffers[2]);
 				GL.BufferData<int>(BufferTarget.ElementArrayBuffer, (IntPtr)(4 * indeces.Length), indeces, BufferUsageHint.StaticDraw);
 
 				//投影用UV座標
 				float[] textCoords = new float[] { 0, 1, 1, 1, 0, 0, 1, 0 };
-				GL.GenBuffers(1, out mh);
-				GL.BindBuffer(BufferTarget.ArrayBuffer, mh);
+				GL.GenBuffers(1, out quadUvBuffer);
+				GL.BindBuffer(BufferTarget.ArrayBuffer, quadUvBuffer);
 				GL.BufferData<float>(BufferTarget.ArrayBuffer, (IntPtr)(4 * textCoords.Length), textCoords, BufferUsageHint.StaticDraw);
 
-				mz(0, "sozai/sh/fast");
-				mz(1, "sozai/sh/render");
-				mz(5, "sozai/sh/renderFast");
-				mz(2, "sozai/sh/bgField");
-				mz(3, "sozai/sh/bgModel");
-				mz(4, "sozai/sh/wireFrame");
+				CreateShader(ShaderFast, "sozai/sh/fast");
+				CreateShader(ShaderRender, "sozai/sh/render");
+				CreateShader(ShaderRenderFast, "sozai/sh/renderFast");
+				CreateShader(ShaderBgField, "sozai/sh/bgField");
+				CreateShader(ShaderBgModel, "sozai/sh/bgModel");
+				CreateShader(ShaderWireFrame, "sozai/sh/wireFrame");
 				// Shader 0 has to be active before anything is drawn, because shaderLocations is
 				// empty until na runs.
-				DrawGraphicsPolygonModeSet(0);
+				DrawGraphicsPolygonModeSet(ShaderFast);
 
 				//GL情報
 				string result2 = "グラフィック初期化完了";
@@ -147,14 +147,14 @@ using OpenTK.Graphics.OpenGL;
 		//グラフィック全体後始末
 		public static void GraphicDeviceDispose(){
 			//Vertex Buffer Object削除
-			GL.DeleteBuffer(mh);
-			GL.DeleteBuffers(3, mg);
+			GL.DeleteBuffer(quadUvBuffer);
+			GL.DeleteBuffers(3, quadBuffers);
 		}
 
 		//シェーダー作成とUniform変数ロケーション取得
-		public static void mz(int no, string path){
-			ma[no] = new ShaderProgramLoader(path);
-			ma[no].Initialize();
+		public static void CreateShader(int no, string path){
+			shaderPrograms[no] = new ShaderProgramLoader(path);
+			shaderPrograms[no].Initialize();
 		}
 
 		//シェーダープログラムUSE
@@ -162,12 +162,12 @@ using OpenTK.Graphics.OpenGL;
 			// Switching shader clears the location table, so later uniform and attribute lookups
 			// always use the active program's names.
 			if (currentShaderNo != no){
-				GL.UseProgram(ma[no].ProgramObject);
+				GL.UseProgram(shaderPrograms[no].ProgramObject);
 
 				//変数登録
 				shaderLocations.Clear();
-				foreach (string name in ma[no].GetVarName()){
-					shaderLocations[name] = ma[no].GetVarID(name);
+				foreach (string name in shaderPrograms[no].GetVarName()){
+					shaderLocations[name] = shaderPrograms[no].GetVarID(name);
 				}
 
 				//頂点属性有効化
@@ -175,8 +175,8 @@ using OpenTK.Graphics.OpenGL;
 				GL.EnableVertexAttribArray((int)shaderLocations[AttrVertexNormal]);
 				GL.EnableVertexAttribArray((int)shaderLocations[AttrTextureCoord]);
 				//Uniform変数転送
-				nu();//射影行列
-				np();//光源
+				SendProjectionMatrix();//射影行列
+				SendLitePosition();//光源
 
 				currentShaderNo = no;
 				// Texture uniforms are per program, so the next nc or nd must send the unit again.
@@ -185,7 +185,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//テクスチャアクティベート(番号)
-		public static void nb(int no){
+		public static void ActivateTextureUnit(int no){
 			if (no < textureUnitCount){
 				GL.ActiveTexture(textureUnits[no]);
 			}
@@ -213,7 +213,7 @@ using OpenTK.Graphics.OpenGL;
 				if (flag == false){
 					// On a miss the texture goes onto the next unit in turn, overwriting whatever
 					// that unit held. The cursor wraps to 0.
-					nb(nextTextureUnit);
+					ActivateTextureUnit(nextTextureUnit);
 					iKind[no].LoadImage();
 					boundTextures[nextTextureUnit] = no;
 					nextTextureUnit++;
@@ -245,7 +245,7 @@ using OpenTK.Graphics.OpenGL;
 				}
 				//テクスチャをバインド
 				if (flag2 == false){
-					nb(nextTextureUnit);
+					ActivateTextureUnit(nextTextureUnit);
 					iKind[no].LoadImage();
 					boundTextures[nextTextureUnit] = no;
 					nextTextureUnit++;
@@ -292,14 +292,14 @@ using OpenTK.Graphics.OpenGL;
 			// vboCache lets a bind be skipped when the same buffer is already attached. Slot 0
 			// holds the position buffer, 1 the normal, 2 the index and 3 the UV. Binding a buffer
 			// outside these helpers leaves the cache out of step.
-			if (vboCache[0] != mg[0]){
-				vboCache[0] = mg[0];
-				GL.BindBuffer(BufferTarget.ArrayBuffer, mg[0]);
+			if (vboCache[0] != quadBuffers[0]){
+				vboCache[0] = quadBuffers[0];
+				GL.BindBuffer(BufferTarget.ArrayBuffer, quadBuffers[0]);
 				GL.VertexAttribPointer((int)shaderLocations[AttrVertexPosition], 3, VertexAttribPointerType.Float, false, 0, 0);
 			}
-			if (vboCache[2] != mg[2]){
-				vboCache[2] = mg[2];
-				GL.BindBuffer(BufferTarget.ElementArrayBuffer, mg[2]);
+			if (vboCache[2] != quadBuffers[2]){
+				vboCache[2] = quadBuffers[2];
+				GL.BindBuffer(BufferTarget.ElementArrayBuffer, quadBuffers[2]);
 			}
 		}
 
@@ -330,19 +330,19 @@ using OpenTK.Graphics.OpenGL;
 
 		//VBOキャッシュ機能付きVBOセット(コンバートパネル用)
 		public static void ShaderMaterialMvpSet(ref uint[] tmp_vbo){
-			if (vboCache[0] != mg[0]){
-				vboCache[0] = mg[0];
-				GL.BindBuffer(BufferTarget.ArrayBuffer, mg[0]);
+			if (vboCache[0] != quadBuffers[0]){
+				vboCache[0] = quadBuffers[0];
+				GL.BindBuffer(BufferTarget.ArrayBuffer, quadBuffers[0]);
 				GL.VertexAttribPointer((int)shaderLocations[AttrVertexPosition], 3, VertexAttribPointerType.Float, false, 0, 0);
 			}
-			if (vboCache[1] != mg[1]){
-				vboCache[1] = mg[1];
-				GL.BindBuffer(BufferTarget.ArrayBuffer, mg[1]);
+			if (vboCache[1] != quadBuffers[1]){
+				vboCache[1] = quadBuffers[1];
+				GL.BindBuffer(BufferTarget.ArrayBuffer, quadBuffers[1]);
 				GL.VertexAttribPointer((int)shaderLocations[AttrVertexNormal], 3, VertexAttribPointerType.Float, false, 0, 0);
 			}
-			if (vboCache[2] != mg[2]){
-				vboCache[2] = mg[2];
-				GL.BindBuffer(BufferTarget.ElementArrayBuffer, mg[2]);
+			if (vboCache[2] != quadBuffers[2]){
+				vboCache[2] = quadBuffers[2];
+				GL.BindBuffer(BufferTarget.ElementArrayBuffer, quadBuffers[2]);
 			}
 			if (vboCache[3] != tmp_vbo[0]){
 				vboCache[3] = tmp_vbo[0];
@@ -353,29 +353,29 @@ using OpenTK.Graphics.OpenGL;
 
 		//VBOキャッシュ機能付きVBOセット(ビルボード用)
 		public static void ShaderMvpSetBuffer(){
-			if (vboCache[0] != mg[0]){
-				vboCache[0] = mg[0];
-				GL.BindBuffer(BufferTarget.ArrayBuffer, mg[0]);
+			if (vboCache[0] != quadBuffers[0]){
+				vboCache[0] = quadBuffers[0];
+				GL.BindBuffer(BufferTarget.ArrayBuffer, quadBuffers[0]);
 				GL.VertexAttribPointer((int)shaderLocations[AttrVertexPosition], 3, VertexAttribPointerType.Float, false, 0, 0);
 			}
-			if (vboCache[1] != mg[1]){
-				vboCache[1] = mg[1];
-				GL.BindBuffer(BufferTarget.ArrayBuffer, mg[1]);
+			if (vboCache[1] != quadBuffers[1]){
+				vboCache[1] = quadBuffers[1];
+				GL.BindBuffer(BufferTarget.ArrayBuffer, quadBuffers[1]);
 				GL.VertexAttribPointer((int)shaderLocations[AttrVertexNormal], 3, VertexAttribPointerType.Float, false, 0, 0);
 			}
-			if (vboCache[2] != mg[2]){
-				vboCache[2] = mg[2];
-				GL.BindBuffer(BufferTarget.ElementArrayBuffer, mg[2]);
+			if (vboCache[2] != quadBuffers[2]){
+				vboCache[2] = quadBuffers[2];
+				GL.BindBuffer(BufferTarget.ElementArrayBuffer, quadBuffers[2]);
 			}
-			if (vboCache[3] != mh){
-				vboCache[3] = mh;
-				GL.BindBuffer(BufferTarget.ArrayBuffer, mh);
+			if (vboCache[3] != quadUvBuffer){
+				vboCache[3] = quadUvBuffer;
+				GL.BindBuffer(BufferTarget.ArrayBuffer, quadUvBuffer);
 				GL.VertexAttribPointer((int)shaderLocations[AttrTextureCoord], 2, VertexAttribPointerType.Float, false, 0, 0);
 			}
 		}
 
 		//深度テストするかセット
-		public static void nk(bool flag){
+		public static void SetDepthTest(bool flag){
 			if (flag){
 				GL.Enable(EnableCap.DepthTest);
 			} else{
@@ -384,12 +384,12 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//深度バッファを更新するかセット
-		public static void nl(bool flag){
+		public static void SetDepthMask(bool flag){
 			GL.DepthMask(flag);
 		}
 
 		//カリングを有効にするかセット
-		public static void nm(bool flag){
+		public static void SetCullFront(bool flag){
 			// The current state is cached, so this relies on startup having left back-face culling
 			// on with cullFrontFlag false.
 			if (cullFrontFlag != flag){
@@ -509,7 +509,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//Shader用光源位置UNIFORM変数セット
-		public static void np(){
+		public static void SendLitePosition(){
 			// The light is optional: shaders without u_litePosition are skipped instead of failing
 			// the cast.
 			if (shaderLocations[UniLitePosition] != null){ GL.Uniform3((int)shaderLocations[UniLitePosition], 1, litePosition.v3_f); }//世界基準の光源セット
@@ -576,7 +576,7 @@ using OpenTK.Graphics.OpenGL;
 			(tnnAsp - tnnAsp) / (tnnAsp + tnnAsp), (tnn - tnn) / (tnn + tnn), -(zFar + zNear) / (zFar - zNear), -1,
 			0, 0, -(zFar * zNear * 2) / (zFar - zNear), 0
 			};
-			mi = new Matrix4(tmpProMat[0], tmpProMat[1], tmpProMat[2], tmpProMat[3], tmpProMat[4], tmpProMat[5], tmpProMat[6], tmpProMat[7], tmpProMat[8], tmpProMat[9], tmpProMat[10], tmpProMat[11], tmpProMat[12], tmpProMat[13], tmpProMat[14], tmpProMat[15]);
+			projectionMatrix = new Matrix4(tmpProMat[0], tmpProMat[1], tmpProMat[2], tmpProMat[3], tmpProMat[4], tmpProMat[5], tmpProMat[6], tmpProMat[7], tmpProMat[8], tmpProMat[9], tmpProMat[10], tmpProMat[11], tmpProMat[12], tmpProMat[13], tmpProMat[14], tmpProMat[15]);
 		}
 
 		//BillBoard用ModelView行列生成(頂点座標, 拡大縮小, 回転, 裏返しフラグ)
@@ -584,7 +584,8 @@ using OpenTK.Graphics.OpenGL;
 
 			// The cache compares t against positionCache, r against scaleCache, s against
 			// rotationCache and flag against flipCache. When nothing changed, no uniform is sent,
-			// so the shader keeps the matrix from the last call, and nm(flag) is skipped as well.
+			// so the shader keeps the matrix from the last call, and SetCullFront(flag) is skipped
+			// as well.
 			if (positionCache.zg != t.zg || positionCache.zh != t.zh || positionCache.zi != t.zi || scaleCache.zg != r.zg || scaleCache.zh != r.zh || scaleCache.zi != r.zi || rotationCache.zg != s.zg || rotationCache.zh != s.zh || rotationCache.zi != s.zi || flipCache != flag){
 
 				//変数キャッシュ
@@ -593,7 +594,7 @@ using OpenTK.Graphics.OpenGL;
 				rotationCache.zg = s.zg; rotationCache.zh = s.zh; rotationCache.zi = s.zi;
 				flipCache = flag;
 
-				nm(flag);
+				SetCullFront(flag);
 
 				// r is used as the scale here: its three values fill the diagonal before any
 				// rotation is multiplied in.

@@ -2,8 +2,8 @@ using OpenTK.Graphics.OpenGL;
 
 	public partial class GL_Graphics{
 		//射影行列をShaderへ転送
-		public static void nu(){
-			GL.UniformMatrix4((int)shaderLocations[UniProjectionMatrix], false, ref mi);
+		public static void SendProjectionMatrix(){
+			GL.UniformMatrix4((int)shaderLocations[UniProjectionMatrix], false, ref projectionMatrix);
 		}
 
 		//描画状態セット(false:スプライト用 カリングなし・深度書き込みなし)
@@ -18,12 +18,12 @@ using OpenTK.Graphics.OpenGL;
 
 		//カリング面セット(0:裏面 2:表面)
 		public static void glitSide(int side){
-			nm(side == 2);
+			SetCullFront(side == 2);
 		}
 
 		//レイヤーセット(0:最前面 深度テストなし)
 		public static void glitLayer(int layer){
-			nk(layer != 0);
+			SetDepthTest(layer != 0);
 		}
 
 		//画面クリア色セット

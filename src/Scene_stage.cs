@@ -810,7 +810,7 @@ public class Scene_stage : Scene
 
 		//３次元座標
 		GL_Graphics.glitSide(0);
-		GL_Graphics.nl(true);
+		GL_Graphics.SetDepthMask(true);
 		GraphicsSet.setDepthTest(false);
 
 		GraphicsSet.drawQuad2(star);
