@@ -419,20 +419,20 @@ using OpenTK.Graphics.OpenGL;
 			modelViewMatrix.Row2.Y = 0;
 			modelViewMatrix.Row2.Z = 1;
 			modelViewMatrix.Row2.W = 0;
-			modelViewMatrix.Row3.X = t.zg;
-			modelViewMatrix.Row3.Y = t.zh;
-			modelViewMatrix.Row3.Z = t.zi;
+			modelViewMatrix.Row3.X = t.x;
+			modelViewMatrix.Row3.Y = t.y;
+			modelViewMatrix.Row3.Z = t.z;
 			modelViewMatrix.Row3.W = 1;
 
 			//回転処理
 			float kaku;
 			float rcos;
 			float rsin;
-			if (r.zh > 0){
+			if (r.y > 0){
 				// This converts degrees to radians, 2π / (360 / deg). For 90 it gives 6.2831855 /
 				// 4 ≈ 1.5708. Only positive angles rotate; zero or negative values are skipped
 				// entirely, not applied as negative turns.
-				kaku = 6.2831855f / (360.0f / r.zh);
+				kaku = 6.2831855f / (360.0f / r.y);
 				rcos = (float)Math.Cos(kaku);
 				rsin = (float)Math.Sin(kaku);
 				rotateMatrix.Row0.X = rcos;
@@ -455,8 +455,8 @@ using OpenTK.Graphics.OpenGL;
 				// matrix. Reordering these steps changes the final orientation.
 				modelViewMatrix = modelViewMatrix * rotateMatrix;
 			}
-			if (r.zg > 0){
-				kaku = 6.2831855f / (360.0f / r.zg);
+			if (r.x > 0){
+				kaku = 6.2831855f / (360.0f / r.x);
 				rcos = (float)Math.Cos(kaku);
 				rsin = (float)Math.Sin(kaku);
 				rotateMatrix.Row0.X = 1;
@@ -477,8 +477,8 @@ using OpenTK.Graphics.OpenGL;
 				rotateMatrix.Row3.W = 1;
 				modelViewMatrix = modelViewMatrix * rotateMatrix;
 			}
-			if (r.zi > 0){
-				kaku = 6.2831855f / (360.0f / r.zi);
+			if (r.z > 0){
+				kaku = 6.2831855f / (360.0f / r.z);
 				rcos = (float)Math.Cos(kaku);
 				rsin = (float)Math.Sin(kaku);
 				rotateMatrix.Row0.X = rcos;
@@ -586,29 +586,29 @@ using OpenTK.Graphics.OpenGL;
 			// rotationCache and flag against flipCache. When nothing changed, no uniform is sent,
 			// so the shader keeps the matrix from the last call, and SetCullFront(flag) is skipped
 			// as well.
-			if (positionCache.zg != t.zg || positionCache.zh != t.zh || positionCache.zi != t.zi || scaleCache.zg != r.zg || scaleCache.zh != r.zh || scaleCache.zi != r.zi || rotationCache.zg != s.zg || rotationCache.zh != s.zh || rotationCache.zi != s.zi || flipCache != flag){
+			if (positionCache.x != t.x || positionCache.y != t.y || positionCache.z != t.z || scaleCache.x != r.x || scaleCache.y != r.y || scaleCache.z != r.z || rotationCache.x != s.x || rotationCache.y != s.y || rotationCache.z != s.z || flipCache != flag){
 
 				//変数キャッシュ
-				positionCache.zg = t.zg; positionCache.zh = t.zh; positionCache.zi = t.zi;
-				scaleCache.zg = r.zg; scaleCache.zh = r.zh; scaleCache.zi = r.zi;
-				rotationCache.zg = s.zg; rotationCache.zh = s.zh; rotationCache.zi = s.zi;
+				positionCache.x = t.x; positionCache.y = t.y; positionCache.z = t.z;
+				scaleCache.x = r.x; scaleCache.y = r.y; scaleCache.z = r.z;
+				rotationCache.x = s.x; rotationCache.y = s.y; rotationCache.z = s.z;
 				flipCache = flag;
 
 				SetCullFront(flag);
 
 				// r is used as the scale here: its three values fill the diagonal before any
 				// rotation is multiplied in.
-				billboardMatrix.Row0.X = r.zg;
+				billboardMatrix.Row0.X = r.x;
 				billboardMatrix.Row0.Y = 0;
 				billboardMatrix.Row0.Z = 0;
 				billboardMatrix.Row0.W = 0;
 				billboardMatrix.Row1.X = 0;
-				billboardMatrix.Row1.Y = r.zh;
+				billboardMatrix.Row1.Y = r.y;
 				billboardMatrix.Row1.Z = 0;
 				billboardMatrix.Row1.W = 0;
 				billboardMatrix.Row2.X = 0;
 				billboardMatrix.Row2.Y = 0;
-				billboardMatrix.Row2.Z = r.zi;
+				billboardMatrix.Row2.Z = r.z;
 				billboardMatrix.Row2.W = 0;
 				billboardMatrix.Row3.X = 0;
 				billboardMatrix.Row3.Y = 0;
@@ -618,8 +618,8 @@ using OpenTK.Graphics.OpenGL;
 				float kaku;
 				float rcos;
 				float rsin;
-				if (s.zh > 0){
-					kaku = 6.2831855f / (360.0f / s.zh);
+				if (s.y > 0){
+					kaku = 6.2831855f / (360.0f / s.y);
 					rcos = (float)Math.Cos(kaku);
 					rsin = (float)Math.Sin(kaku);
 					rotateMatrix.Row0.X = rcos;
@@ -640,8 +640,8 @@ using OpenTK.Graphics.OpenGL;
 					rotateMatrix.Row3.W = 1;
 					billboardMatrix = billboardMatrix * rotateMatrix;
 				}
-				if (s.zg > 0){
-					kaku = 6.2831855f / (360.0f / s.zg);
+				if (s.x > 0){
+					kaku = 6.2831855f / (360.0f / s.x);
 					rcos = (float)Math.Cos(kaku);
 					rsin = (float)Math.Sin(kaku);
 					rotateMatrix.Row0.X = 1;
@@ -687,8 +687,8 @@ using OpenTK.Graphics.OpenGL;
 					billboardMatrix = billboardMatrix * rotateMatrix;
 				}
 
-				if (s.zi > 0){
-					kaku = 6.2831855f / (360.0f / s.zi);
+				if (s.z > 0){
+					kaku = 6.2831855f / (360.0f / s.z);
 					rcos = (float)Math.Cos(kaku);
 					rsin = (float)Math.Sin(kaku);
 					rotateMatrix.Row0.X = rcos;
@@ -711,9 +711,9 @@ using OpenTK.Graphics.OpenGL;
 				}
 
 				//座標加算
-				billboardMatrix.Row3.X += t.zg;
-				billboardMatrix.Row3.Y += t.zh;
-				billboardMatrix.Row3.Z += t.zi;
+				billboardMatrix.Row3.X += t.x;
+				billboardMatrix.Row3.Y += t.y;
+				billboardMatrix.Row3.Z += t.z;
 
 				GL.UniformMatrix4((int)shaderLocations[UniModelMatrix], false, ref billboardMatrix);
 			}

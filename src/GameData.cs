@@ -228,9 +228,6 @@ public class Vector3_lite
 	public float X { get{return x;} set{x = value;} }
 	public float Y { get{return y;} set{y = value;} }
 	public float Z { get{return z;} set{z = value;} }
-	public float zg { get{return x;} set{x = value;} }
-	public float zh { get{return y;} set{y = value;} }
-	public float zi { get{return z;} set{z = value;} }
 }
 
 static class SceneObject
