@@ -93,8 +93,8 @@ using OpenTK.Graphics.OpenGL;
 				//半透明
 				GL.Enable(EnableCap.Blend);
 				// Sets the starting blend to ordinary alpha blending and primes currentBlendKind,
-				// so a later nf(0) costs nothing.
-				DrawGraphicsMVPMatrixRotation(0);
+				// so a later SetBlendKind(0) costs nothing.
+				SetBlendKind(0);
 
 				//四角形板ポリゴン
 				float[] aVertexs = new float[] { -1, 1, 0, 1, 1, 0, -1, -1, 0, 1, -1, 0 };//画面再現ポリゴンの頂点座標
@@ -126,8 +126,8 @@ using OpenTK.Graphics.OpenGL;
 				CreateShader(ShaderBgModel, "sozai/sh/bgModel");
 				CreateShader(ShaderWireFrame, "sozai/sh/wireFrame");
 				// Shader 0 has to be active before anything is drawn, because shaderLocations is
-				// empty until na runs.
-				DrawGraphicsPolygonModeSet(ShaderFast);
+				// empty until UseShader runs.
+				UseShader(ShaderFast);
 
 				//GL情報
 				string result2 = "グラフィック初期化完了";
@@ -158,7 +158,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//シェーダープログラムUSE
-		public static void DrawGraphicsPolygonModeSet(int no){
+		public static void UseShader(int no){
 			// Switching shader clears the location table, so later uniform and attribute lookups
 			// always use the active program's names.
 			if (currentShaderNo != no){
@@ -179,7 +179,8 @@ using OpenTK.Graphics.OpenGL;
 				SendLitePosition();//光源
 
 				currentShaderNo = no;
-				// Texture uniforms are per program, so the next nc or nd must send the unit again.
+				// Texture uniforms are per program, so the next SetTexture or SetBumpTexture must send
+				// the unit again.
 				currentTextureNo = -1;
 			}
 		}
@@ -192,7 +193,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//テクスチャにShaderIDをセット
-		public static void RenderSetTexture(int no, TextureLoader[] iKind){
+		public static void SetTexture(int no, TextureLoader[] iKind){
 			//既に登録されているなら何もしない
 			if (currentTextureNo != no){
 				int i;
@@ -228,7 +229,7 @@ using OpenTK.Graphics.OpenGL;
 			}
 		}
 		//バンプテクスチャにShaderIDをセット
-		public static void RendererBufferBindSet(int no, TextureLoader[] iKind){
+		public static void SetBumpTexture(int no, TextureLoader[] iKind){
 			//既に登録されているなら何もしない
 			if (currentTextureNo != no){
 				bool flag2 = false;
@@ -259,7 +260,7 @@ using OpenTK.Graphics.OpenGL;
 			}
 		}
 		//テクスチャキャッシュ初期化
-		public static void GraphicsCalculationSet(){
+		public static void ResetTextureCache(){
 			for (int i = 0; i < textureUnitCount; i++){
 				boundTextures[i] = -1;
 			}
@@ -268,7 +269,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//ブレンド方法セット
-		public static void DrawGraphicsMVPMatrixRotation(int kind){
+		public static void SetBlendKind(int kind){
 			// Any kind outside 1–4 falls back to alpha blending and is cached under that number.
 			if (currentBlendKind != kind){
 				if (kind == 1){
@@ -288,7 +289,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//VBOキャッシュ機能付きVBOセット
-		public static void ShaderColorKeySet(){
+		public static void BindOutlineBuffers(){
 			// vboCache lets a bind be skipped when the same buffer is already attached. Slot 0
 			// holds the position buffer, 1 the normal, 2 the index and 3 the UV. Binding a buffer
 			// outside these helpers leaves the cache out of step.
@@ -304,7 +305,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//VBOキャッシュ機能付きVBOセット(offScreen用)
-		public static void ShaderMvpSet(ref uint[] tmp_vbo){
+		public static void BindModelBuffers(ref uint[] tmp_vbo){
 			if (vboCache[0] != tmp_vbo[0]){
 				vboCache[0] = tmp_vbo[0];
 				GL.BindBuffer(BufferTarget.ArrayBuffer, tmp_vbo[0]);
@@ -329,7 +330,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//VBOキャッシュ機能付きVBOセット(コンバートパネル用)
-		public static void ShaderMaterialMvpSet(ref uint[] tmp_vbo){
+		public static void BindFrameBuffers(ref uint[] tmp_vbo){
 			if (vboCache[0] != quadBuffers[0]){
 				vboCache[0] = quadBuffers[0];
 				GL.BindBuffer(BufferTarget.ArrayBuffer, quadBuffers[0]);
@@ -352,7 +353,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//VBOキャッシュ機能付きVBOセット(ビルボード用)
-		public static void ShaderMvpSetBuffer(){
+		public static void BindScreenBuffers(){
 			if (vboCache[0] != quadBuffers[0]){
 				vboCache[0] = quadBuffers[0];
 				GL.BindBuffer(BufferTarget.ArrayBuffer, quadBuffers[0]);
@@ -504,7 +505,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//モデル用透明度を生成
-		public static void ProcessObjectRate(ref float alpha){
+		public static void SetAlpha(ref float alpha){
 			GL.Uniform1((int)shaderLocations[UniAlpha], 1, ref alpha);
 		}
 
@@ -515,7 +516,7 @@ using OpenTK.Graphics.OpenGL;
 			if (shaderLocations[UniLitePosition] != null){ GL.Uniform3((int)shaderLocations[UniLitePosition], 1, litePosition.v3_f); }//世界基準の光源セット
 		}
 
-		public static void ChangeLages(bool flag){
+		public static void SetBumpMode(bool flag){
 		}
 
 		public static void nr(bool flag){
@@ -542,27 +543,27 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//画面クリア
-		public static void GraphicScreenBufferResetIn(){
+		public static void ClearScreen(){
 			GL.Clear(ClearBufferMask.ColorBufferBit | ClearBufferMask.DepthBufferBit);
 		}
 
 		//四角ポリゴン描画
-		public static void DrawGraphicsVBO(int indicesNum){
+		public static void DrawTriangles(int indicesNum){
 			// The index buffer holds int values read as UnsignedInt, so indices must stay
 			// non-negative.
 			GL.DrawElements(BeginMode.Triangles, indicesNum, DrawElementsType.UnsignedInt, 0);
 		}
 
 		//四角ポリゴン描画
-		public static void DrawGraphics(int indicesNum){
+		public static void DrawFan(int indicesNum){
 			GL.DrawElements(BeginMode.TriangleFan, indicesNum, DrawElementsType.UnsignedInt, 0);
 		}
-		public static void DrawGraphicsColorKey(int indicesNum){
+		public static void DrawLineStrip(int indicesNum){
 			GL.DrawElements(BeginMode.LineStrip, indicesNum, DrawElementsType.UnsignedInt, 0);
 		}
 
 		//射影行列生成
-		public static void GraphicsCalculationSetPrarell(float fov, float asp, float zNear, float zFar){
+		public static void CreateProjection(float fov, float asp, float zNear, float zFar){
 			// tnn is the half-height of the near plane: zNear·tan(fov/2), with fov in degrees. For
 			// fov 90 and zNear 1 it is 1.
 			float tnn = (float)(zNear * Math.Tan(fov * Math.PI / 360.0));
@@ -580,7 +581,7 @@ using OpenTK.Graphics.OpenGL;
 		}
 
 		//BillBoard用ModelView行列生成(頂点座標, 拡大縮小, 回転, 裏返しフラグ)
-		public static void processObjpara(Vector3_lite t, Vector3_lite r, Vector3_lite s, bool flag){
+		public static void SetModelMatrix(Vector3_lite t, Vector3_lite r, Vector3_lite s, bool flag){
 
 			// The cache compares t against positionCache, r against scaleCache, s against
 			// rotationCache and flag against flipCache. When nothing changed, no uniform is sent,

@@ -78,7 +78,7 @@ public class GameRoop
 		{
 			if(gameroop_state_i==GLOOP_GAMEROOP)
 			{
-				GraphicsSet.GraphicScreenBufferResetIn();
+				GraphicsSet.ClearScreen();
 				SceneObject.stage_g.draw();
 				ScreenInfo.SwapBuffers();
 			}

@@ -73,7 +73,7 @@ public class GraphicsSet
 	{
 		GL_Graphics.GraphicsDeviceStart();
 		// 45-degree field of view, near plane 1, far plane 1000.
-		GL_Graphics.GraphicsCalculationSetPrarell(45.0f, ScreenInfo.nowProjectionSacle, 1.0f, 1000.0f);
+		GL_Graphics.CreateProjection(45.0f, ScreenInfo.nowProjectionSacle, 1.0f, 1000.0f);
 		// These two buffers stay outside the loaded lists and are re-appended as the last two
 		// texture slots after every load.
 		texture_c = new TextureLoader("buffer",1);
@@ -222,7 +222,7 @@ public class GraphicsSet
 			{
 				GraphicsBuffer.LoadMaterial(mqomtrs_g[i]);
 			}
-			GL_Graphics.GraphicsCalculationSet();
+			GL_Graphics.ResetTextureCache();
 			loading_end_b = true;
 		}
 		catch
@@ -252,14 +252,14 @@ public class GraphicsSet
 	public static void setDepthTest(bool screen_type_b){ SelectViewMatrix(screen_type_b); }
 	public static void setFx(bool screen_type_b){ SelectViewMatrix(screen_type_b); }
 
-	public static void GraphicScreenBufferResetIn()
+	public static void ClearScreen()
 	{
-		GL_Graphics.GraphicScreenBufferResetIn();
+		GL_Graphics.ClearScreen();
 	}
 
 	public static void SetRenderBuffer(int render_buf)
 	{
-		GL_Graphics.RendererBufferBindSet(render_buf, texs_g);
+		GL_Graphics.SetBumpTexture(render_buf, texs_g);
 	}
 
 	public static void DrawTextureColorKey(float sprite_x_BF,float sprite_y_BF,float sprite_z_BF , float width_BF,float height_BF,float scale_x_BF, float tpos_w_BF,float tpos_h_BF, float obj_brate_sb)
@@ -282,11 +282,11 @@ public class GraphicsSet
 			
 			objt.obj_parent = obj_brate_sb;
 			
-			GL_Graphics.ProcessObjectRate(ref objt.alpha);
-			GL_Graphics.processObjpara(objt.obj_posi , objt.obj_scal_param , objt.obj_scale , false);
+			GL_Graphics.SetAlpha(ref objt.alpha);
+			GL_Graphics.SetModelMatrix(objt.obj_posi , objt.obj_scal_param , objt.obj_scale , false);
 
-			GL_Graphics.ShaderColorKeySet();
-			GL_Graphics.DrawGraphicsColorKey(5);
+			GL_Graphics.BindOutlineBuffers();
+			GL_Graphics.DrawLineStrip(5);
 			GL_Graphics.RenderStateSet(true);
 		}
 	}
@@ -352,8 +352,8 @@ public class GraphicsSet
 		// Brightness of 0 or below skips the draw.
 		if(obj_BF.obj_parent > 0)
 		{
-			GL_Graphics.ProcessObjectRate(ref obj_BF.alpha);
-			GL_Graphics.processObjpara(obj_BF.obj_posi, obj_BF.obj_scal_param, obj_BF.obj_scale, obj_BF.obj_obj_reverse);
+			GL_Graphics.SetAlpha(ref obj_BF.alpha);
+			GL_Graphics.SetModelMatrix(obj_BF.obj_posi, obj_BF.obj_scal_param, obj_BF.obj_scale, obj_BF.obj_obj_reverse);
 
 			int size = mqofigs_g[obj_BF.gra_id_i].vertex_pos_no.Length;
 			if(obj_BF.obj_id_i < size)
@@ -367,17 +367,17 @@ public class GraphicsSet
 				{
 					GL_Graphics.RenderStateSet(true);
 				}
-				GL_Graphics.RenderSetTexture((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].texdata_name[0]],texs_g);
+				GL_Graphics.SetTexture((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].texdata_name[0]],texs_g);
 				if(mqofigs_g[obj_BF.gra_id_i].bump_data_name[0] != "")
 				{
-					GL_Graphics.ChangeLages(true);
-					GL_Graphics.RendererBufferBindSet((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].bump_data_name[0]],texs_g);
+					GL_Graphics.SetBumpMode(true);
+					GL_Graphics.SetBumpTexture((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].bump_data_name[0]],texs_g);
 				}
-				GL_Graphics.ShaderMvpSet(ref mqofigs_g[obj_BF.gra_id_i].mco_index[obj_BF.obj_id_i]);
-				GL_Graphics.DrawGraphicsVBO(mqofigs_g[obj_BF.gra_id_i].vertex_pos_no[obj_BF.obj_id_i]);
+				GL_Graphics.BindModelBuffers(ref mqofigs_g[obj_BF.gra_id_i].mco_index[obj_BF.obj_id_i]);
+				GL_Graphics.DrawTriangles(mqofigs_g[obj_BF.gra_id_i].vertex_pos_no[obj_BF.obj_id_i]);
 				if(mqofigs_g[obj_BF.gra_id_i].bump_data_name[0] != "")
 				{
-					GL_Graphics.ChangeLages(false);
+					GL_Graphics.SetBumpMode(false);
 				}
 				if(mqofigs_g[obj_BF.gra_id_i].alpha_ck[obj_BF.obj_id_i])
 				{
@@ -422,12 +422,12 @@ public class GraphicsSet
 			objt.obj_scal_param.x = mqomtrs_g[o0bj_param.gra_id_i].vertex_N_buf[o0bj_param.obj_id_i][0] * o0bj_param.obj_scal_param.x;
 			objt.obj_scal_param.y = mqomtrs_g[o0bj_param.gra_id_i].vertex_N_buf[o0bj_param.obj_id_i][1] * o0bj_param.obj_scal_param.y;
 			objt.obj_scal_param.z = 1.0f;
-			GL_Graphics.ProcessObjectRate(ref o0bj_param.alpha);
-			GL_Graphics.processObjpara(o0bj_param.center_point , objt.obj_scal_param , o0bj_param.obj_scale , o0bj_param.obj_obj_reverse);
-			GL_Graphics.RenderSetTexture((int)texLoader_g[mqomtrs_g[o0bj_param.gra_id_i].texdata_name[0]],texs_g);
-			GL_Graphics.ShaderMaterialMvpSet(ref mqomtrs_g[o0bj_param.gra_id_i].mco_index[o0bj_param.obj_id_i]);
+			GL_Graphics.SetAlpha(ref o0bj_param.alpha);
+			GL_Graphics.SetModelMatrix(o0bj_param.center_point , objt.obj_scal_param , o0bj_param.obj_scale , o0bj_param.obj_obj_reverse);
+			GL_Graphics.SetTexture((int)texLoader_g[mqomtrs_g[o0bj_param.gra_id_i].texdata_name[0]],texs_g);
+			GL_Graphics.BindFrameBuffers(ref mqomtrs_g[o0bj_param.gra_id_i].mco_index[o0bj_param.obj_id_i]);
 
-			GL_Graphics.DrawGraphics(4);
+			GL_Graphics.DrawFan(4);
 			GL_Graphics.RenderStateSet(true);
 		}
 	}
@@ -449,7 +449,7 @@ public class GraphicsSet
 		GL_Graphics.ViewPort_setting(0,ScreenInfo.pClipPosY,ScreenInfo.pWidth,ScreenInfo.pHeight);
 		texs_g[buf_i].SetBuffer(true);
 		if(buf_str == "")
-			GraphicScreenBufferResetIn();
+			ClearScreen();
 	}
 
 	public static void WriteTextureBuffer_Out(int mode = -1, string buf_str = "")
@@ -466,24 +466,24 @@ public class GraphicsSet
 			GL_Graphics.ViewPort_setting(0,ScreenInfo.windowPosY,ScreenInfo.viewWidth,ScreenInfo.viewHeight);
 		
 		texs_g[buf_i].SetBuffer(false);
-		// -1 selects polygon mode 5.
+		// -1 selects the fast 2D shader.
 		if(mode!=-1)
-			GL_Graphics.DrawGraphicsPolygonModeSet(mode);
+			GL_Graphics.UseShader(mode);
 		else
-			GL_Graphics.DrawGraphicsPolygonModeSet(5);
+			GL_Graphics.UseShader(GL_Graphics.ShaderRenderFast);
 		// Only the main render buffer is drawn to the screen here; named buffers are drawn via
 		// DrawTextureBuffer_In.
 		if(buf_str == "")
 		{
 			GL_Graphics.RenderStateSet(false);
 			SelectViewMatrix(false);
-			GL_Graphics.DrawGraphicsMVPMatrixRotation(0);
+			GL_Graphics.SetBlendKind(0);
 			float rate_f = 1.0f;
-			GL_Graphics.ProcessObjectRate(ref rate_f);
-			GL_Graphics.processObjpara(m_camera_up,m_tex_pos,m_camera_pos,false);
-			GL_Graphics.RenderSetTexture(buf_i,texs_g);
-			GL_Graphics.ShaderMvpSetBuffer();
-			GL_Graphics.DrawGraphics(4);
+			GL_Graphics.SetAlpha(ref rate_f);
+			GL_Graphics.SetModelMatrix(m_camera_up,m_tex_pos,m_camera_pos,false);
+			GL_Graphics.SetTexture(buf_i,texs_g);
+			GL_Graphics.BindScreenBuffers();
+			GL_Graphics.DrawFan(4);
 			GL_Graphics.RenderStateSet(true);
 		}
 	}
@@ -496,16 +496,16 @@ public class GraphicsSet
 	public static void DrawTextureBuffer_In(string buf_str = "")
 	{
 		int buf_i = (int)texBufferMap_g[buf_str];
-		GL_Graphics.DrawGraphicsPolygonModeSet(5);
+		GL_Graphics.UseShader(GL_Graphics.ShaderRenderFast);
 		GL_Graphics.RenderStateSet(false);
 		SelectViewMatrix(false);
-		GL_Graphics.DrawGraphicsMVPMatrixRotation(0);
+		GL_Graphics.SetBlendKind(0);
 		float rate_f = 1.0f;
-		GL_Graphics.ProcessObjectRate(ref rate_f);
-		GL_Graphics.processObjpara(m_camera_up,m_tex_pos,m_camera_pos,false);
-		GL_Graphics.RenderSetTexture(buf_i,texs_g);
-		GL_Graphics.ShaderMvpSetBuffer();
-		GL_Graphics.DrawGraphics(4);
+		GL_Graphics.SetAlpha(ref rate_f);
+		GL_Graphics.SetModelMatrix(m_camera_up,m_tex_pos,m_camera_pos,false);
+		GL_Graphics.SetTexture(buf_i,texs_g);
+		GL_Graphics.BindScreenBuffers();
+		GL_Graphics.DrawFan(4);
 		GL_Graphics.RenderStateSet(true);
 	}
 	
