@@ -268,22 +268,22 @@ public class GraphicsSet
 		{
 			GL_Graphics.RenderStateSet(false);
 
-			objt.obj_posi.x = sprite_x_BF;
-			objt.obj_posi.y = sprite_y_BF;
-			objt.obj_posi.z = sprite_z_BF;
+			objt.position.x = sprite_x_BF;
+			objt.position.y = sprite_y_BF;
+			objt.position.z = sprite_z_BF;
 			
-			objt.obj_scale.x = width_BF;
-			objt.obj_scale.y = height_BF;
-			objt.obj_scale.z = scale_x_BF;
+			objt.angle.x = width_BF;
+			objt.angle.y = height_BF;
+			objt.angle.z = scale_x_BF;
 			
-			objt.obj_scal_param.x = tpos_w_BF;
-			objt.obj_scal_param.y = tpos_h_BF;
-			objt.obj_scal_param.z = 1.0f;
+			objt.scale.x = tpos_w_BF;
+			objt.scale.y = tpos_h_BF;
+			objt.scale.z = 1.0f;
 			
-			objt.obj_parent = obj_brate_sb;
+			objt.alpha = obj_brate_sb;
 			
 			GL_Graphics.SetAlpha(ref objt.alpha);
-			GL_Graphics.SetModelMatrix(objt.obj_posi , objt.obj_scal_param , objt.obj_scale , false);
+			GL_Graphics.SetModelMatrix(objt.position , objt.scale , objt.angle , false);
 
 			GL_Graphics.BindOutlineBuffers();
 			GL_Graphics.DrawLineStrip(5);
@@ -296,70 +296,70 @@ public class GraphicsSet
 	/// </summary>
 	public static void DrawObj_Sprite(float x_BF,float y_BF,float z_BF, float scale_x_BF,float scale_y_BF,float scale_z_BF, float param_x_BF,float param_y_BF,float param_z_BF, float bright_BF, int gra_id_i,int obj_id_i)
 	{
-		objt.obj_posi.x = x_BF;
-		objt.obj_posi.y = y_BF;
-		objt.obj_posi.z = z_BF;
+		objt.position.x = x_BF;
+		objt.position.y = y_BF;
+		objt.position.z = z_BF;
 
-		objt.obj_scale.x = scale_x_BF;
-		objt.obj_scale.y = scale_y_BF;
-		objt.obj_scale.z = scale_z_BF;
+		objt.angle.x = scale_x_BF;
+		objt.angle.y = scale_y_BF;
+		objt.angle.z = scale_z_BF;
 
-		objt.obj_scal_param.x = param_x_BF;
-		objt.obj_scal_param.y = param_y_BF;
-		objt.obj_scal_param.z = param_z_BF;
+		objt.scale.x = param_x_BF;
+		objt.scale.y = param_y_BF;
+		objt.scale.z = param_z_BF;
 
-		objt.obj_parent = bright_BF;
-		objt.gra_id_i = gra_id_i;
-		objt.obj_id_i = obj_id_i;
+		objt.alpha = bright_BF;
+		objt.image_index = gra_id_i;
+		objt.ani_no = obj_id_i;
 
 		DrawObj_Sprite(objt);
 	}
 
 	public static void DrawObj_SpriteAll(float x_BF,float y_BF,float z_BF, float scale_x_BF,float scale_y_BF,float scale_z_BF, float param_x_BF,float param_y_BF,float param_z_BF, float bright_BF, int gra_id_i)
 	{
-		objt.obj_posi.x = x_BF;
-		objt.obj_posi.y = y_BF;
-		objt.obj_posi.z = z_BF;
+		objt.position.x = x_BF;
+		objt.position.y = y_BF;
+		objt.position.z = z_BF;
 
-		objt.obj_scale.x = scale_x_BF;
-		objt.obj_scale.y = scale_y_BF;
-		objt.obj_scale.z = scale_z_BF;
+		objt.angle.x = scale_x_BF;
+		objt.angle.y = scale_y_BF;
+		objt.angle.z = scale_z_BF;
 
-		objt.obj_scal_param.x = param_x_BF;
-		objt.obj_scal_param.y = param_y_BF;
-		objt.obj_scal_param.z = param_z_BF;
+		objt.scale.x = param_x_BF;
+		objt.scale.y = param_y_BF;
+		objt.scale.z = param_z_BF;
 
-		objt.obj_parent = bright_BF;
-		objt.gra_id_i = gra_id_i;
+		objt.alpha = bright_BF;
+		objt.image_index = gra_id_i;
 
 		DrawObj_SpriteAll(objt);
 	}
 
 	public static void DrawObj_SpriteAll(Obj obj_BF)
 	{
-		// Draws every part of the model in turn, then leaves obj_id_i at 0.
-		int size = mqofigs_g[obj_BF.gra_id_i].vertex_pos_no.Length;
+		// Draws every part of the model in turn, then leaves ani_no at 0.
+		int size = mqofigs_g[obj_BF.image_index].vertex_pos_no.Length;
 		for(int i=0;i<size;i++)
 		{
-			obj_BF.obj_id_i = i;
+			obj_BF.ani_no = i;
 			DrawObj_Sprite(obj_BF);
 		}
-		obj_BF.obj_id_i = 0;
+		obj_BF.ani_no = 0;
 	}
 
 	public static void DrawObj_Sprite(Obj obj_BF)
 	{
 		// Brightness of 0 or below skips the draw.
-		if(obj_BF.obj_parent > 0)
+		if(obj_BF.alpha > 0)
 		{
 			GL_Graphics.SetAlpha(ref obj_BF.alpha);
-			GL_Graphics.SetModelMatrix(obj_BF.obj_posi, obj_BF.obj_scal_param, obj_BF.obj_scale, obj_BF.obj_obj_reverse);
+			GL_Graphics.SetModelMatrix(obj_BF.position, obj_BF.scale, obj_BF.angle, obj_BF.reverse_f);
 
-			int size = mqofigs_g[obj_BF.gra_id_i].vertex_pos_no.Length;
-			if(obj_BF.obj_id_i < size)
+			int size = mqofigs_g[obj_BF.image_index].vertex_pos_no.Length;
+			if(obj_BF.ani_no < size)
 			{
-				// Parts in p_xy_mode switch render state for this draw and restore it afterwards.
-				if(mqofigs_g[obj_BF.gra_id_i].alpha_ck[obj_BF.obj_id_i])
+				// Parts with alpha_ck switch render state for this draw and restore it afterwards.
+				if(mqofigs_g[obj_BF.image_index].alpha_ck[obj_BF.ani_no])
 				{
 					GL_Graphics.RenderStateSet(false);
 				}
@@ -367,19 +367,19 @@ public class GraphicsSet
 				{
 					GL_Graphics.RenderStateSet(true);
 				}
-				GL_Graphics.SetTexture((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].texdata_name[0]],texs_g);
-				if(mqofigs_g[obj_BF.gra_id_i].bump_data_name[0] != "")
+				GL_Graphics.SetTexture((int)texLoader_g[mqofigs_g[obj_BF.image_index].texdata_name[0]],texs_g);
+				if(mqofigs_g[obj_BF.image_index].bump_data_name[0] != "")
 				{
 					GL_Graphics.SetBumpMode(true);
-					GL_Graphics.SetBumpTexture((int)texLoader_g[mqofigs_g[obj_BF.gra_id_i].bump_data_name[0]],texs_g);
+					GL_Graphics.SetBumpTexture((int)texLoader_g[mqofigs_g[obj_BF.image_index].bump_data_name[0]],texs_g);
 				}
-				GL_Graphics.BindModelBuffers(ref mqofigs_g[obj_BF.gra_id_i].mco_index[obj_BF.obj_id_i]);
-				GL_Graphics.DrawTriangles(mqofigs_g[obj_BF.gra_id_i].vertex_pos_no[obj_BF.obj_id_i]);
-				if(mqofigs_g[obj_BF.gra_id_i].bump_data_name[0] != "")
+				GL_Graphics.BindModelBuffers(ref mqofigs_g[obj_BF.image_index].mco_index[obj_BF.ani_no]);
+				GL_Graphics.DrawTriangles(mqofigs_g[obj_BF.image_index].vertex_pos_no[obj_BF.ani_no]);
+				if(mqofigs_g[obj_BF.image_index].bump_data_name[0] != "")
 				{
 					GL_Graphics.SetBumpMode(false);
 				}
-				if(mqofigs_g[obj_BF.gra_id_i].alpha_ck[obj_BF.obj_id_i])
+				if(mqofigs_g[obj_BF.image_index].alpha_ck[obj_BF.ani_no])
 				{
 					GL_Graphics.RenderStateSet(true);
 					return;
@@ -396,17 +396,17 @@ public class GraphicsSet
 	public static void DrawObj_mqo(float x_BF,float y_BF,float z_BF, float scale_x_BF, float bright_BF, int gra_id_i,int obj_id_i)
 	{
 
-		objt.obj_posi.x = x_BF;
-		objt.obj_posi.y = y_BF;
-		objt.obj_posi.z = z_BF;
+		objt.position.x = x_BF;
+		objt.position.y = y_BF;
+		objt.position.z = z_BF;
 		
-		objt.obj_scal_param.x = scale_x_BF;
-		objt.obj_scal_param.y = scale_x_BF;
-		objt.obj_scal_param.z = 0;
+		objt.scale.x = scale_x_BF;
+		objt.scale.y = scale_x_BF;
+		objt.scale.z = 0;
 		
-		objt.obj_parent = bright_BF;
-		objt.gra_id_i = gra_id_i;
-		objt.obj_id_i = obj_id_i;
+		objt.alpha = bright_BF;
+		objt.image_index = gra_id_i;
+		objt.ani_no = obj_id_i;
 
 		DrawObj_mqo(objt);
 	}
@@ -414,18 +414,18 @@ public class GraphicsSet
 	// 4th
 	public static void DrawObj_mqo(Obj o0bj_param)
 	{
-		if(o0bj_param.obj_parent > 0)
+		if(o0bj_param.alpha > 0)
 		{
 			GL_Graphics.RenderStateSet(false);
 			// Material scale times the caller's scale. This is written into the shared objt, not
 			// into o0bj_param.
-			objt.obj_scal_param.x = mqomtrs_g[o0bj_param.gra_id_i].vertex_N_buf[o0bj_param.obj_id_i][0] * o0bj_param.obj_scal_param.x;
-			objt.obj_scal_param.y = mqomtrs_g[o0bj_param.gra_id_i].vertex_N_buf[o0bj_param.obj_id_i][1] * o0bj_param.obj_scal_param.y;
-			objt.obj_scal_param.z = 1.0f;
+			objt.scale.x = mqomtrs_g[o0bj_param.image_index].vertex_N_buf[o0bj_param.ani_no][0] * o0bj_param.scale.x;
+			objt.scale.y = mqomtrs_g[o0bj_param.image_index].vertex_N_buf[o0bj_param.ani_no][1] * o0bj_param.scale.y;
+			objt.scale.z = 1.0f;
 			GL_Graphics.SetAlpha(ref o0bj_param.alpha);
-			GL_Graphics.SetModelMatrix(o0bj_param.center_point , objt.obj_scal_param , o0bj_param.obj_scale , o0bj_param.obj_obj_reverse);
-			GL_Graphics.SetTexture((int)texLoader_g[mqomtrs_g[o0bj_param.gra_id_i].texdata_name[0]],texs_g);
-			GL_Graphics.BindFrameBuffers(ref mqomtrs_g[o0bj_param.gra_id_i].mco_index[o0bj_param.obj_id_i]);
+			GL_Graphics.SetModelMatrix(o0bj_param.center_point , objt.scale , o0bj_param.angle , o0bj_param.reverse_f);
+			GL_Graphics.SetTexture((int)texLoader_g[mqomtrs_g[o0bj_param.image_index].texdata_name[0]],texs_g);
+			GL_Graphics.BindFrameBuffers(ref mqomtrs_g[o0bj_param.image_index].mco_index[o0bj_param.ani_no]);
 
 			GL_Graphics.DrawFan(4);
 			GL_Graphics.RenderStateSet(true);

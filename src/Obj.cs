@@ -172,7 +172,7 @@ public class Obj {
 	public bool has_hit;
 	public bool b_hit;
 	//反転フラグ
-	public bool obj_obj_reverse;
+	public bool reverse_f;
 
 	public Vector3_lite pos { get { return this.position; } }
 	public int so { get { return this.image_index; } set { this.image_index = value; } }
@@ -186,10 +186,4 @@ public class Obj {
 	public float _a { get { return this.alpha; } set { this.alpha = value; } }
 	public Vector3_lite _scale { get { return this.scale; } }
 	public bool __visible { get { return this.visible_f; } set { this.visible_f = value; } }
-	public Vector3_lite obj_posi { get { return this.position; } }
-	public Vector3_lite obj_scal_param { get { return this.scale; } }
-	public Vector3_lite obj_scale { get { return this.angle; } }
-	public float obj_parent { get { return this.alpha; } set { this.alpha = value; } }
-	public int gra_id_i { get { return this.image_index; } set { this.image_index = value; } }
-	public int obj_id_i { get { return this.ani_no; } set { this.ani_no = value; } }
 }
