@@ -74,11 +74,10 @@ public class ItemObj : Obj {
 	}
 
 	//ゲッタ
-	public int Itemlist() {
+	public int GetKind() {
 		return this.item_number;
 	}
 
-	public int getKind() { return Itemlist(); }
 
 	//高さのゲッタ
 	public float Height() {

@@ -33,7 +33,7 @@ public class NumberEffectObj : NumberObj {
 		NumberScaleSet(effect_size);
 
 		//カウント初期化
-		this.escape_count = 0;
+		this.life_count = 0;
 		//描写アルファ初期化
 		this.alpha = 1;
 
@@ -51,13 +51,13 @@ public class NumberEffectObj : NumberObj {
 		//速度調整：消える奴
 		this.speed.Y -= 0.02f;
 		//終了カウント
-		this.escape_count++;
-		if ( this.escape_count == 60 ){
+		this.life_count++;
+		if ( this.life_count == 60 ){
 			this.life_f = false;
 			this.visible_f = false;
 		}
 	}
 
 	//終了カウント
-	private int escape_count;
+	private int life_count;
 }

@@ -35,17 +35,17 @@ public class NumberObj : Obj {
 		// This must follow SetArrayNumber, because it reads array_number.Length.
 		this.scale.X = x;
 		//１桁分の描画幅を取得
-		this.right_width = GraphicsSet.GetGraphicsData(number_grp).vertex_N_buf[0][0] * (this.scale.X * 1.6f);
+		this.digit_width = GraphicsSet.GetGraphicsData(number_grp).vertex_N_buf[0][0] * (this.scale.X * 1.6f);
 		//長さが偶数か奇数で表示調整が変わる
 		int i = array_number.Length;
-		// left_width is the shift that centres the digits. For 3 digits it is 1 width; for 4
+		// center_shift is the shift that centres the digits. For 3 digits it is 1 width; for 4
 		// digits it is 2 - 0.5 = 1.5 widths.
 		if ( i % 2 == 1 ) {
 			//奇数
-			this.left_width = this.right_width * (int)(i / 2f);
+			this.center_shift = this.digit_width * (int)(i / 2f);
 		} else {
 			//偶数
-			this.left_width = this.right_width * (int)(i / 2f) - this.right_width / 2f;
+			this.center_shift = this.digit_width * (int)(i / 2f) - this.digit_width / 2f;
 		}
 	}
 
@@ -63,38 +63,38 @@ public class NumberObj : Obj {
 	}
 
 	//配列長を返す
-	public int ForNumberIndex() {
+	public int DigitCount() {
 		return array_number.Length;
 	}
 
 	//番号取得
-	public short PartNumber(int x) {
+	public short Digit(int x) {
 		// Index 0 is the ones digit.
 		return array_number[x];
 	}
 
 	//描写オフセットは外部から
-	public float OffsetNumber(int x) {
+	public float DigitX(int x) {
 		//数桁分のオフセット
-		if ( left_right_flag == 1 ) {
+		if ( align_flag == 1 ) {
 			//左
-			return this.position.X - (this.right_width + left_right_offset) * x + this.left_width * 2;
-		} else if ( left_right_flag == 2 ) {
+			return this.position.X - (this.digit_width + digit_margin) * x + this.center_shift * 2;
+		} else if ( align_flag == 2 ) {
 			//右
-			return this.position.X - (this.right_width + left_right_offset) * x;
+			return this.position.X - (this.digit_width + digit_margin) * x;
 		} else {
 			//中
-			return this.position.X - (this.right_width + left_right_offset) * x + this.left_width;
+			return this.position.X - (this.digit_width + digit_margin) * x + this.center_shift;
 		}
 
 	}
 
-	public void OffsetXSet(float x){
-		this.left_right_offset = x;
+	public void DigitMarginSet(float x){
+		this.digit_margin = x;
 	}
 
-	public void LeftRightFlagSet(int x) {
-		this.left_right_flag = x;
+	public void AlignSet(int x) {
+		this.align_flag = x;
 	}
 
 
@@ -103,11 +103,11 @@ public class NumberObj : Obj {
 	//数を１桁ずつ分割した配列
 	private short[] array_number;
 	//配列の長さ対応処理
-	private float left_width;
+	private float center_shift;
 	//左右オフセット処理
-	private int left_right_flag;
+	private int align_flag;
 	//描画幅
-	protected float right_width;
+	protected float digit_width;
 	//桁間の余白
-	protected float left_right_offset;
+	protected float digit_margin;
 }

@@ -40,7 +40,7 @@ public class PlayerObj : Obj {
 		this.select_size.X = this.base_width;
 		this.select_size.Y = this.base_height;
 		//歩きアニメーション解除
-		this.is_squid = false;
+		this.is_walking = false;
 		//アニメーション番号初期化
 		this.ani_no = 0;
 		//左右に走るか
@@ -92,13 +92,13 @@ public class PlayerObj : Obj {
 		//アニメーション計算
 		if ( this.is_runmode ) {
 			this.run_count++;
-			// A walk started by Scotompode holds ani_no 2 for 30 frames, then returns to the run
+			// A walk started by StartWalk holds ani_no 2 for 30 frames, then returns to the run
 			// cycle at frame 0.
-			if ( this.is_squid ) {
+			if ( this.is_walking ) {
 				//もし歩きアニメーションならば
 				if ( this.run_count == 30 ) {
 					this.run_count = 0;
-					this.is_squid = false;
+					this.is_walking = false;
 					this.ani_no = 0;
 				}
 			} else if ( this.run_count >= this.run_ani_count ) {
@@ -160,34 +160,34 @@ public class PlayerObj : Obj {
 	/// <summary>
 	/// Unlike Jump, this boosts upward with no ground check, so it also works in mid-air.
 	/// </summary>
-	public void Squid() {
+	public void AirJump() {
 		SoundPlayer.PushOfWav("test4.ogg", false);
 		this.speed.Y = 1.7f;
 	}
 
 	//プレイヤーのハートのアニメーション
-	public void HeartKill() {
+	public void HeartPose() {
 		// These three animations stop the run cycle, so ani_no stays fixed until Reset turns
 		// is_runmode back on.
 		this.is_runmode = false;
 		this.run_count = 0;
 		this.ani_no = 3;
 	}
-	public void HoleIn() {
+	public void FallPose() {
 		this.is_runmode = false;
 		this.run_count = 0;
 		this.ani_no = 4;
 	}
-	public void Wash() {
+	public void LandPose() {
 		this.is_runmode = false;
 		this.run_count = 0;
 		this.ani_no = 5;
 	}
 	//歩きアニメーション開始
-	public void Scotompode() {
+	public void StartWalk() {
 		this.run_count = 0;
 		this.ani_no = 2;
-		this.is_squid = true;
+		this.is_walking = true;
 	}
 
 	public float BaseHeight() {
@@ -205,5 +205,5 @@ public class PlayerObj : Obj {
 	//左右移動アニメーション調整用カウント
 	private int run_ani_count;
 	//歩きアニメーションタイム
-	private Boolean is_squid;
+	private Boolean is_walking;
 }

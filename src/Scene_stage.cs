@@ -156,7 +156,7 @@ public class Scene_stage : Scene
 		this.scoreObj.initNumberObj(42.0f, 23.0f, 0.0f, 0, 0.3f ,"mm_002");
 
 		//右寄せ
-		this.scoreObj.LeftRightFlagSet(2);
+		this.scoreObj.AlignSet(2);
 
 		//%%%%初期化%%%%
 		if (isInit == false)
@@ -356,7 +356,7 @@ public class Scene_stage : Scene
 					if ( (itemObj[i].pos.z + itemObj[i].select_size.z > gamePlayer.pos.z) && (itemObj[i].pos.z - itemObj[i].speed.z < gamePlayer.pos.z) &&
 							GameProcess.CheckCollision(itemObj[i].pos,gamePlayer.pos,itemObj[i].select_size,gamePlayer.select_size) == true)
 					{
-						int score = itemScore[itemObj[i].getKind()];
+						int score = itemScore[itemObj[i].GetKind()];
 
 						totalScore += score;
 
@@ -373,25 +373,25 @@ public class Scene_stage : Scene
 
 						scoreObj.SetArrayNumber(totalScore);
 
-						getItemNumber[itemObj[i].getKind()]++;
+						getItemNumber[itemObj[i].GetKind()]++;
 
-						setEffectObj(itemObj[i].getKind(),itemObj[i].pos.x,itemObj[i].pos.y + itemObj[i].Height(),
+						setEffectObj(itemObj[i].GetKind(),itemObj[i].pos.x,itemObj[i].pos.y + itemObj[i].Height(),
 										gamePlayer.pos.z + 0.1f);
 
-						// init2 runs before the getKind() checks below, so those checks depend on
-						// the kind surviving init2.
+						// Kill runs before the GetKind() checks below, so those checks depend on
+						// the kind surviving Kill.
 						itemObj[i].Kill();
 
-						if (itemObj[i].getKind() == 5)
+						if (itemObj[i].GetKind() == 5)
 						{
-							gamePlayer.Squid();
+							gamePlayer.AirJump();
 						}
-						if(itemObj[i].getKind() == 6)
+						if(itemObj[i].GetKind() == 6)
 						{
 							gameEndButton.justDraw = true;
 							gameEndButton.motion = 6;
 						}
-						if( (itemObj[i].getKind() != 3) && (itemObj[i].getKind() != 4) )
+						if( (itemObj[i].GetKind() != 3) && (itemObj[i].GetKind() != 4) )
 						{
 							SoundPlayer.play("test2.ogg",false);
 
@@ -402,7 +402,7 @@ public class Scene_stage : Scene
 						{
 							SoundPlayer.play("test3.ogg",false);
 
-							gamePlayer.Scotompode();
+							gamePlayer.StartWalk();
 						}
 					}
 				}
@@ -532,7 +532,7 @@ public class Scene_stage : Scene
 
 							isStageStart = false;
 
-							gamePlayer.HeartKill();
+							gamePlayer.HeartPose();
 						}
 
 						// Once the last item is gone, scrolling decays by 4% per frame and snaps
@@ -567,7 +567,7 @@ public class Scene_stage : Scene
 					{
 						if (gamePlayer.speed.y < 0.0f)
 						{
-							gamePlayer.HoleIn();
+							gamePlayer.FallPose();
 							endState++;
 							return;
 						}
@@ -576,7 +576,7 @@ public class Scene_stage : Scene
 					{
 						if (gamePlayer.pos.y == 0.0f)
 						{
-							gamePlayer.Wash();
+							gamePlayer.LandPose();
 							endState++;
 							return;
 						}
@@ -883,12 +883,12 @@ public class Scene_stage : Scene
 			{
 				if (numberEffectObj[i].isOn == true)
 				{
-					int secketionAmount = numberEffectObj[i].ForNumberIndex();
+					int secketionAmount = numberEffectObj[i].DigitCount();
 
 					for (int j = 0; j < secketionAmount; j++)
 					{
-						GraphicsSet.drawQuadNumber(numberEffectObj[i].OffsetNumber(j), numberEffectObj[i].pos.y, numberEffectObj[i].pos.z,
-                                                                numberEffectObj[i].scale.x, numberEffectObj[i].opacity, numberEffectObj[i].so, numberEffectObj[i].PartNumber(j)
+						GraphicsSet.drawQuadNumber(numberEffectObj[i].DigitX(j), numberEffectObj[i].pos.y, numberEffectObj[i].pos.z,
+                                                                numberEffectObj[i].scale.x, numberEffectObj[i].opacity, numberEffectObj[i].so, numberEffectObj[i].Digit(j)
                                                        );
 					}
 				}
@@ -907,7 +907,7 @@ public class Scene_stage : Scene
 		GraphicsSet.drawQuad2(frame0_2);
 
         //スコア
-		int ketaKazu = scoreObj.ForNumberIndex();
+		int ketaKazu = scoreObj.DigitCount();
 		int scoredGihe;
 
 		// Always draws 8 digits; positions past the score's length show 0.
@@ -915,9 +915,9 @@ public class Scene_stage : Scene
 			scoredGihe = 0;
 
 			if(j < ketaKazu){
-				scoredGihe = scoreObj.PartNumber(j);
+				scoredGihe = scoreObj.Digit(j);
 			}
-			GraphicsSet.drawQuadNumber(scoreObj.OffsetNumber(j), scoreObj.pos.y, scoreObj.pos.z,
+			GraphicsSet.drawQuadNumber(scoreObj.DigitX(j), scoreObj.pos.y, scoreObj.pos.z,
                                      scoreObj.scale.x, scoreObj.opacity, scoreObj.so,scoredGihe);
 			
 		}

@@ -103,7 +103,7 @@ public class Scene_stageEnd : Scene
 
 
 		//ウィンドウ
-		wBase.Objrevise();
+		wBase.InitDisplay();
 
 		// A score equal to clearScore counts as not cleared.
 		if (Convert.ToInt32(arguments[ "score" ]) > Convert.ToInt32(arguments[ "clearScore" ]))
@@ -139,7 +139,7 @@ public class Scene_stageEnd : Scene
 			scoreObj[i].isOn = false;
 
 			//右寄せ
-			scoreObj[i].LeftRightFlagSet(2);
+			scoreObj[i].AlignSet(2);
 
 			itemFont[i].pos.y = scoreObj[i].pos.y;
 			itemFont[i].pos.z = scoreObj[i].pos.z;
@@ -267,9 +267,9 @@ public class Scene_stageEnd : Scene
 				// animation every frame until it reports finished.
 				if (animationWait == 60)
 				{
-					if (wBase.EscapeGet() == false)
+					if (wBase.IsOpened() == false)
 					{  
-						wBase.ProcessUpdO();
+						wBase.UpdateOpening();
 						return;
 					}else{
 
@@ -400,7 +400,7 @@ public class Scene_stageEnd : Scene
 			//値が書かれている桁数取得して
 			if(scoreObj[i].isOn == true)
 			{
-				int ketaKazu = scoreObj[i].ForNumberIndex();
+				int ketaKazu = scoreObj[i].DigitCount();
 				// Item rows show 3 digits and the score row shows 8, padded with 0.
 				var max = 3;
 				if(i == 4){
@@ -412,9 +412,9 @@ public class Scene_stageEnd : Scene
 					scoredGihe = 0;
 
 					if(j < ketaKazu){
-						scoredGihe = scoreObj[i].PartNumber(j);
+						scoredGihe = scoreObj[i].Digit(j);
 					}
-					GraphicsSet.drawQuadNumber(scoreObj[i].OffsetNumber(j), scoreObj[i].pos.y,scoreObj[i].pos.z,
+					GraphicsSet.drawQuadNumber(scoreObj[i].DigitX(j), scoreObj[i].pos.y,scoreObj[i].pos.z,
                                      scoreObj[i].scale.x,scoreObj[i].opacity, scoreObj[i].so,scoredGihe);
 			
 				}

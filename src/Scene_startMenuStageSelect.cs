@@ -47,8 +47,8 @@ public class Scene_startMenuStageSelect: Scene
 			this._stageCountList[ i ] = new NumberObj();
 			this._stageCountList[ i ].Set(-24,0,0,i+1,1.0f,"mm_012");
 			this._stageCountList[ i ]._loc.y = yVal-( 6 * i );
-			this._stageCountList[ i ].OffsetXSet(-1.2f);
-			this._stageCountList[ i ].LeftRightFlagSet(2);
+			this._stageCountList[ i ].DigitMarginSet(-1.2f);
+			this._stageCountList[ i ].AlignSet(2);
 			if( i == this._moveVal){
 				this._stageCountList[ i ]._a = 1.0f;
 			} else {
@@ -63,8 +63,8 @@ public class Scene_startMenuStageSelect: Scene
 			this._stageScoreList[ i ].Set(2,0,0,GameSaveData.getStageScore(i),1.0f,"mm_012");
 			this._stageScoreList[ i ]._loc.y = this._stageCountList[ i ]._loc.y;
 			this._stageScoreList[ i ]._a = this._stageCountList[ i ]._a;
-			this._stageScoreList[ i ].OffsetXSet(-1.2f);
-			this._stageScoreList[ i ].LeftRightFlagSet(2);
+			this._stageScoreList[ i ].DigitMarginSet(-1.2f);
+			this._stageScoreList[ i ].AlignSet(2);
 
 			// Icon frame numbers for the four time slots; a slot whose saved time is 0 shows frame
 			// 8 instead.
@@ -299,25 +299,25 @@ public class Scene_startMenuStageSelect: Scene
 			// row.
 			if(this._stageCountList[i].__visible){
 				//カウンター表示
-				int k = this._stageCountList[ i ].ForNumberIndex();
+				int k = this._stageCountList[ i ].DigitCount();
 				int d;
 				// Always draws 2 digit slots for the stage number and 8 for the score; slots past
 				// getKazu() are drawn as frame 0.
 				for( d = 0; d < 2; d++ ){
 					int l = 0;
 					if( d < k ){
-						l = this._stageCountList[ i ].PartNumber(d);
+						l = this._stageCountList[ i ].Digit(d);
 					}
-					GraphicsSet.setSprite( this._stageCountList[ i ].OffsetNumber(d), this._stageCountList[ i ]._loc.y, this._stageCountList[ i ]._loc.z, this._stageCountList[ i ]._scale.x, this._stageCountList[ i ]._a, this._stageCountList[ i ]._image, l );
+					GraphicsSet.setSprite( this._stageCountList[ i ].DigitX(d), this._stageCountList[ i ]._loc.y, this._stageCountList[ i ]._loc.z, this._stageCountList[ i ]._scale.x, this._stageCountList[ i ]._a, this._stageCountList[ i ]._image, l );
 				}
 				//スコア表示
-				k = this._stageScoreList[ i ].ForNumberIndex();
+				k = this._stageScoreList[ i ].DigitCount();
 				for( d = 0; d < 8; d++ ){
 					int l = 0;
 					if( d < k ){
-						l = this._stageScoreList[ i ].PartNumber(d);
+						l = this._stageScoreList[ i ].Digit(d);
 					}
-					GraphicsSet.setSprite( this._stageScoreList[ i ].OffsetNumber(d), this._stageScoreList[ i ]._loc.y, this._stageScoreList[ i ]._loc.z, this._stageScoreList[ i ]._scale.x, this._stageScoreList[ i ]._a, this._stageScoreList[ i ]._image, l );
+					GraphicsSet.setSprite( this._stageScoreList[ i ].DigitX(d), this._stageScoreList[ i ]._loc.y, this._stageScoreList[ i ]._loc.z, this._stageScoreList[ i ]._scale.x, this._stageScoreList[ i ]._a, this._stageScoreList[ i ]._image, l );
 				}
 				k = this._stageScoreImages[ i ].Length;
 				for( d = 0; d < k; d++ ){

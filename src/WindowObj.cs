@@ -12,7 +12,7 @@ public class WindowObj : Obj {
 	/*
 	 * 表示の初期化
 	*/
-	public void Objrevise() {
+	public void InitDisplay() {
 		this.scale.X = 1;
 		// The window starts squashed to 1% of its height and opens vertically.
 		this.scale.Y = 0.01f;
@@ -24,7 +24,7 @@ public class WindowObj : Obj {
 		//0の段階では暗い背景を、
 		//1の段階では開いていく、
 		//2の段階では開き終わり
-		this.escape_process = 0;
+		this.open_state = 0;
 		//透明度
 		this.alpha = 0;
 
@@ -32,13 +32,13 @@ public class WindowObj : Obj {
 		this.visible_f = true;
 	}
 	//状態遷移
-	public void ProcessUpdO() {
+	public void UpdateOpening() {
 		// Stage 0 lasts one call and only turns the backdrop opaque.
-		if ( this.escape_process == 0 ) {
+		if ( this.open_state == 0 ) {
 			//背景表示
 			this.alpha = 1;
-			this.escape_process = 1;
-		} else if ( this.escape_process == 1 && this.scale.Y < 1 ){
+			this.open_state = 1;
+		} else if ( this.open_state == 1 && this.scale.Y < 1 ){
 			//0.0001を下回るまで
 			if ( this.speed_y > 0.0001f ) {
 				//徐々に遅くする
@@ -50,31 +50,31 @@ public class WindowObj : Obj {
 			if ( this.scale.Y > 1 ) {
 				this.scale.Y = 1;
 				//状態遷移
-				this.escape_process = 2;
+				this.open_state = 2;
 			}
 		}
 	}
 
 	//すぐに全部表示する
 	public void Expand(){
-		// Expand also ends the opening, so EscapeGet reports the window as opened.
+		// Expand also ends the opening, so IsOpened reports the window as opened.
 		this.alpha = 1;
 		this.scale.Y = 1;
-		this.escape_process = 2;
+		this.open_state = 2;
 	}
 
 	//開き終わったか
-	public bool EscapeGet(){
-		if(this.escape_process == 2){
+	public bool IsOpened(){
+		if(this.open_state == 2){
 			return true;
 		}
 		return false;
 	}
 
 	//カウント
-	private int escape_count;
+	private int open_count;
 	//状態
-	private float escape_process;
+	private float open_state;
 	//開く速度
 	private float speed_y;
 }

@@ -114,7 +114,7 @@ public class JobTests
 			if (stageFrame <= 500)
 				Assert.Equal(frames.Count(f => f < stageFrame), items.Count(it => it.life_f));
 			if (stageFrame == 41)
-				Assert.Contains(items, it => it.life_f && it.pos.x == 0 && it.getKind() == 0);
+				Assert.Contains(items, it => it.life_f && it.pos.x == 0 && it.GetKind() == 0);
 			score = Field<int>(stage, "totalScore");
 		}
 		// The frame-40 item (kind 0, x 0) meets the player standing at x 0.
@@ -146,9 +146,9 @@ public class JobTests
 
 		// M skips the results animation: the window shows whole and counts as opened.
 		var window = new WindowObj();
-		window.Objrevise();
+		window.InitDisplay();
 		window.Expand();
-		Assert.True(window.EscapeGet());
+		Assert.True(window.IsOpened());
 	}
 
 	static void ResetSaveState()

@@ -86,19 +86,19 @@ public class RuleTests
 	{
 		var number = new NumberObj();
 		number.initNumberObj(10f, 0f, 0f, 123, 1f, "mm_002");
-		Assert.Equal(3, number.ForNumberIndex());
-		Assert.Equal(new short[] { 3, 2, 1 }, Enumerable.Range(0, 3).Select(number.PartNumber));
+		Assert.Equal(3, number.DigitCount());
+		Assert.Equal(new short[] { 3, 2, 1 }, Enumerable.Range(0, 3).Select(number.Digit));
 
 		float w = GraphicsSet.GetGraphicsData("mm_002").vertex_N_buf[0][0] * 1.6f;
-		Assert.Equal(10f + w, number.OffsetNumber(0), 4);          // centre (default)
-		number.LeftRightFlagSet(1);
-		Assert.Equal(10f + 2 * w - w, number.OffsetNumber(1), 4);  // left
-		number.LeftRightFlagSet(2);
-		Assert.Equal(10f - 2 * w, number.OffsetNumber(2), 4);      // right
+		Assert.Equal(10f + w, number.DigitX(0), 4);          // centre (default)
+		number.AlignSet(1);
+		Assert.Equal(10f + 2 * w - w, number.DigitX(1), 4);  // left
+		number.AlignSet(2);
+		Assert.Equal(10f - 2 * w, number.DigitX(2), 4);      // right
 
 		number.initNumberObj(10f, 0f, 0f, 1234, 1f, "mm_002");
-		number.LeftRightFlagSet(0);
-		Assert.Equal(10f + 1.5f * w, number.OffsetNumber(0), 4);   // even length: half a digit less
+		number.AlignSet(0);
+		Assert.Equal(10f + 1.5f * w, number.DigitX(0), 4);   // even length: half a digit less
 	}
 
 	[Fact]
