@@ -270,9 +270,6 @@ static class SceneObject
 		}
 	}
 	
-	public static void changeScene(int to_id_i,bool initial_b = false){ ChangeScene(to_id_i,initial_b); }
-	public static void setNextSceneName(int to_id_i,bool initial_b = false){ ChangeScene(to_id_i,initial_b); }
-
 	/// <summary>
 	/// Read-and-clear: reports each change only once.
 	/// </summary>

@@ -45,9 +45,6 @@ static class InputStatus {
 		return keylist[keyindex];
 	}
 
-	public static bool getBtnStatus(int keyindex){ return GetKey(keyindex); }
-	public static bool isKeyPush(int keyindex){ return GetKey(keyindex); }
-
 	//キー判定のbool値
 	static private bool[] keylist = new bool[10];
 }

@@ -280,25 +280,25 @@ public class Scene_stage : Scene
 			//プレイヤー操作
 			if(isStageStart == true){
 
-				if (InputStatus.isKeyPush(1))
+				if (InputStatus.GetKey(InputStatus.UP_KEY))
 				{
 					gamePlayer.AddSpeedZ(-0.05f);
 				}
-				else if (InputStatus.isKeyPush(2))
+				else if (InputStatus.GetKey(InputStatus.DOWN_KEY))
 				{
 					gamePlayer.AddSpeedZ( 0.05f);
 				}
 
-				if (InputStatus.isKeyPush(3))
+				if (InputStatus.GetKey(InputStatus.LEFT_KEY))
 				{
 					gamePlayer.AddSpeedX(-0.05f);
 				}
-				else if (InputStatus.isKeyPush(4))
+				else if (InputStatus.GetKey(InputStatus.RIGHT_KEY))
 				{
 					gamePlayer.AddSpeedX( 0.05f);
 				}
 
-				if (InputStatus.isKeyPush(5))
+				if (InputStatus.GetKey(InputStatus.SHOT_KEY))
 				{
 					if (isKeyPress[2] == false)
 					{
@@ -314,7 +314,7 @@ public class Scene_stage : Scene
 						isKeyPress[2] = false;
 				}
 
-				if (InputStatus.isKeyPush(6))
+				if (InputStatus.GetKey(InputStatus.DONT_KEY))
 				{
 					if (isKeyPress[3] == false)
 					{
@@ -608,7 +608,7 @@ public class Scene_stage : Scene
 						result[ "item5" ] = getItemNumber[5];
 						result[ "item6" ] = getItemNumber[6];
 
-						SceneObject.setNextSceneName(9, false);
+						SceneObject.ChangeScene(GameConfig.SCENE_STAGEEND, false);
 						SceneObject.stage_g.init(result, null);
 						return;
 					}
@@ -625,7 +625,7 @@ public class Scene_stage : Scene
 				return;
 			}
 
-			if(InputStatus.isKeyPush(3)){
+			if(InputStatus.GetKey(InputStatus.LEFT_KEY)){
 
 				optLight.scale.x = 1.0f;
 				optLight.scale.y = 1.0f;
@@ -634,7 +634,7 @@ public class Scene_stage : Scene
 
 				getCursorPosition = true;
 
-			}else if(InputStatus.isKeyPush(4)){
+			}else if(InputStatus.GetKey(InputStatus.RIGHT_KEY)){
 
 				optLight.scale.x = 0.8f;
 				optLight.scale.y = 0.8f;
@@ -644,7 +644,7 @@ public class Scene_stage : Scene
 				getCursorPosition = false;
 			}
 			
-			if (InputStatus.isKeyPush(5))
+			if (InputStatus.GetKey(InputStatus.SHOT_KEY))
 			{
 				isOption = false;
 
@@ -655,11 +655,11 @@ public class Scene_stage : Scene
 				if (getCursorPosition == true)
 				{
 					// Leaving to scene 4 happens only when the left option is selected.
-					SceneObject.setNextSceneName( 4, true );
+					SceneObject.ChangeScene( GameConfig.SCENE_GAME_TITLE, true );
 				}
 			}
 
-			if (InputStatus.isKeyPush(6))
+			if (InputStatus.GetKey(InputStatus.DONT_KEY))
 			{
 				if (isKeyPress[3] == false)
 				{

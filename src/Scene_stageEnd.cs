@@ -171,7 +171,7 @@ public class Scene_stageEnd : Scene
 	public override void update()
 	{
 		//
-		if (InputStatus.isKeyPush(5))
+		if (InputStatus.GetKey(InputStatus.SHOT_KEY))
 		{
 			if (isButtonPush[0] == false)
 			{
@@ -180,7 +180,7 @@ public class Scene_stageEnd : Scene
 				if (animationType == 3)
 				{
 					SoundPlayer.play("test2.ogg", false);
-					SceneObject.setNextSceneName(5, true);
+					SceneObject.ChangeScene(GameConfig.SCENE_TATLE_TITLE, true);
 				}
 				else
 				{
@@ -216,7 +216,7 @@ public class Scene_stageEnd : Scene
 		}
 
 		//
-		if (InputStatus.isKeyPush(6))
+		if (InputStatus.GetKey(InputStatus.DONT_KEY))
 		{
 			if (isButtonPush[1] == false)
 			{
@@ -224,7 +224,7 @@ public class Scene_stageEnd : Scene
 				if (animationType == 3)
 				{
 					SoundPlayer.play("test2.ogg", false);
-					SceneObject.setNextSceneName(5, true);
+					SceneObject.ChangeScene(GameConfig.SCENE_TATLE_TITLE, true);
 				}
 
 				isButtonPush[1] = true;

@@ -88,9 +88,9 @@ public class Scene_startMenu: Scene
 	private void goNext(){
 		if(this._moveVal == 0){
 			// Choice 0 goes to scene 5 and choice 1 to scene 6.
-			SceneObject.changeScene( 5, true);
+			SceneObject.ChangeScene( GameConfig.SCENE_TATLE_TITLE, true);
 		} else {
-			SceneObject.changeScene( 6, true);
+			SceneObject.ChangeScene( GameConfig.SCENE_OPTION, true);
 		}
 	}
 	
@@ -105,7 +105,7 @@ public class Scene_startMenu: Scene
 	//@-----@
 	public override void update(){
 		if( this._drawFlag ){
-			if(InputStatus.getBtnStatus(1)){
+			if(InputStatus.GetKey(InputStatus.UP_KEY)){
 				if(!this._keyArray[0]){
 					// A press that switches direction restarts the hold delay; a press in the same
 					// direction keeps the count _cw already has.
@@ -127,7 +127,7 @@ public class Scene_startMenu: Scene
 				}else{
 					this._cw++;
 				}
-			}else if(InputStatus.getBtnStatus(2)){
+			}else if(InputStatus.GetKey(InputStatus.DOWN_KEY)){
 				if(!this._keyArray[1]){
 					if(this._keyArray[0]){
 						this._cw = 0;
@@ -155,13 +155,13 @@ public class Scene_startMenu: Scene
 				this._cw = 0;
 			}
 			
-			if(InputStatus.getBtnStatus(3)){
+			if(InputStatus.GetKey(InputStatus.LEFT_KEY)){
 				if(!this._keyArray[2]){
 					this._keyArray[2] = true;
 					this._keyArray[3] = false;
 					moveValue(-1);
 				}
-			}else if(InputStatus.getBtnStatus(4)){
+			}else if(InputStatus.GetKey(InputStatus.RIGHT_KEY)){
 				if(!this._keyArray[3]){
 					this._keyArray[2] = false;
 					this._keyArray[3] = true;
@@ -171,7 +171,7 @@ public class Scene_startMenu: Scene
 				this._keyArray[2] = false;
 				this._keyArray[3] = false;
 			}
-			if (InputStatus.getBtnStatus(5)) {
+			if (InputStatus.GetKey(InputStatus.SHOT_KEY)) {
 				if(!this._keyArray[4]){
 					this._keyArray[4] = true;
 					SoundPlayer.playSound( "test2.ogg", false );

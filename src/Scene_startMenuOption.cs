@@ -160,14 +160,14 @@ public class Scene_startMenuOption: Scene
 			ScreenInfo.setFullScreenMode( false );
 		}
 		// Both confirm and back return to scene 4; back leaves ScreenInfo unchanged.
-		SceneObject.changeScene( 4, true);
+		SceneObject.ChangeScene( GameConfig.SCENE_GAME_TITLE, true);
 	}
 
 	//@-----@
 	//戻る処理
 	//@-----@
 	private void goBack(){
-		SceneObject.changeScene( 4, true );
+		SceneObject.ChangeScene( GameConfig.SCENE_GAME_TITLE, true );
 	}
 	
 	//@-----@
@@ -175,7 +175,7 @@ public class Scene_startMenuOption: Scene
 	//@-----@
 	public override void update(){
 		if( this._drawFlag ){
-			if(InputStatus.getBtnStatus(1)){
+			if(InputStatus.GetKey(InputStatus.UP_KEY)){
 				if(!this._keyArray[0]){
 					if(this._keyArray[1]){
 						this._cw = 0;
@@ -195,7 +195,7 @@ public class Scene_startMenuOption: Scene
 				}else{
 					this._cw++;
 				}
-			}else if(InputStatus.getBtnStatus(2)){
+			}else if(InputStatus.GetKey(InputStatus.DOWN_KEY)){
 				if(!this._keyArray[1]){
 					if(this._keyArray[0]){
 						this._cw = 0;
@@ -221,13 +221,13 @@ public class Scene_startMenuOption: Scene
 				this._cw = 0;
 			}
 			
-			if(InputStatus.getBtnStatus(3)){
+			if(InputStatus.GetKey(InputStatus.LEFT_KEY)){
 				if(!this._keyArray[2]){
 					this._keyArray[2] = true;
 					this._keyArray[3] = false;
 					moveValue(-1);
 				}
-			}else if(InputStatus.getBtnStatus(4)){
+			}else if(InputStatus.GetKey(InputStatus.RIGHT_KEY)){
 				if(!this._keyArray[3]){
 					this._keyArray[2] = false;
 					this._keyArray[3] = true;
@@ -237,7 +237,7 @@ public class Scene_startMenuOption: Scene
 				this._keyArray[2] = false;
 				this._keyArray[3] = false;
 			}
-			if (InputStatus.getBtnStatus(5)) {
+			if (InputStatus.GetKey(InputStatus.SHOT_KEY)) {
 				if(!this._keyArray[4]){
 					this._keyArray[4] = true;
 					SoundPlayer.playSound( "test2.ogg", false );
@@ -246,7 +246,7 @@ public class Scene_startMenuOption: Scene
 			}else{
 				this._keyArray[4] = false;
 			}
-			if (InputStatus.getBtnStatus(6)) {
+			if (InputStatus.GetKey(InputStatus.DONT_KEY)) {
 				if(!this._keyArray[5]){
 					this._keyArray[5] = true;
 					SoundPlayer.playSound( "test3.ogg", false );

@@ -165,7 +165,7 @@ public class Scene_startMenuStageSelect: Scene
 		GameData.maxSection = 0;
 		// Switching to scene 2 happens before the load starts; cb later switches to scene 8 once
 		// loading completes.
-		SceneObject.changeScene( 2, true );
+		SceneObject.ChangeScene( GameConfig.SCENE_LOADING, true );
 		//曲
 		int loadItemName = 7;
 		int backCount = 0;
@@ -180,14 +180,14 @@ public class Scene_startMenuStageSelect: Scene
 	//読み込み完了処理
 	//@-----@
 	private static void cb( object obj ){
-		SceneObject.changeScene( 8, true );
+		SceneObject.ChangeScene( GameConfig.SCENE_STAGE, true );
 	}
 
 	//@-----@
 	//戻る処理
 	//@-----@
 	private void goBack(){
-		SceneObject.changeScene( 4, true );
+		SceneObject.ChangeScene( GameConfig.SCENE_GAME_TITLE, true );
 		// The selection is reset after leaving, so the next init starts at the top row.
 		this._moveVal = 0;
 	}
@@ -197,7 +197,7 @@ public class Scene_startMenuStageSelect: Scene
 	//@-----@
 	public override void update(){
 		if( this._drawFlag ){
-			if(InputStatus.getBtnStatus(1)){
+			if(InputStatus.GetKey(InputStatus.UP_KEY)){
 				if(!this._keyArray[0]){
 					if(this._keyArray[1]){
 						this._cw = 0;
@@ -217,7 +217,7 @@ public class Scene_startMenuStageSelect: Scene
 				}else{
 					this._cw++;
 				}
-			}else if(InputStatus.getBtnStatus(2)){
+			}else if(InputStatus.GetKey(InputStatus.DOWN_KEY)){
 				if(!this._keyArray[1]){
 					if(this._keyArray[0]){
 						this._cw = 0;
@@ -243,13 +243,13 @@ public class Scene_startMenuStageSelect: Scene
 				this._cw = 0;
 			}
 			
-			if(InputStatus.getBtnStatus(3)){
+			if(InputStatus.GetKey(InputStatus.LEFT_KEY)){
 				if(!this._keyArray[2]){
 					this._keyArray[2] = true;
 					this._keyArray[3] = false;
 					moveValue(-1);
 				}
-			}else if(InputStatus.getBtnStatus(4)){
+			}else if(InputStatus.GetKey(InputStatus.RIGHT_KEY)){
 				if(!this._keyArray[3]){
 					this._keyArray[2] = false;
 					this._keyArray[3] = true;
@@ -259,7 +259,7 @@ public class Scene_startMenuStageSelect: Scene
 				this._keyArray[2] = false;
 				this._keyArray[3] = false;
 			}
-			if (InputStatus.getBtnStatus(5)) {
+			if (InputStatus.GetKey(InputStatus.SHOT_KEY)) {
 				if(!this._keyArray[4]){
 					this._keyArray[4] = true;
 					SoundPlayer.playSound( "test2.ogg", false );
@@ -268,7 +268,7 @@ public class Scene_startMenuStageSelect: Scene
 			}else{
 				this._keyArray[4] = false;
 			}
-			if (InputStatus.getBtnStatus(6)) {
+			if (InputStatus.GetKey(InputStatus.DONT_KEY)) {
 				if(!this._keyArray[5]){
 					this._keyArray[5] = true;
 					SoundPlayer.playSound( "test3.ogg", false );
