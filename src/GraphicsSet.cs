@@ -30,27 +30,21 @@ public class GraphicsSet
 	private static Camera cam_base = new Camera();
 	private static bool loading_end_b = false;
 
-	public static int CodeGetTexture(string name_str)
+	public static int GetGraphicsIndex(string name_str)
 	{
 		// Unboxing a missing name throws, so the name must have been loaded.
 		return (int)mqoLoader_g[name_str];
 	}
-
-	public static int getToruByKey(string name_str){ return CodeGetTexture(name_str); }
-	public static int getImage(string name_str){ return CodeGetTexture(name_str); }
-	public static int GetGraphicsIndex(string name_str){ return CodeGetTexture(name_str); }
 
 	public static Object GetCode(string name_g)
 	{
 		return mqoLoader_g[name_g];
 	}
 
-	public static MqoMaterialData PushMqom(string name_g)
+	public static MqoMaterialData GetGraphicsData(string name_g)
 	{
 		return mqomtrs_g[(int)mqoLoader_g[name_g]];
 	}
-
-	public static MqoMaterialData GetGraphicsData(string name_g){ return PushMqom(name_g); }
 
 	public static MqoData PushMqoData(string name_g)
 	{
@@ -248,9 +242,6 @@ public class GraphicsSet
 			GL_Graphics.SetViewMatrix(cam_base.playfield_position,cam_base.camera_rotpoint);
 		}
 	}
-
-	public static void setDepthTest(bool screen_type_b){ SelectViewMatrix(screen_type_b); }
-	public static void setFx(bool screen_type_b){ SelectViewMatrix(screen_type_b); }
 
 	public static void ClearScreen()
 	{
@@ -487,11 +478,6 @@ public class GraphicsSet
 			GL_Graphics.RenderStateSet(true);
 		}
 	}
-
-	public static void setCondition(string buf_str = ""){ WriteTextureBuffer_In(buf_str); }
-	public static void resetCondition(int mode = -1, string buf_str = ""){ WriteTextureBuffer_Out(mode,buf_str); }
-	public static void setDrawPack(string buf_str = ""){ WriteTextureBuffer_In(buf_str); }
-	public static void setDrawPack(int mode, string buf_str){ WriteTextureBuffer_Out(mode,buf_str); }
 
 	public static void DrawTextureBuffer_In(string buf_str = "")
 	{

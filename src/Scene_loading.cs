@@ -49,14 +49,14 @@ public class Scene_loading: Scene
 	//@-----@
 	public override void draw(){
 		if( this._first == false ){
-			GraphicsSet.setCondition( "" );
+			GraphicsSet.WriteTextureBuffer_In( "" );
 			
 			GL_Graphics.gl_clearColor(0);
-			GraphicsSet.setFx( false );
+			GraphicsSet.SelectViewMatrix( false );
 			
-			GraphicsSet.setSprite(39, -19, 0, 1.0f, 1.0f, GraphicsSet.getImage( "mm_004" ), GameProcess.RandomRange( 3 ) );
+			GraphicsSet.setSprite(39, -19, 0, 1.0f, 1.0f, GraphicsSet.GetGraphicsIndex( "mm_004" ), GameProcess.RandomRange( 3 ) );
 			
-			GraphicsSet.resetCondition( -1, "" );
+			GraphicsSet.WriteTextureBuffer_Out( -1, "" );
 		} else {
 			this._first = false;
 		}

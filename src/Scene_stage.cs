@@ -166,62 +166,62 @@ public class Scene_stage : Scene
 			this.isInit = true;
 
 			this.bg     = new Obj( 0.0f, 0.0f,0.0f);
-			this.bg.so  = GraphicsSet.getToruByKey( "mm_007" );
+			this.bg.so  = GraphicsSet.GetGraphicsIndex( "mm_007" );
 			this.bg.opacity = 0.5f;
 
 			this.frame0_0 = new Obj(0.0f,0.0f,0.0f);
-			this.frame0_0.so = GraphicsSet.getToruByKey("mm_007");
+			this.frame0_0.so = GraphicsSet.GetGraphicsIndex("mm_007");
 
 			this.frame0_0.opacity = 0.3f;
 
 			this.star      = new Obj( 0.0f, 0.0f,0.0f);
-			this.star.so   = GraphicsSet.getToruByKey( "mm_001" );
+			this.star.so   = GraphicsSet.GetGraphicsIndex( "mm_001" );
 
 			this.readyFont     = new Obj(0.0f,0.0f,20.0f);
-			this.readyFont.so  = GraphicsSet.getToruByKey("ms_001");
+			this.readyFont.so  = GraphicsSet.GetGraphicsIndex("ms_001");
 
 			//影
 			this.ka_ko     = new Obj(0.0f, 0.25f, 0.0f);
 			this.ka_ko.angle.x   = 270.0f;
-			this.ka_ko.so = GraphicsSet.getToruByKey("mm_003");
+			this.ka_ko.so = GraphicsSet.GetGraphicsIndex("mm_003");
 			this.ka_ko.motion = 6;
 			this.ka_ko.opacity   = 0.4f;
 			this.ka_ko.layer_index   = 2;
 
 			this.frame0_1 = new Obj(-41.0f,-1.0f,0.0f);
-			this.frame0_1.so = GraphicsSet.getToruByKey("mm_007");
+			this.frame0_1.so = GraphicsSet.GetGraphicsIndex("mm_007");
 			this.frame0_1.motion = 3;
 
 			this.kaiDake     = new Obj( 32.6f, 22.9f, 0.0f);
-			this.kaiDake.so  = GraphicsSet.getToruByKey( "mm_007" );
+			this.kaiDake.so  = GraphicsSet.GetGraphicsIndex( "mm_007" );
 			this.kaiDake.motion = 1;
 			this.kaiDake.opacity   = 0.8f;
 
 			this.hand      = new Obj( 24.5f, 23.0f, 0.0f);
 			this.hand.scale.x = 0.3f;
 			this.hand.scale.y = 0.3f;
-			this.hand.so   = GraphicsSet.getToruByKey( "mm_004" );
+			this.hand.so   = GraphicsSet.GetGraphicsIndex( "mm_004" );
 
 			this.gameEndButton = new Obj(40.0f, -21.0f, 0.0f);
 			this.gameEndButton.scale.x = 0.5f;
 			this.gameEndButton.scale.y = 0.5f;
-			this.gameEndButton.so = GraphicsSet.getToruByKey("mm_004");
+			this.gameEndButton.so = GraphicsSet.GetGraphicsIndex("mm_004");
 
 			this.frame0_2 = new Obj( -41.0f,17.5f, 0.0f);
-			this.frame0_2.so = GraphicsSet.getToruByKey("mm_007");
+			this.frame0_2.so = GraphicsSet.GetGraphicsIndex("mm_007");
 			this.frame0_2.motion = 2;
 
 			//オプション
 			this.optHand = new Obj( 0.0f,15.0f, 0.0f);
-			this.optHand.so = GraphicsSet.getToruByKey("mm_002");
+			this.optHand.so = GraphicsSet.GetGraphicsIndex("mm_002");
 			this.optHand.motion = 11;
 
 			this.optLight = new Obj( -15.0f,0.0f,0.0f);
-			this.optLight.so = GraphicsSet.getToruByKey("mm_002");
+			this.optLight.so = GraphicsSet.GetGraphicsIndex("mm_002");
 			this.optLight.motion = 12;
 
 			this.optRight = new Obj(15.0f,0.0f, 0.0f);
-			this.optRight.so = GraphicsSet.getToruByKey("mm_002");
+			this.optRight.so = GraphicsSet.GetGraphicsIndex("mm_002");
 			this.optRight.motion = 13;
 
 		}
@@ -806,22 +806,22 @@ public class Scene_stage : Scene
 			}
 		}
 
-		GraphicsSet.setDrawPack("");
+		GraphicsSet.WriteTextureBuffer_In("");
 
 		//３次元座標
 		GL_Graphics.glitSide(0);
 		GL_Graphics.SetDepthMask(true);
-		GraphicsSet.setDepthTest(false);
+		GraphicsSet.SelectViewMatrix(false);
 
 		GraphicsSet.drawQuad2(star);
 
 		GL_Graphics.glitSide(2);
-		GraphicsSet.setDepthTest(true);
+		GraphicsSet.SelectViewMatrix(true);
 
 		GraphicsSet.DrawObj_SpriteAll(readyFont);
 
 		GL_Graphics.glitSide(0);
-		GraphicsSet.setDepthTest(true);
+		GraphicsSet.SelectViewMatrix(true);
 
 		//影
 		ka_ko.pos.x = gamePlayer.pos.x;
@@ -847,7 +847,7 @@ public class Scene_stage : Scene
 
 				GL_Graphics.glitLayer(obj.layer_index);
 				GL_Graphics.glitSide(0);
-				GraphicsSet.setDepthTest(true);
+				GraphicsSet.SelectViewMatrix(true);
 
                 if (obj.draw_mode == 1) { 
 
@@ -856,7 +856,7 @@ public class Scene_stage : Scene
 				else if (obj.draw_mode == 3)
 				{
 					GL_Graphics.glitSide(2);
-					GraphicsSet.setDepthTest(true);
+					GraphicsSet.SelectViewMatrix(true);
 					GraphicsSet.DrawObj_mqo(obj);
 				}
 				else{
@@ -866,7 +866,7 @@ public class Scene_stage : Scene
 		}
 
 		GL_Graphics.glitSide(0);
-		GraphicsSet.setDepthTest(true);
+		GraphicsSet.SelectViewMatrix(true);
 		
 			for (int i = 0; i < effectObjMaxNum; i++)
 			{
@@ -894,7 +894,7 @@ public class Scene_stage : Scene
 				}
 			}
 		GL_Graphics.glitSide(0);
-		GraphicsSet.setDepthTest(false);
+		GraphicsSet.SelectViewMatrix(false);
 
 		//UI
 		GraphicsSet.drawQuad2(kaiDake);
@@ -923,7 +923,7 @@ public class Scene_stage : Scene
 		}
 
 		GL_Graphics.glitSide(0);
-		GraphicsSet.setDepthTest(false);
+		GraphicsSet.SelectViewMatrix(false);
 
 		//オプション
 		if (isOption == true)
@@ -941,10 +941,10 @@ public class Scene_stage : Scene
 		string fpsStr = GameProcess.GetTexCode( FramerateAdjustment.FrameRate(),2 );
 
 		// Assumes getNumberStr returns at least 2 digit characters.
-		GraphicsSet.drawQuadNumber(-43.4f, 23.9f, 0.0f, 0.2f, 1.0f, GraphicsSet.getToruByKey("mm_002"), Convert.ToInt32( fpsStr[0].ToString() ));
-		GraphicsSet.drawQuadNumber(-42.1f, 23.9f, 0.0f, 0.2f, 1.0f, GraphicsSet.getToruByKey("mm_002"), Convert.ToInt32( fpsStr[1].ToString() ));
+		GraphicsSet.drawQuadNumber(-43.4f, 23.9f, 0.0f, 0.2f, 1.0f, GraphicsSet.GetGraphicsIndex("mm_002"), Convert.ToInt32( fpsStr[0].ToString() ));
+		GraphicsSet.drawQuadNumber(-42.1f, 23.9f, 0.0f, 0.2f, 1.0f, GraphicsSet.GetGraphicsIndex("mm_002"), Convert.ToInt32( fpsStr[1].ToString() ));
 
-		GraphicsSet.setDrawPack(-1,"");
+		GraphicsSet.WriteTextureBuffer_Out(-1,"");
 
 
 	}

@@ -52,24 +52,24 @@ public class Scene_stageEnd : Scene
 			isInit    = true;
 
 			this.lamp = new Obj( 0, 0.0f, 0.0f);
-			lamp.so = GraphicsSet.getToruByKey( "mm_007" );
+			lamp.so = GraphicsSet.GetGraphicsIndex( "mm_007" );
 			lamp.opacity = 0.5f;
 
 			this.clear = new Obj( 0.0f, 0.0f, 0.0f);
-			clear.so = GraphicsSet.getToruByKey( "mm_008" );
+			clear.so = GraphicsSet.GetGraphicsIndex( "mm_008" );
 
 			this.wBase = new WindowObj();
 
 			this.wBallun = new Obj(  21.0f,16.0f, 0.0f );
-			wBallun.so = GraphicsSet.getToruByKey( "mm_009" );
+			wBallun.so = GraphicsSet.GetGraphicsIndex( "mm_009" );
 			wBallun.motion = 2;
 
 			this.wArrow   = new Obj( -20.0f,10.0f, 0.0f );
-			wArrow.so = GraphicsSet.getToruByKey( "mm_002" );
+			wArrow.so = GraphicsSet.GetGraphicsIndex( "mm_002" );
 			wArrow.motion = 10;
 
 			this.wArrow2  = new Obj( -20.0f,-10.0f, 0.0f );
-			wArrow2.so = GraphicsSet.getToruByKey( "mm_002" );
+			wArrow2.so = GraphicsSet.GetGraphicsIndex( "mm_002" );
 			wArrow2.motion = 10;
 
 			// Four item rows plus a score row; kinds 3 and 4 share row 3, and kinds 5 and 6 are
@@ -86,7 +86,7 @@ public class Scene_stageEnd : Scene
 
 			for(int i=0;i < itemCount;i++){
 				itemFont[i] = new Obj(0.0f,0.0f,0.0f);
-				itemFont[i].so = GraphicsSet.getToruByKey("mm_004");
+				itemFont[i].so = GraphicsSet.GetGraphicsIndex("mm_004");
 				itemFont[i].scale.x = 0.6f;
 				itemFont[i].scale.y = 0.6f;
 				itemFont[i].motion = i;
@@ -378,11 +378,11 @@ public class Scene_stageEnd : Scene
 
 	public override void draw()
 	{
-		GraphicsSet.setDrawPack("");
+		GraphicsSet.WriteTextureBuffer_In("");
 
 		//
 		GL_Graphics.glitSide(0);
-		GraphicsSet.setDepthTest(false);
+		GraphicsSet.SelectViewMatrix(false);
 
 		GraphicsSet.drawQuad2(clear);
 
@@ -431,10 +431,10 @@ public class Scene_stageEnd : Scene
 		GraphicsSet.drawQuad2(wBallun);
 
 		string fpsStr = GameProcess.GetTexCode( FramerateAdjustment.FrameRate(),2 );
-		GraphicsSet.drawQuadNumber(-43.4f, 23.9f, 0.0f, 0.2f, 1.0f, GraphicsSet.getToruByKey("mm_002"), Convert.ToInt32( fpsStr[0].ToString() ));
-		GraphicsSet.drawQuadNumber(-42.1f, 23.9f, 0.0f, 0.2f, 1.0f, GraphicsSet.getToruByKey("mm_002"), Convert.ToInt32( fpsStr[1].ToString() ));
+		GraphicsSet.drawQuadNumber(-43.4f, 23.9f, 0.0f, 0.2f, 1.0f, GraphicsSet.GetGraphicsIndex("mm_002"), Convert.ToInt32( fpsStr[0].ToString() ));
+		GraphicsSet.drawQuadNumber(-42.1f, 23.9f, 0.0f, 0.2f, 1.0f, GraphicsSet.GetGraphicsIndex("mm_002"), Convert.ToInt32( fpsStr[1].ToString() ));
 
-		GraphicsSet.setDrawPack(-1,"");
+		GraphicsSet.WriteTextureBuffer_Out(-1,"");
 
 	}//draw
 

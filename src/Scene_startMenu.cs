@@ -32,25 +32,25 @@ public class Scene_startMenu: Scene
 			this._options[ 0 ]._loc.x = -28;
 			this._options[ 0 ]._loc.y = -8;
 
-			this._options[ 0 ]._image = GraphicsSet.getImage( "mm_010" );
+			this._options[ 0 ]._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
 			this._options[ 0 ]._no = 0;
 
 			this._options[ 1 ] = new Obj( 0,0,0 );
 			this._options[ 1 ]._loc.x = -28;
 			this._options[ 1 ]._loc.y = -16;
 		
-			this._options[ 1 ]._image = GraphicsSet.getImage( "mm_010" );
+			this._options[ 1 ]._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
 			this._options[ 1 ]._no = 1;
 			this._options[ 1 ]._a = 0.3f;
 			
 			this._mainScreen = new Obj( 0,0,0 );
-			this._mainScreen._image = GraphicsSet.getImage( "mm_008" );
+			this._mainScreen._image = GraphicsSet.GetGraphicsIndex( "mm_008" );
 			this._mainScreen._no = 0;
 			
 			this._manual = new Obj( 23,- 22.4f,0 );
 			this._manual._scale.x = 0.5f;
 			this._manual._scale.y = 0.5f;
-			this._manual._image = GraphicsSet.getImage( "mm_010" );
+			this._manual._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
 			this._manual._no = 7;
 		}
 		this._cursorNo = 0;
@@ -187,10 +187,10 @@ public class Scene_startMenu: Scene
 	//シーン描画
 	//@-----@
 	public override void draw(){
-		GraphicsSet.setCondition( "" );
+		GraphicsSet.WriteTextureBuffer_In( "" );
 		
 		GL_Graphics.gl_clearColor(0);
-		GraphicsSet.setFx( false );
+		GraphicsSet.SelectViewMatrix( false );
 		
 		GraphicsSet.setSprite( this._mainScreen );
 		
@@ -208,9 +208,9 @@ public class Scene_startMenu: Scene
 		string showFps = GameProcess.GetTexCode( FramerateAdjustment.FrameRate(), 2);
 		// fpsFormat is asked for 2 characters; only the first two characters are drawn, each as a
 		// digit frame of mm_002.
-		GraphicsSet.setSprite( -43.4f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.getImage( "mm_002" ), System.Convert.ToInt32( showFps[0].ToString() ) );
-		GraphicsSet.setSprite( -42.1f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.getImage( "mm_002" ), System.Convert.ToInt32( showFps[1].ToString() ) );
-		GraphicsSet.resetCondition( -1, "" );
+		GraphicsSet.setSprite( -43.4f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.GetGraphicsIndex( "mm_002" ), System.Convert.ToInt32( showFps[0].ToString() ) );
+		GraphicsSet.setSprite( -42.1f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.GetGraphicsIndex( "mm_002" ), System.Convert.ToInt32( showFps[1].ToString() ) );
+		GraphicsSet.WriteTextureBuffer_Out( -1, "" );
 	}
 
 	//@*****@

@@ -36,12 +36,12 @@ public class Scene_startMenuOption: Scene
 			this._optionMax = new int[]{ 3,1,1,2 };
 			
 			this._mainScreen = new Obj( 0,0,0 );
-			this._mainScreen._image = GraphicsSet.getImage( "mm_008" );
+			this._mainScreen._image = GraphicsSet.GetGraphicsIndex( "mm_008" );
 			this._mainScreen._no = 0;
 			this._mainScreen._a = 0.6f;
 			
 			this._manual = new Obj( 0,20,0 );
-			this._manual._image = GraphicsSet.getImage( "mm_010" );
+			this._manual._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
 			this._manual._no = 1;
 			
 			//オブジェクトデータ作成
@@ -55,14 +55,14 @@ public class Scene_startMenuOption: Scene
 				// Rows are spaced 9 apart starting at y 10, so the four rows sit at 10, 1, -8 and
 				// -17.
 				this._settingVal[ j ]._loc.y = 10-( 9*j );
-				this._settingVal[ j ]._image = GraphicsSet.getImage( "mm_010" );
+				this._settingVal[ j ]._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
 				// The labels use mm_010 frames 2 to 5 in row order.
 				this._settingVal[ j ]._no = 2+p;
 
 				this._settingValObj[ j ] = new Obj(0,0,0);
 				this._settingValObj[ j ]._loc.x = 25;
 				this._settingValObj[ j ]._loc.y = 10-( 9*j );
-				this._settingValObj[ j ]._image = GraphicsSet.getImage( "mm_011" );
+				this._settingValObj[ j ]._image = GraphicsSet.GetGraphicsIndex( "mm_011" );
 				
 				p++;
 				if( p > 9 ){
@@ -262,10 +262,10 @@ public class Scene_startMenuOption: Scene
 	//シーン描画
 	//@-----@
 	public override void draw(){
-		GraphicsSet.setCondition( "" );
+		GraphicsSet.WriteTextureBuffer_In( "" );
 		
 		GL_Graphics.gl_clearColor(0);
-		GraphicsSet.setFx( false );
+		GraphicsSet.SelectViewMatrix( false );
 		
 		GraphicsSet.setSprite( this._mainScreen );
 		
@@ -287,9 +287,9 @@ public class Scene_startMenuOption: Scene
 		
 		//描画FPS表示
 		string showFps = GameProcess.GetTexCode( FramerateAdjustment.FrameRate(), 2);
-		GraphicsSet.setSprite( -43.4f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.getImage( "mm_002" ), System.Convert.ToInt32( showFps[0].ToString() ) );
-		GraphicsSet.setSprite( -42.1f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.getImage( "mm_002" ), System.Convert.ToInt32( showFps[1].ToString() ) );
-		GraphicsSet.resetCondition( -1, "" );
+		GraphicsSet.setSprite( -43.4f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.GetGraphicsIndex( "mm_002" ), System.Convert.ToInt32( showFps[0].ToString() ) );
+		GraphicsSet.setSprite( -42.1f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.GetGraphicsIndex( "mm_002" ), System.Convert.ToInt32( showFps[1].ToString() ) );
+		GraphicsSet.WriteTextureBuffer_Out( -1, "" );
 	}
 
 	//@*****@

@@ -26,12 +26,12 @@ public class Scene_startMenuStageSelect: Scene
 			this._first = false;
 
 			this._mainScreen = new Obj( 0,0,0 );
-			this._mainScreen._image = GraphicsSet.getImage( "mm_008" );
+			this._mainScreen._image = GraphicsSet.GetGraphicsIndex( "mm_008" );
 			this._mainScreen._no = 0;
 			this._mainScreen._a = 0.6f;
 
 			this._manual = new Obj( 0,20,0 );
-			this._manual._image = GraphicsSet.getImage( "mm_010" );
+			this._manual._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
 			this._manual._no = 6;
 		}
 
@@ -76,7 +76,7 @@ public class Scene_startMenuStageSelect: Scene
 				this._stageScoreImages[ i ][ k ]._loc.y = this._stageCountList[ i ]._loc.y;
 				this._stageScoreImages[ i ][ k ]._scale.x = 0.5f;
 				this._stageScoreImages[ i ][ k ]._scale.y = 0.5f;
-				this._stageScoreImages[ i ][ k ]._image = GraphicsSet.getImage( "mm_004" );
+				this._stageScoreImages[ i ][ k ]._image = GraphicsSet.GetGraphicsIndex( "mm_004" );
 				this._stageScoreImages[ i ][ k ]._no = maxVal[k];
 				this._stageScoreImages[ i ][ k ]._a = this._stageCountList[ i ]._a;
 				if( GameSaveData.getStageLove(i,k) == 0 ){
@@ -284,10 +284,10 @@ public class Scene_startMenuStageSelect: Scene
 	//シーン描画
 	//@-----@
 	public override void draw(){
-		GraphicsSet.setCondition( "" );
+		GraphicsSet.WriteTextureBuffer_In( "" );
 		
 		GL_Graphics.gl_clearColor(0);
-		GraphicsSet.setFx( false );
+		GraphicsSet.SelectViewMatrix( false );
 		
 		GraphicsSet.setSprite( this._mainScreen );
 		
@@ -330,9 +330,9 @@ public class Scene_startMenuStageSelect: Scene
 		
 		//描画FPS表示
 		string showFps = GameProcess.GetTexCode( FramerateAdjustment.FrameRate(), 2);
-		GraphicsSet.setSprite( -43.4f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.getImage( "mm_002" ), System.Convert.ToInt32( showFps[0].ToString() ) );
-		GraphicsSet.setSprite( -42.1f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.getImage( "mm_002" ), System.Convert.ToInt32( showFps[1].ToString() ) );
-		GraphicsSet.resetCondition( -1, "" );
+		GraphicsSet.setSprite( -43.4f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.GetGraphicsIndex( "mm_002" ), System.Convert.ToInt32( showFps[0].ToString() ) );
+		GraphicsSet.setSprite( -42.1f, 23.9f, 0f, 0.2f, 1.0f, GraphicsSet.GetGraphicsIndex( "mm_002" ), System.Convert.ToInt32( showFps[1].ToString() ) );
+		GraphicsSet.WriteTextureBuffer_Out( -1, "" );
 	}
 
 	//@*****@
