@@ -28,5 +28,4 @@ public static class DebugLogOut
 		outputStream.Close();	
 		if(!firstFlag) { firstFlag = true; }
 	}
-	public static void D1(string t) { Log(t); }
 }

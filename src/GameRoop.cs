@@ -87,7 +87,7 @@ public class GameRoop
 
 	public void GraphicDevRelease()
 	{
-		DebugLogOut.D1("データ開放開始");
+		DebugLogOut.Log("データ開放開始");
 		// Graphics and sound are not released while a load is still running.
 		if(DataLoader.LoadingCheck()==false)
 		{

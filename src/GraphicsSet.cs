@@ -91,7 +91,7 @@ public class GraphicsSet
 					GraphicsBuffer.DisposeMaterial(mqomtrs_g[i]);
 					mqomtrs_g[i] = null;
 				}
-			DebugLogOut.D1("モデルデータの開放");
+			DebugLogOut.Log("モデルデータの開放");
 			if(texs_g!=null)
 			{
 				for(int i=0;i<texs_g.Length;i++)
@@ -100,9 +100,9 @@ public class GraphicsSet
 					texs_g[i] = null;
 				}
 			}
-			DebugLogOut.D1("テクスチャ画像の開放");
+			DebugLogOut.Log("テクスチャ画像の開放");
 			GL_Graphics.GraphicDeviceDispose();
-			DebugLogOut.D1("OpenGLの開放");
+			DebugLogOut.Log("OpenGLの開放");
 		}
 		catch
 		{

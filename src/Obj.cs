@@ -175,15 +175,8 @@ public class Obj {
 	public bool reverse_f;
 
 	public Vector3_lite pos { get { return this.position; } }
-	public int so { get { return this.image_index; } set { this.image_index = value; } }
 	public float opacity { get { return this.alpha; } set { this.alpha = value; } }
 	public int motion { get { return this.ani_no; } set { this.ani_no = value; } }
 	public bool justDraw { get { return this.visible_f; } set { this.visible_f = value; } }
 	public bool isOn { get { return this.life_f; } set { this.life_f = value; } }
-	public Vector3_lite _loc { get { return this.position; } }
-	public int _image { get { return this.image_index; } set { this.image_index = value; } }
-	public int _no { get { return this.ani_no; } set { this.ani_no = value; } }
-	public float _a { get { return this.alpha; } set { this.alpha = value; } }
-	public Vector3_lite _scale { get { return this.scale; } }
-	public bool __visible { get { return this.visible_f; } set { this.visible_f = value; } }
 }

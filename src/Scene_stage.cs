@@ -166,62 +166,62 @@ public class Scene_stage : Scene
 			this.isInit = true;
 
 			this.bg     = new Obj( 0.0f, 0.0f,0.0f);
-			this.bg.so  = GraphicsSet.GetGraphicsIndex( "mm_007" );
+			this.bg.image_index  = GraphicsSet.GetGraphicsIndex( "mm_007" );
 			this.bg.opacity = 0.5f;
 
 			this.frame0_0 = new Obj(0.0f,0.0f,0.0f);
-			this.frame0_0.so = GraphicsSet.GetGraphicsIndex("mm_007");
+			this.frame0_0.image_index = GraphicsSet.GetGraphicsIndex("mm_007");
 
 			this.frame0_0.opacity = 0.3f;
 
 			this.star      = new Obj( 0.0f, 0.0f,0.0f);
-			this.star.so   = GraphicsSet.GetGraphicsIndex( "mm_001" );
+			this.star.image_index   = GraphicsSet.GetGraphicsIndex( "mm_001" );
 
 			this.readyFont     = new Obj(0.0f,0.0f,20.0f);
-			this.readyFont.so  = GraphicsSet.GetGraphicsIndex("ms_001");
+			this.readyFont.image_index  = GraphicsSet.GetGraphicsIndex("ms_001");
 
 			//影
 			this.ka_ko     = new Obj(0.0f, 0.25f, 0.0f);
 			this.ka_ko.angle.x   = 270.0f;
-			this.ka_ko.so = GraphicsSet.GetGraphicsIndex("mm_003");
+			this.ka_ko.image_index = GraphicsSet.GetGraphicsIndex("mm_003");
 			this.ka_ko.motion = 6;
 			this.ka_ko.opacity   = 0.4f;
 			this.ka_ko.layer_index   = 2;
 
 			this.frame0_1 = new Obj(-41.0f,-1.0f,0.0f);
-			this.frame0_1.so = GraphicsSet.GetGraphicsIndex("mm_007");
+			this.frame0_1.image_index = GraphicsSet.GetGraphicsIndex("mm_007");
 			this.frame0_1.motion = 3;
 
 			this.kaiDake     = new Obj( 32.6f, 22.9f, 0.0f);
-			this.kaiDake.so  = GraphicsSet.GetGraphicsIndex( "mm_007" );
+			this.kaiDake.image_index  = GraphicsSet.GetGraphicsIndex( "mm_007" );
 			this.kaiDake.motion = 1;
 			this.kaiDake.opacity   = 0.8f;
 
 			this.hand      = new Obj( 24.5f, 23.0f, 0.0f);
 			this.hand.scale.x = 0.3f;
 			this.hand.scale.y = 0.3f;
-			this.hand.so   = GraphicsSet.GetGraphicsIndex( "mm_004" );
+			this.hand.image_index   = GraphicsSet.GetGraphicsIndex( "mm_004" );
 
 			this.gameEndButton = new Obj(40.0f, -21.0f, 0.0f);
 			this.gameEndButton.scale.x = 0.5f;
 			this.gameEndButton.scale.y = 0.5f;
-			this.gameEndButton.so = GraphicsSet.GetGraphicsIndex("mm_004");
+			this.gameEndButton.image_index = GraphicsSet.GetGraphicsIndex("mm_004");
 
 			this.frame0_2 = new Obj( -41.0f,17.5f, 0.0f);
-			this.frame0_2.so = GraphicsSet.GetGraphicsIndex("mm_007");
+			this.frame0_2.image_index = GraphicsSet.GetGraphicsIndex("mm_007");
 			this.frame0_2.motion = 2;
 
 			//オプション
 			this.optHand = new Obj( 0.0f,15.0f, 0.0f);
-			this.optHand.so = GraphicsSet.GetGraphicsIndex("mm_002");
+			this.optHand.image_index = GraphicsSet.GetGraphicsIndex("mm_002");
 			this.optHand.motion = 11;
 
 			this.optLight = new Obj( -15.0f,0.0f,0.0f);
-			this.optLight.so = GraphicsSet.GetGraphicsIndex("mm_002");
+			this.optLight.image_index = GraphicsSet.GetGraphicsIndex("mm_002");
 			this.optLight.motion = 12;
 
 			this.optRight = new Obj(15.0f,0.0f, 0.0f);
-			this.optRight.so = GraphicsSet.GetGraphicsIndex("mm_002");
+			this.optRight.image_index = GraphicsSet.GetGraphicsIndex("mm_002");
 			this.optRight.motion = 13;
 
 		}
@@ -888,7 +888,7 @@ public class Scene_stage : Scene
 					for (int j = 0; j < secketionAmount; j++)
 					{
 						GraphicsSet.drawQuadNumber(numberEffectObj[i].DigitX(j), numberEffectObj[i].pos.y, numberEffectObj[i].pos.z,
-                                                                numberEffectObj[i].scale.x, numberEffectObj[i].opacity, numberEffectObj[i].so, numberEffectObj[i].Digit(j)
+                                                                numberEffectObj[i].scale.x, numberEffectObj[i].opacity, numberEffectObj[i].image_index, numberEffectObj[i].Digit(j)
                                                        );
 					}
 				}
@@ -918,7 +918,7 @@ public class Scene_stage : Scene
 				scoredGihe = scoreObj.Digit(j);
 			}
 			GraphicsSet.drawQuadNumber(scoreObj.DigitX(j), scoreObj.pos.y, scoreObj.pos.z,
-                                     scoreObj.scale.x, scoreObj.opacity, scoreObj.so,scoredGihe);
+                                     scoreObj.scale.x, scoreObj.opacity, scoreObj.image_index,scoredGihe);
 			
 		}
 

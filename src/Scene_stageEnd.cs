@@ -52,24 +52,24 @@ public class Scene_stageEnd : Scene
 			isInit    = true;
 
 			this.lamp = new Obj( 0, 0.0f, 0.0f);
-			lamp.so = GraphicsSet.GetGraphicsIndex( "mm_007" );
+			lamp.image_index = GraphicsSet.GetGraphicsIndex( "mm_007" );
 			lamp.opacity = 0.5f;
 
 			this.clear = new Obj( 0.0f, 0.0f, 0.0f);
-			clear.so = GraphicsSet.GetGraphicsIndex( "mm_008" );
+			clear.image_index = GraphicsSet.GetGraphicsIndex( "mm_008" );
 
 			this.wBase = new WindowObj();
 
 			this.wBallun = new Obj(  21.0f,16.0f, 0.0f );
-			wBallun.so = GraphicsSet.GetGraphicsIndex( "mm_009" );
+			wBallun.image_index = GraphicsSet.GetGraphicsIndex( "mm_009" );
 			wBallun.motion = 2;
 
 			this.wArrow   = new Obj( -20.0f,10.0f, 0.0f );
-			wArrow.so = GraphicsSet.GetGraphicsIndex( "mm_002" );
+			wArrow.image_index = GraphicsSet.GetGraphicsIndex( "mm_002" );
 			wArrow.motion = 10;
 
 			this.wArrow2  = new Obj( -20.0f,-10.0f, 0.0f );
-			wArrow2.so = GraphicsSet.GetGraphicsIndex( "mm_002" );
+			wArrow2.image_index = GraphicsSet.GetGraphicsIndex( "mm_002" );
 			wArrow2.motion = 10;
 
 			// Four item rows plus a score row; kinds 3 and 4 share row 3, and kinds 5 and 6 are
@@ -86,7 +86,7 @@ public class Scene_stageEnd : Scene
 
 			for(int i=0;i < itemCount;i++){
 				itemFont[i] = new Obj(0.0f,0.0f,0.0f);
-				itemFont[i].so = GraphicsSet.GetGraphicsIndex("mm_004");
+				itemFont[i].image_index = GraphicsSet.GetGraphicsIndex("mm_004");
 				itemFont[i].scale.x = 0.6f;
 				itemFont[i].scale.y = 0.6f;
 				itemFont[i].motion = i;
@@ -415,7 +415,7 @@ public class Scene_stageEnd : Scene
 						scoredGihe = scoreObj[i].Digit(j);
 					}
 					GraphicsSet.drawQuadNumber(scoreObj[i].DigitX(j), scoreObj[i].pos.y,scoreObj[i].pos.z,
-                                     scoreObj[i].scale.x,scoreObj[i].opacity, scoreObj[i].so,scoredGihe);
+                                     scoreObj[i].scale.x,scoreObj[i].opacity, scoreObj[i].image_index,scoredGihe);
 			
 				}
 			}

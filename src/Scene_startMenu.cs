@@ -29,29 +29,29 @@ public class Scene_startMenu: Scene
 			this._first = false;
 			this._options = new Obj[ 2 ];
 			this._options[ 0 ] = new Obj( 0,0,0 );
-			this._options[ 0 ]._loc.x = -28;
-			this._options[ 0 ]._loc.y = -8;
+			this._options[ 0 ].position.x = -28;
+			this._options[ 0 ].position.y = -8;
 
-			this._options[ 0 ]._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
-			this._options[ 0 ]._no = 0;
+			this._options[ 0 ].image_index = GraphicsSet.GetGraphicsIndex( "mm_010" );
+			this._options[ 0 ].ani_no = 0;
 
 			this._options[ 1 ] = new Obj( 0,0,0 );
-			this._options[ 1 ]._loc.x = -28;
-			this._options[ 1 ]._loc.y = -16;
+			this._options[ 1 ].position.x = -28;
+			this._options[ 1 ].position.y = -16;
 		
-			this._options[ 1 ]._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
-			this._options[ 1 ]._no = 1;
-			this._options[ 1 ]._a = 0.3f;
+			this._options[ 1 ].image_index = GraphicsSet.GetGraphicsIndex( "mm_010" );
+			this._options[ 1 ].ani_no = 1;
+			this._options[ 1 ].alpha = 0.3f;
 			
 			this._mainScreen = new Obj( 0,0,0 );
-			this._mainScreen._image = GraphicsSet.GetGraphicsIndex( "mm_008" );
-			this._mainScreen._no = 0;
+			this._mainScreen.image_index = GraphicsSet.GetGraphicsIndex( "mm_008" );
+			this._mainScreen.ani_no = 0;
 			
 			this._manual = new Obj( 23,- 22.4f,0 );
-			this._manual._scale.x = 0.5f;
-			this._manual._scale.y = 0.5f;
-			this._manual._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
-			this._manual._no = 7;
+			this._manual.scale.x = 0.5f;
+			this._manual.scale.y = 0.5f;
+			this._manual.image_index = GraphicsSet.GetGraphicsIndex( "mm_010" );
+			this._manual.ani_no = 7;
 		}
 		this._cursorNo = 0;
 		this._drawFlag = true;
@@ -70,11 +70,11 @@ public class Scene_startMenu: Scene
 			this._moveVal = this._options.Length-1;
 		}
 		if( this._moveVal == 0 ){
-			this._options[ 0 ]._a = 1.0f;
-			this._options[ 1 ]._a = 0.3f;
+			this._options[ 0 ].alpha = 1.0f;
+			this._options[ 1 ].alpha = 0.3f;
 		} else {
-			this._options[ 0 ]._a = 0.3f;
-			this._options[ 1 ]._a = 1.0f;
+			this._options[ 0 ].alpha = 0.3f;
+			this._options[ 1 ].alpha = 1.0f;
 		}
 	}
 

@@ -36,13 +36,13 @@ public class Scene_startMenuOption: Scene
 			this._optionMax = new int[]{ 3,1,1,2 };
 			
 			this._mainScreen = new Obj( 0,0,0 );
-			this._mainScreen._image = GraphicsSet.GetGraphicsIndex( "mm_008" );
-			this._mainScreen._no = 0;
-			this._mainScreen._a = 0.6f;
+			this._mainScreen.image_index = GraphicsSet.GetGraphicsIndex( "mm_008" );
+			this._mainScreen.ani_no = 0;
+			this._mainScreen.alpha = 0.6f;
 			
 			this._manual = new Obj( 0,20,0 );
-			this._manual._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
-			this._manual._no = 1;
+			this._manual.image_index = GraphicsSet.GetGraphicsIndex( "mm_010" );
+			this._manual.ani_no = 1;
 			
 			//オブジェクトデータ作成
 			int p=0;
@@ -51,18 +51,18 @@ public class Scene_startMenuOption: Scene
 			i = this._settingVal.Length;
 			for ( j = 0; j < i; j++) {
 				this._settingVal[ j ] = new Obj(0,0,0);
-				this._settingVal[ j ]._loc.x = -20;
+				this._settingVal[ j ].position.x = -20;
 				// Rows are spaced 9 apart starting at y 10, so the four rows sit at 10, 1, -8 and
 				// -17.
-				this._settingVal[ j ]._loc.y = 10-( 9*j );
-				this._settingVal[ j ]._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
+				this._settingVal[ j ].position.y = 10-( 9*j );
+				this._settingVal[ j ].image_index = GraphicsSet.GetGraphicsIndex( "mm_010" );
 				// The labels use mm_010 frames 2 to 5 in row order.
-				this._settingVal[ j ]._no = 2+p;
+				this._settingVal[ j ].ani_no = 2+p;
 
 				this._settingValObj[ j ] = new Obj(0,0,0);
-				this._settingValObj[ j ]._loc.x = 25;
-				this._settingValObj[ j ]._loc.y = 10-( 9*j );
-				this._settingValObj[ j ]._image = GraphicsSet.GetGraphicsIndex( "mm_011" );
+				this._settingValObj[ j ].position.x = 25;
+				this._settingValObj[ j ].position.y = 10-( 9*j );
+				this._settingValObj[ j ].image_index = GraphicsSet.GetGraphicsIndex( "mm_011" );
 				
 				p++;
 				if( p > 9 ){
@@ -81,12 +81,12 @@ public class Scene_startMenuOption: Scene
 
 		i = this._settingVal.Length;
 		for ( j = 0; j < i; j++) {
-			this._settingVal[ j ]._a = 0.3f;
-			this._settingValObj[ j ]._a = 0.3f;
-			this._settingValObj[ j ]._no = this._optionNo [ j ] + this._settingPath [ j ];
+			this._settingVal[ j ].alpha = 0.3f;
+			this._settingValObj[ j ].alpha = 0.3f;
+			this._settingValObj[ j ].ani_no = this._optionNo [ j ] + this._settingPath [ j ];
 		}
-		this._settingVal[0]._a = 1.0f;
-		this._settingValObj[0]._a = 1.0f;
+		this._settingVal[0].alpha = 1.0f;
+		this._settingValObj[0].alpha = 1.0f;
 
 		// Every init starts with the cursor on the first row, matching the highlight set just
 		// above.
@@ -115,11 +115,11 @@ public class Scene_startMenuOption: Scene
 			int j;
 			for (j = 0; j < i; j++) {
 				if( j == this._moveVal ){
-					this._settingVal[ j ]._a = 1.0f;
-					this._settingValObj[ j ]._a = 1.0f;
+					this._settingVal[ j ].alpha = 1.0f;
+					this._settingValObj[ j ].alpha = 1.0f;
 				} else {
-					this._settingVal[ j ]._a = 0.3f;
-					this._settingValObj[ j ]._a = 0.3f;
+					this._settingVal[ j ].alpha = 0.3f;
+					this._settingValObj[ j ].alpha = 0.3f;
 				}
 			}
 		}
@@ -134,7 +134,7 @@ public class Scene_startMenuOption: Scene
 		} else if (this._settingPath[ this._moveVal ] > this._optionMax[ this._moveVal ]){
 			this._settingPath[ this._moveVal ] = this._optionMax[ this._moveVal ];
 		}
-		this._settingValObj[ this._moveVal ]._no = this._optionNo [ this._moveVal ] + this._settingPath [ this._moveVal ];
+		this._settingValObj[ this._moveVal ].ani_no = this._optionNo [ this._moveVal ] + this._settingPath [ this._moveVal ];
 	}
 
 	//@-----@

@@ -26,13 +26,13 @@ public class Scene_startMenuStageSelect: Scene
 			this._first = false;
 
 			this._mainScreen = new Obj( 0,0,0 );
-			this._mainScreen._image = GraphicsSet.GetGraphicsIndex( "mm_008" );
-			this._mainScreen._no = 0;
-			this._mainScreen._a = 0.6f;
+			this._mainScreen.image_index = GraphicsSet.GetGraphicsIndex( "mm_008" );
+			this._mainScreen.ani_no = 0;
+			this._mainScreen.alpha = 0.6f;
 
 			this._manual = new Obj( 0,20,0 );
-			this._manual._image = GraphicsSet.GetGraphicsIndex( "mm_010" );
-			this._manual._no = 6;
+			this._manual.image_index = GraphicsSet.GetGraphicsIndex( "mm_010" );
+			this._manual.ani_no = 6;
 		}
 
 		//数値読み取り
@@ -46,23 +46,23 @@ public class Scene_startMenuStageSelect: Scene
 		for (int j = GameSaveData.stack, i = 0; i < j; i++) {
 			this._stageCountList[ i ] = new NumberObj();
 			this._stageCountList[ i ].Set(-24,0,0,i+1,1.0f,"mm_012");
-			this._stageCountList[ i ]._loc.y = yVal-( 6 * i );
+			this._stageCountList[ i ].position.y = yVal-( 6 * i );
 			this._stageCountList[ i ].DigitMarginSet(-1.2f);
 			this._stageCountList[ i ].AlignSet(2);
 			if( i == this._moveVal){
-				this._stageCountList[ i ]._a = 1.0f;
+				this._stageCountList[ i ].alpha = 1.0f;
 			} else {
-				this._stageCountList[ i ]._a = 0.3f;
+				this._stageCountList[ i ].alpha = 0.3f;
 			}
 			// Only the selected row and two rows on either side are visible, at most five rows.
 			if( i < this._moveVal-2 || i > this._moveVal+2 ){
-				this._stageCountList[ i ].__visible = false;
+				this._stageCountList[ i ].visible_f = false;
 			}
 
 			this._stageScoreList[ i ] = new NumberObj();
 			this._stageScoreList[ i ].Set(2,0,0,GameSaveData.getStageScore(i),1.0f,"mm_012");
-			this._stageScoreList[ i ]._loc.y = this._stageCountList[ i ]._loc.y;
-			this._stageScoreList[ i ]._a = this._stageCountList[ i ]._a;
+			this._stageScoreList[ i ].position.y = this._stageCountList[ i ].position.y;
+			this._stageScoreList[ i ].alpha = this._stageCountList[ i ].alpha;
 			this._stageScoreList[ i ].DigitMarginSet(-1.2f);
 			this._stageScoreList[ i ].AlignSet(2);
 
@@ -72,15 +72,15 @@ public class Scene_startMenuStageSelect: Scene
 			this._stageScoreImages[ i ] = new Obj[ 4 ];
 			for (int m = this._stageScoreImages[ i ].Length, k = 0; k < m; k++) {
 				this._stageScoreImages[ i ][ k ] = new Obj( 0,0,0 );
-				this._stageScoreImages[ i ][ k ]._loc.x = 10+( 6*k );
-				this._stageScoreImages[ i ][ k ]._loc.y = this._stageCountList[ i ]._loc.y;
-				this._stageScoreImages[ i ][ k ]._scale.x = 0.5f;
-				this._stageScoreImages[ i ][ k ]._scale.y = 0.5f;
-				this._stageScoreImages[ i ][ k ]._image = GraphicsSet.GetGraphicsIndex( "mm_004" );
-				this._stageScoreImages[ i ][ k ]._no = maxVal[k];
-				this._stageScoreImages[ i ][ k ]._a = this._stageCountList[ i ]._a;
+				this._stageScoreImages[ i ][ k ].position.x = 10+( 6*k );
+				this._stageScoreImages[ i ][ k ].position.y = this._stageCountList[ i ].position.y;
+				this._stageScoreImages[ i ][ k ].scale.x = 0.5f;
+				this._stageScoreImages[ i ][ k ].scale.y = 0.5f;
+				this._stageScoreImages[ i ][ k ].image_index = GraphicsSet.GetGraphicsIndex( "mm_004" );
+				this._stageScoreImages[ i ][ k ].ani_no = maxVal[k];
+				this._stageScoreImages[ i ][ k ].alpha = this._stageCountList[ i ].alpha;
 				if( GameSaveData.getStageLove(i,k) == 0 ){
-					this._stageScoreImages[ i ][ k ]._no = 8;
+					this._stageScoreImages[ i ][ k ].ani_no = 8;
 				}
 			}
 			
@@ -120,30 +120,30 @@ public class Scene_startMenuStageSelect: Scene
 			for (int j = this._stageCountList.Length, i = 0; i < j; i++) {
 				//カーソルの移動
 				if(this._stageCountList[ i ] != null){
-					this._stageCountList[ i ]._loc.y += val;
+					this._stageCountList[ i ].position.y += val;
 				}
 				//透明度を設定
 				if( i == this._moveVal ){
-					this._stageCountList[ i ]._a = 1.0f;
+					this._stageCountList[ i ].alpha = 1.0f;
 				} else {
-					this._stageCountList[ i ]._a = 0.3f;
+					this._stageCountList[ i ].alpha = 0.3f;
 				}
 				//表示可能エリア外の場合は処理しない
 				if( i < this._moveVal-2 || i > this._moveVal+2 ){
-					this._stageCountList[ i ].__visible = false;
+					this._stageCountList[ i ].visible_f = false;
 				} else {
-					this._stageCountList[ i ].__visible = true;
+					this._stageCountList[ i ].visible_f = true;
 				}
 				//設定を反映
-				this._stageCountList[ i ]._loc.y = this._stageCountList[ i ]._loc.y;
-				this._stageCountList[ i ]._a = this._stageCountList[ i ]._a;
+				this._stageCountList[ i ].position.y = this._stageCountList[ i ].position.y;
+				this._stageCountList[ i ].alpha = this._stageCountList[ i ].alpha;
 				// The score numbers and time icons copy the stage number's y position and alpha,
 				// so the whole row moves and fades together.
-				this._stageScoreList[ i ]._loc.y = this._stageCountList[ i ]._loc.y;
-				this._stageScoreList[ i ]._a = this._stageCountList[ i ]._a;
+				this._stageScoreList[ i ].position.y = this._stageCountList[ i ].position.y;
+				this._stageScoreList[ i ].alpha = this._stageCountList[ i ].alpha;
 				for (int m = this._stageScoreImages[ i ].Length, k = 0; k < m; k++) {
-					this._stageScoreImages[ i ][ k ]._loc.y = this._stageCountList[ i ]._loc.y;
-					this._stageScoreImages[ i ][ k ]._a = this._stageCountList[ i ]._a;
+					this._stageScoreImages[ i ][ k ].position.y = this._stageCountList[ i ].position.y;
+					this._stageScoreImages[ i ][ k ].alpha = this._stageCountList[ i ].alpha;
 				}
 			}
 		}
@@ -297,7 +297,7 @@ public class Scene_startMenuStageSelect: Scene
 		for(j = this._stageCountList.Length, i = 0; i < j; i++){
 			// Hidden rows are skipped; the visibility flag on the stage number controls the whole
 			// row.
-			if(this._stageCountList[i].__visible){
+			if(this._stageCountList[i].visible_f){
 				//カウンター表示
 				int k = this._stageCountList[ i ].DigitCount();
 				int d;
@@ -308,7 +308,7 @@ public class Scene_startMenuStageSelect: Scene
 					if( d < k ){
 						l = this._stageCountList[ i ].Digit(d);
 					}
-					GraphicsSet.setSprite( this._stageCountList[ i ].DigitX(d), this._stageCountList[ i ]._loc.y, this._stageCountList[ i ]._loc.z, this._stageCountList[ i ]._scale.x, this._stageCountList[ i ]._a, this._stageCountList[ i ]._image, l );
+					GraphicsSet.setSprite( this._stageCountList[ i ].DigitX(d), this._stageCountList[ i ].position.y, this._stageCountList[ i ].position.z, this._stageCountList[ i ].scale.x, this._stageCountList[ i ].alpha, this._stageCountList[ i ].image_index, l );
 				}
 				//スコア表示
 				k = this._stageScoreList[ i ].DigitCount();
@@ -317,11 +317,11 @@ public class Scene_startMenuStageSelect: Scene
 					if( d < k ){
 						l = this._stageScoreList[ i ].Digit(d);
 					}
-					GraphicsSet.setSprite( this._stageScoreList[ i ].DigitX(d), this._stageScoreList[ i ]._loc.y, this._stageScoreList[ i ]._loc.z, this._stageScoreList[ i ]._scale.x, this._stageScoreList[ i ]._a, this._stageScoreList[ i ]._image, l );
+					GraphicsSet.setSprite( this._stageScoreList[ i ].DigitX(d), this._stageScoreList[ i ].position.y, this._stageScoreList[ i ].position.z, this._stageScoreList[ i ].scale.x, this._stageScoreList[ i ].alpha, this._stageScoreList[ i ].image_index, l );
 				}
 				k = this._stageScoreImages[ i ].Length;
 				for( d = 0; d < k; d++ ){
-					if( this._stageScoreImages[i][d].__visible ){
+					if( this._stageScoreImages[i][d].visible_f ){
 						GraphicsSet.setSprite( this._stageScoreImages[i][d] );
 					}
 				}

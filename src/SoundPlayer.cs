@@ -25,11 +25,11 @@ public class SoundPlayer
 					soundAry_g[i] = null;
 				}
 			}
-			DebugLogOut.D1("サウンドデータの開放");
+			DebugLogOut.Log("サウンドデータの開放");
 			
 			AL_Sound.Finalize();
 			
-			DebugLogOut.D1("OpenALの開放");
+			DebugLogOut.Log("OpenALの開放");
 		}
 	}
 
