@@ -383,7 +383,6 @@ public class GraphicsSet
 		}
 	}
 
-	// 3rd
 	public static void DrawObj_mqo(float x_BF,float y_BF,float z_BF, float scale_x_BF, float bright_BF, int gra_id_i,int obj_id_i)
 	{
 
@@ -402,7 +401,6 @@ public class GraphicsSet
 		DrawObj_mqo(objt);
 	}
 
-	// 4th
 	public static void DrawObj_mqo(Obj o0bj_param)
 	{
 		if(o0bj_param.alpha > 0)
