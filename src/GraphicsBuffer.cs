@@ -60,7 +60,7 @@ static class GraphicsBuffer
 	{
 		int loopCount;
 
-		loopCount = mtl.vertex_N.Length;
+		loopCount = mtl.frame_uv.Length;
 
 		// 読み込んだデータをバッファに渡します。
 		if(usedList[mtl.mqoname] == null) {
@@ -70,8 +70,8 @@ static class GraphicsBuffer
 
 				// 頂点データ
 				GL.BindBuffer (BufferTarget.ArrayBuffer, mtl.mco_index[j][0]);
-				GL.BufferData(BufferTarget.ArrayBuffer, new IntPtr(mtl.vertex_N[j].Length * 4),
-					mtl.vertex_N[j], BufferUsageHint.StaticDraw);
+				GL.BufferData(BufferTarget.ArrayBuffer, new IntPtr(mtl.frame_uv[j].Length * 4),
+					mtl.frame_uv[j], BufferUsageHint.StaticDraw);
 			}
 
 			usedList[mtl.mqoname] = true;
@@ -105,7 +105,7 @@ static class GraphicsBuffer
 		try {
 			int loopCount;
 
-			loopCount = mtl.vertex_N.Length;
+			loopCount = mtl.frame_uv.Length;
 			for(int i = 0; i < loopCount; i++) {
 				GL.DeleteBuffer(mtl.mco_index[i][0]);
 			}

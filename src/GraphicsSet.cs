@@ -408,8 +408,8 @@ public class GraphicsSet
 			GL_Graphics.RenderStateSet(false);
 			// Material scale times the caller's scale. This is written into the shared objt, not
 			// into o0bj_param.
-			objt.scale.x = mqomtrs_g[o0bj_param.image_index].vertex_N_buf[o0bj_param.ani_no][0] * o0bj_param.scale.x;
-			objt.scale.y = mqomtrs_g[o0bj_param.image_index].vertex_N_buf[o0bj_param.ani_no][1] * o0bj_param.scale.y;
+			objt.scale.x = mqomtrs_g[o0bj_param.image_index].frame_size[o0bj_param.ani_no][0] * o0bj_param.scale.x;
+			objt.scale.y = mqomtrs_g[o0bj_param.image_index].frame_size[o0bj_param.ani_no][1] * o0bj_param.scale.y;
 			objt.scale.z = 1.0f;
 			GL_Graphics.SetAlpha(ref o0bj_param.alpha);
 			GL_Graphics.SetModelMatrix(o0bj_param.center_point , objt.scale , o0bj_param.angle , o0bj_param.reverse_f);

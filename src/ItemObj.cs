@@ -15,8 +15,8 @@ public class ItemObj : Obj {
 		this.position.Z = z;
 
 		//アイテムサイズ取得
-		this.base_width = GraphicsSet.GetGraphicsData("mm_004").vertex_N_buf[0][0];
-		this.base_height = GraphicsSet.GetGraphicsData("mm_004").vertex_N_buf[0][1];
+		this.base_width = GraphicsSet.GetGraphicsData("mm_004").frame_size[0][0];
+		this.base_height = GraphicsSet.GetGraphicsData("mm_004").frame_size[0][1];
 		this.image_index = GraphicsSet.GetGraphicsIndex("mm_004");
 
 		this.rotpoint.Y = this.base_height;

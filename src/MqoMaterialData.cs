@@ -21,8 +21,8 @@ public class MqoMaterialData {
 	 * mqoを読み込み、描写用配列に格納
 	 */
 	private void MqoBuild() {
-		// When the load returns null, nothing is parsed, every array stays null, and truing stays
-		// false.
+		// When the load returns null, nothing is parsed, every array stays null, and is_checked
+		// stays false.
 		byte[] bytes = Mco.LoadMocoData(this.mqoname, false, false);
 		if ( bytes != null ) {
 			//バイトデータを分ける
@@ -37,7 +37,7 @@ public class MqoMaterialData {
 			//クラス対象mqo名からパスと拡張子を削除
 			this.mqoname = System.Text.RegularExpressions.Regex.Replace(this.mqoname, ".*\\/|\\..*", "");
 			//ビルドフラグON
-			this.truing = true;
+			this.is_checked = true;
 		}
 	}
 
@@ -66,7 +66,7 @@ public class MqoMaterialData {
 		format_count = new int[count];
 		tex_height = new int[count];
 		//マテリアル格納用配列（拡張子まで）
-		this.mqo_mat = new string[count];
+		this.texdata_nameex = new string[count];
 		this.graphics_bump_mqoname = new string[count];
 		//1回++
 		count++;
@@ -79,17 +79,17 @@ public class MqoMaterialData {
 			//文字列スプリット
 			array = s0[i].Split(pattern, System.StringSplitOptions.None);
 			//initialize
-			this.mqo_mat[i2] = "";
+			this.texdata_nameex[i2] = "";
 			this.graphics_bumpname[i2] = "";
 			//拡張子除去
 			engpattern= new System.Text.RegularExpressions.Regex( "\"|.png|.gif|.jpg|.jpeg|.bmp|.tif|.tiff|.PNG|.GIF|.JPG|.JPEG|.BMP|.TIF|.TIFF|");
 			int size = array.Length;
 			for(int j = 0; j < size ; j++){
 				// Names carry a leading space because of how the split works. A material without
-				// tex leaves texdata_name null, while mqo_mat stays "".
+				// tex leaves texdata_name null, while texdata_nameex stays "".
 				if( array[j] == " tex"){
 					this.texdata_name[i2] = engpattern.Replace(array[j + 1],"");
-					this.mqo_mat[i2] = array[j + 1];
+					this.texdata_nameex[i2] = array[j + 1];
 				} else if( array[j] == " bump" ){
 					this.graphics_bumpname[i2] = engpattern.Replace(array[j + 1],"");
 					this.graphics_bump_mqoname[i2] = array[j + 1];
@@ -137,8 +137,8 @@ public class MqoMaterialData {
 		vertex_N_amount = new int[size1];
 		mco_index = new uint[size1][];
 		vertex_pos_no = new int[size1];
-		vertex_N_buf = new float[size1][];
-		vertex_N = new float[size1][];
+		frame_size = new float[size1][];
+		frame_uv = new float[size1][];
 		alpha_ck = new bool[size1];
 
 		size1++;
@@ -209,7 +209,7 @@ public class MqoMaterialData {
 		size = size1;
 
 		//配列長を代入
-		this.vertex_N[mqonumber] = new float[8];
+		this.frame_uv[mqonumber] = new float[8];
 		vertex_N_amount[mqonumber] = size;
 
 		int[] face_pos = new int[4];
@@ -246,19 +246,19 @@ public class MqoMaterialData {
 					5
 				};
 				// When a face has material data, the parenthesised group at parts[5] fills
-				// vertex_N through the fixed reorder. Each face overwrites the previous one, so
+				// frame_uv through the fixed reorder. Each face overwrites the previous one, so
 				// only the last face remains.
 				if (parts[2] == " M") {
 					spaced_parts = parts[5].Split(' ');
 					for (i2 = spaced_parts.Length, j = 0; j < rot.Length; j++) {
-						this.vertex_N[mqonumber][j] = float.Parse(spaced_parts[Math.Min(rot[j], i2 - 2 + rot[j] % 2)], CultureInfo.InvariantCulture);
+						this.frame_uv[mqonumber][j] = float.Parse(spaced_parts[Math.Min(rot[j], i2 - 2 + rot[j] % 2)], CultureInfo.InvariantCulture);
 					}
 				}
 				size1++;
 			}
 		}
 		//最後の面の頂点座標の絶対値をサイズとして取る
-		this.vertex_N_buf[mqonumber] = new float[3] {
+		this.frame_size[mqonumber] = new float[3] {
 			System.Math.Abs(pos_x[mqonumber][face_pos[0]]),
 			System.Math.Abs(pos_y[mqonumber][face_pos[0]]),
 			0f
@@ -273,14 +273,14 @@ public class MqoMaterialData {
 	public int[] format_count;
 	public int[] tex_height;
 	public string[] texdata_name;           //テクスチャ名（拡張子なし）
-	public string[] mqo_mat;                //テクスチャ名（拡張子まで）
-	public string[] tex_name_str { get { return mqo_mat; } }
+	public string[] texdata_nameex;         //テクスチャ名（拡張子まで）
+	public string[] tex_name_str { get { return texdata_nameex; } }
 	public string[] graphics_bumpname;      //バンプマップ名（拡張子なし）
 	public string[] graphics_bump_mqoname;  //バンプマップ名（拡張子まで）
 	public int[] vertex_pos_no;
-	public float[][] vertex_N_buf;          //オブジェクトごとのサイズ
-	public float[][] vertex_N;              //面ごとの値
+	public float[][] frame_size;            //オブジェクトごとのサイズ
+	public float[][] frame_uv;              //面ごとの値
 	public string mqoname;                  //mqo名
 	private string[] mqotext;               //一時格納用
-	public bool truing;                     //ビルドフラグ
+	public bool is_checked;                 //ビルドフラグ
 }

@@ -35,7 +35,7 @@ public class NumberObj : Obj {
 		// This must follow SetArrayNumber, because it reads array_number.Length.
 		this.scale.X = x;
 		//１桁分の描画幅を取得
-		this.digit_width = GraphicsSet.GetGraphicsData(number_grp).vertex_N_buf[0][0] * (this.scale.X * 1.6f);
+		this.digit_width = GraphicsSet.GetGraphicsData(number_grp).frame_size[0][0] * (this.scale.X * 1.6f);
 		//長さが偶数か奇数で表示調整が変わる
 		int i = array_number.Length;
 		// center_shift is the shift that centres the digits. For 3 digits it is 1 width; for 4

@@ -24,8 +24,8 @@ public class PlayerObj : Obj {
 		this.position.Z = 0;
 
 		//プレイヤーサイズ取得
-		this.base_width = (float)GraphicsSet.GetGraphicsData("mm_005").vertex_N_buf[0][0] - 3;
-		this.base_height = (float)GraphicsSet.GetGraphicsData("mm_005").vertex_N_buf[0][1];
+		this.base_width = GraphicsSet.GetGraphicsData("mm_005").frame_size[0][0] - 3;
+		this.base_height = GraphicsSet.GetGraphicsData("mm_005").frame_size[0][1];
 		//プレイヤー番号セット
 		this.image_index = GraphicsSet.GetGraphicsIndex("mm_005");
 

@@ -68,7 +68,7 @@ public class JobTests
 			string name = "mm_" + (i + 1).ToString("D3");
 			Assert.True(GraphicsSet.GetCode(name) != null, name + " was not loaded");
 			var sheet = GraphicsSet.GetGraphicsData(name);
-			Assert.True(sheet.vertex_N.Length >= framesNeeded[i], name + " has " + sheet.vertex_N.Length + " frames");
+			Assert.True(sheet.frame_uv.Length >= framesNeeded[i], name + " has " + sheet.frame_uv.Length + " frames");
 			Assert.Equal(name, sheet.mqoname);
 			AssertTexturesExist(name, sheet.tex_name_str);
 		}

@@ -56,13 +56,13 @@ public class RuleTests
 		var sheet = InGermanLocale(() => new MqoMaterialData("sozai/tiny.mqo"));
 
 		Assert.Equal("tiny", sheet.mqoname);
-		Assert.Equal(3, sheet.vertex_N.Length);
-		Assert.Equal(new[] { 3f, 3f, 0f }, sheet.vertex_N_buf[0]);
-		Assert.Equal(new[] { 2f, 5f, 0f }, sheet.vertex_N_buf[1]);
-		Assert.Equal(new[] { 1.5f, 1f, 0f }, sheet.vertex_N_buf[2]);
+		Assert.Equal(3, sheet.frame_uv.Length);
+		Assert.Equal(new[] { 3f, 3f, 0f }, sheet.frame_size[0]);
+		Assert.Equal(new[] { 2f, 5f, 0f }, sheet.frame_size[1]);
+		Assert.Equal(new[] { 1.5f, 1f, 0f }, sheet.frame_size[2]);
 		// u0 v0 u1 v1 u3 v3 u2 v2; a triangle's third corner stands in for the fourth.
-		Assert.Equal(new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.7f, 0.8f, 0.5f, 0.6f }, sheet.vertex_N[1]);
-		Assert.Equal(new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.5f, 0.6f, 0.5f, 0.6f }, sheet.vertex_N[2]);
+		Assert.Equal(new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.7f, 0.8f, 0.5f, 0.6f }, sheet.frame_uv[1]);
+		Assert.Equal(new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.5f, 0.6f, 0.5f, 0.6f }, sheet.frame_uv[2]);
 	}
 
 	[Fact]
@@ -89,7 +89,7 @@ public class RuleTests
 		Assert.Equal(3, number.DigitCount());
 		Assert.Equal(new short[] { 3, 2, 1 }, Enumerable.Range(0, 3).Select(number.Digit));
 
-		float w = GraphicsSet.GetGraphicsData("mm_002").vertex_N_buf[0][0] * 1.6f;
+		float w = GraphicsSet.GetGraphicsData("mm_002").frame_size[0][0] * 1.6f;
 		Assert.Equal(10f + w, number.DigitX(0), 4);          // centre (default)
 		number.AlignSet(1);
 		Assert.Equal(10f + 2 * w - w, number.DigitX(1), 4);  // left
