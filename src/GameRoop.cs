@@ -64,9 +64,11 @@ public class GameRoop
 					// could cover the scene that the load's completion has already opened.
 					gameroop_state_i = GLOOP_LOADING_UPLOAD;
 				}
-				
-				// Updates run only once the main loop state has been reached.
-				SceneObject.stage_g.update();
+				else
+				{
+					// Updates run only once the main loop state has been reached, and not while a load runs.
+					SceneObject.stage_g.update();
+				}
 			}
 		}
 		
